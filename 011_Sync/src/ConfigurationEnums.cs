@@ -1,0 +1,58 @@
+namespace Sync
+{
+    /// <summary>
+    /// These names act as stored setting keys, so renaming a member changes which stored value it
+    /// reads.
+    /// </summary>
+    public enum ConfigurationKey
+    {
+        SUserId,
+        SPassword,
+        EncodedPassword,
+        EncryptionKey,
+        EncodedEncryptionKey,
+        NoFileorKey,
+        LoggedInStatus,
+        SyncPopUp,
+        Pause,
+        SyncExplorerPath,
+        AccountType,
+        BandWidthForSystemInUse,
+        BandWidthForSystemIdle,
+        SyncServerIP,
+        SyncServerDNS,
+        EVSPort,
+        RecentFiles,
+        ReInitialized,
+        AutoPause,
+        SerialNumber,
+        HostIdForNotification,
+        FilesCount,
+        UsedQuota,
+        MaxQuota,
+        ReferenceID,
+        PNS,
+        ProxySettings,
+        ProxyrequiresPassword,
+        ProxyServer,
+        ProxyPort,
+        UserIdforProxy,
+        PasswordforProxy,
+        ExitSync,
+        MachineLinked,
+        SyncWebServerDNS,
+        SyncWebServerIP
+
+    }
+    /// <summary>
+    /// NoFileorKey also appears in ConfigurationKey, so the two enums share that name.
+    /// </summary>
+    public enum ConfigurationValue
+    {
+        NoFileorKey,
+        DEFAULT,
+        Manual,
+        AutoDetect,
+        NoProxy
+    }
+}

@@ -121,7 +121,7 @@ namespace ThumbnailsGen
                     int dirNameSplitInd = imageFile.LastIndexOf( "<<" );
                     string imageSrcPath = imageFile.Substring( 0, dirNameSplitInd ).Trim();
                     string imgName = imageFile.Substring( dirNameSplitInd + 2 ).Trim();
-                    string destImgDir = DestDirPath + Util.ConvertToWinPath( imgName );
+                    string destImgDir = ( DestDirPath + Util.ConvertToWinPath( imgName ) ).Replace( '\\', Path.DirectorySeparatorChar );
                     // Each size reloads and re-rotates the source file independently.
                     CreateThumbnail( imageSrcPath, destImgDir, 40, 40, ThumbnailDimension._THTIN );
                     CreateThumbnail( imageSrcPath, destImgDir, 135, 135, ThumbnailDimension._THSML );
@@ -258,13 +258,13 @@ namespace ThumbnailsGen
                         System.Drawing.Imaging.EncoderParameters encParams = new System.Drawing.Imaging.EncoderParameters( 1 );
                         // JPEG quality 80 on the 0–100 scale.
                         encParams.Param[0] = new System.Drawing.Imaging.EncoderParameter( System.Drawing.Imaging.Encoder.Quality, 80L );
-                        destImage.Save( Path.GetDirectoryName( dstThumbnailPath ) + "\\" + destImgName, ice, encParams );
+                        destImage.Save( Path.GetDirectoryName( dstThumbnailPath ) + Path.DirectorySeparatorChar + destImgName, ice, encParams );
                     }
                     else
                     {
                         ObjUtil.Write_Trace( "CreateThumbnail(): Image format not found. File not compressed." );
                         // Without the codec, Bitmap.Save falls back to its default format.
-                        destImage.Save( Path.GetDirectoryName( dstThumbnailPath ) + "\\" + destImgName );
+                        destImage.Save( Path.GetDirectoryName( dstThumbnailPath ) + Path.DirectorySeparatorChar + destImgName );
                     }
 
                     // Disposal is skipped when an exception is thrown earlier, so the source file

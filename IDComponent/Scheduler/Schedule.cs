@@ -1,0 +1,14 @@
+// Schedule frequencies.
+namespace IDComponent.Scheduler
+{
+    public enum Schedule
+    {
+        Once,
+        Hourly,
+        Daily,
+        Weekly,
+        Monthly,
+        Weekdays,
+        WeekEnd
+    }
+}

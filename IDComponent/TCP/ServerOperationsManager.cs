@@ -1,0 +1,35 @@
+// Operations the service runs for its clients; here the disk-image backup, done by the disk-image exe named in the resources.
+using System;
+using System.Diagnostics;
+using IDComponent.AppResource;
+using IDComponent.Utility;
+
+namespace IDComponent.TCP
+{
+    public class ServerOperationsManager
+    {
+        static readonly ServerOperationsManager instance = new ServerOperationsManager();
+        public static ServerOperationsManager Instance { get { return instance; } }
+
+        /// <summary>Runs the disk-image exe (beside the service) with the prepared command; true when it ends with code 0.</summary>
+        public bool StartDiskImageBackup(string sCommand, bool bSystemImage, string sDiskSize, string sUser, string sSession)
+        {
+            Util objUtil = new Util(Util.GetLocalPath(), AppDomain.CurrentDomain.BaseDirectory);
+            try
+            {
+                string exe = AppDomain.CurrentDomain.BaseDirectory + ResourceDictionary.Resources.GetResource("IBID_DISKIMAGEEXE");
+                using (Process p = Process.Start(new ProcessStartInfo(exe, sCommand) { UseShellExecute = false, CreateNoWindow = true }))
+                {
+                    p.WaitForExit();
+                    objUtil.Write_Trace("StartDiskImageBackup " + sCommand + " exit " + p.ExitCode);
+                    return p.ExitCode == 0;
+                }
+            }
+            catch (Exception ex)
+            {
+                objUtil.Write_Trace("Error in ServerOperationsManager.StartDiskImageBackup: " + ex.Message);
+                return false;
+            }
+        }
+    }
+}

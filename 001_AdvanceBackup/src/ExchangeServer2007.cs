@@ -115,11 +115,8 @@ namespace AdvanceBackup
                     Util m_objUtil = new Util("", "");
                     String cmd = "3";
 
-                    AdvanceBackup.Exchange.ExchangeUtil.ShellExecuteforSQlExchange(Application.StartupPath + "\\" + IB_ID_EXCHBKP64EXE, cmd);
-                    // The INI in the startup folder is deleted after the helper runs and before it
-                    // is read, so the read finds no file and the method returns false unless the
-                    // helper kept the file open or wrote it elsewhere.
                     Util.Delete(false, Application.StartupPath + "\\ExchTreeInfo.ini");
+                    AdvanceBackup.Exchange.ExchangeUtil.ShellExecuteforSQlExchange(Application.StartupPath + "\\" + IB_ID_EXCHBKP64EXE, cmd);
                     m_objUtil.ReadUserProfile(Application.StartupPath, "\\ExchTreeInfo.ini", "IBEXCHINFO", "EXCHANGE", ref  sExchange);
                     if (sExchange == "1")
                         return true;

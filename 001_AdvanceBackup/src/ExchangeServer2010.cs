@@ -53,7 +53,7 @@ namespace AdvanceBackup
                 string strformat = Util.GetShortPath(System.Windows.Forms.Application.StartupPath) + "\\" + ExeName;
                 string cmd = "";
                 //Deleting file
-                Util.Delete(false, IBLocalpath + "\\IBCOMMON\\restorefailure.txt");
+                Util.Delete(false, IBLocalpath + "\\IBCOMMON\\Restorefailure.txt");
                 Util.Delete(false, IBLocalpath + "\\IBCOMMON\\mountfailure.txt");
                 Util.Delete(false, IBLocalpath + "\\IBCOMMON\\mount.txt");
                 Util.Delete(false, IBLocalpath + "\\IBCOMMON\\ExchangeVSS_Trace.txt");
@@ -68,15 +68,12 @@ namespace AdvanceBackup
                 }
                 string stempfilename = IBLocalpath + "\\IBCOMMON\\" + Sch_Username + "\\RestoresetExch2010.txt";
                 m_objUtil.WriteFile(IBLocalpath + "\\IBCOMMON\\" + Sch_Username, "\\RestoresetExch2010.txt", sdblist, System.Text.Encoding.ASCII);
-                cmd = "\"3\"" + " " + "\"" + ExchDest + "\\" + "\"" + " " + "\"" + stempfilename + "\"";
-                // Every backslash in the command line is doubled, including those inside the
-                // quoted destination and file paths. The helper is expected to undo this escaping.
-                cmd = cmd.Replace("\\", "\\\\");
+                cmd = "\"3\"" + " " + "\"" + ExchDest + "\\\\" + "\"" + " " + "\"" + stempfilename + "\"";
                 ExchangeUtil.ShellExecuteforSQlExchange(strformat, cmd);
                 // Success is judged only by failure marker files that the helper leaves behind.
                 // That is why the old markers are deleted first, so a file from an earlier run
                 // cannot mark this run as failed.
-                Isrestore = (File.Exists(IBLocalpath + "\\IBCOMMON\\restorefailure.txt") ? false : true);
+                Isrestore = (File.Exists(IBLocalpath + "\\IBCOMMON\\Restorefailure.txt") ? false : true);
                 Isrestore = (File.Exists(IBLocalpath + "\\IBCOMMON\\mountfailure.txt") ? false : Isrestore);
             }
             catch (System.Exception e)

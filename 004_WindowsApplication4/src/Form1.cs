@@ -20,7 +20,7 @@ namespace WindowsApplication4
     /// The form is never shown. The constructor runs the mode given on the command line and then
     /// exits the process.
     /// </summary>
-    public class Form1 : Form
+    public partial class Form1 : Form
     {
 
         #region Variables

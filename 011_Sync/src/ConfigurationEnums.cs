@@ -41,7 +41,44 @@ namespace Sync
         ExitSync,
         MachineLinked,
         SyncWebServerDNS,
-        SyncWebServerIP
+        SyncWebServerIP,
+        BRIVEDOR_SYNC_DIR,
+        CurrentProfileUserName,
+        ENABLESPEEDLIMIT,
+        HOSTADDRESS,
+        HOSTPORT,
+        HTTPPROXYADDRESS,
+        HTTPPROXYPASSWORD,
+        HTTPPROXYSERVERPORT,
+        HTTPPROXYTYPE,
+        HTTPPROXYUSERNAME,
+        IsClosed,
+        IsPaused,
+        IsSyncInitialized,
+        NA,
+        ProxyPassword,
+        ProxyPortNumber,
+        ProxyType,
+        ProxyUserName,
+        RecentList,
+        ResetSyncStatus,
+        SPEEDLIMITFACTOR,
+        SPEEDLIMITPERIOD,
+        SYNCLOGGEDIN,
+        SYNCPAUSE,
+        SYNCRESTART,
+        SYNCTOTALQUOTA,
+        SYNCTOTALQUOTAUSED,
+        ServiceCode,
+        ServiceHost,
+        SettingsMigrated,
+        SyncFolder,
+        SyncFolderPath,
+        SyncRecentFiles,
+        SyncReinitialize,
+        SyncTokenFlag,
+        UPLOAD_BANDWIDTH_LIMIT,
+        Password
 
     }
     /// <summary>
@@ -53,6 +90,9 @@ namespace Sync
         DEFAULT,
         Manual,
         AutoDetect,
-        NoProxy
+        NoProxy,
+        BACKUP_ENGINE_PROXY_IE,
+        BACKUP_ENGINE_PROXY_AUTO,
+        BACKUP_ENGINE_PROXY_NONE
     }
 }

@@ -281,7 +281,7 @@ namespace Sync
             Thread folderBrowserThread = new Thread(new ParameterizedThreadStart((Object obj) =>
             {
                 TraceWriter.Write(TraceWriter.TraceType.INFORMATION, "Calling FolderBrowser for version download");
-                LocalFolderBrowseDialog objFolderBrowser = new LocalFolderBrowseDialog();
+                UserControls.LocalFolderBrowseDialog objFolderBrowser = new UserControls.LocalFolderBrowseDialog();
                 if ((objFolderBrowser.ShowDialog() != DialogResult.Cancel))
                 {
                     string selectedFolderPath = objFolderBrowser.SelectedFolder;

@@ -36,6 +36,23 @@ namespace Sync
             }
         }
         /// <summary>
+        /// The sync state file (logged-in, paused, closed flags) beside the config file:
+        /// &lt;base&gt;IBCOMMON\&lt;user&gt;\SyncAppData_&lt;windows user&gt;.config, or null on failure.
+        /// </summary>
+        public static string GetSyncAppDataFullFilePath(string BriveDorUserName)
+        {
+            string folder = GetUserIDFolderPath(BriveDorUserName);
+            return folder == null ? null : folder + "SyncAppData_" + Environment.UserName + ".config";
+        }
+        /// <summary>
+        /// The recent files list: &lt;base&gt;IBCOMMON\&lt;user&gt;\SyncRecentList_&lt;windows user&gt;.config, or null on failure.
+        /// </summary>
+        public static string GetSyncRecentListFullFilePath(string BriveDorUserName)
+        {
+            string folder = GetUserIDFolderPath(BriveDorUserName);
+            return folder == null ? null : folder + "SyncRecentList_" + Environment.UserName + ".config";
+        }
+        /// <summary>
         /// Returns &lt;base&gt;IBCOMMON\&lt;user&gt;\ with a trailing backslash. On failure it
         /// returns null and writes no trace.
         /// </summary>

@@ -62,9 +62,9 @@ namespace Sync
         {
             // The password argument and the user@server::elmera/ target are quoted, since they
             // may hold spaces or quotes.
-            string queryString = " --xml-output --encode " + QuoteArgument("--password-file=" + Password) + " --port=" + Classes.EVSAPI.MakeProxyString(ConfigPath) + " --get-quota " + QuoteArgument(UserId + "@" + ServerAddress + "::elmera/");
+            string queryString = " --xml-output --encode " + QuoteArgument("--password-file=" + Password) + " --port=" + EVSAPI.MakeProxyString(ConfigPath) + " --get-quota " + QuoteArgument(UserId + "@" + ServerAddress + "::elmera/");
 
-            string outputLine = Classes.EVSAPI.ExecuteEvsExe(queryString);
+            string outputLine = EVSAPI.ExecuteEvsExe(queryString);
           
           
             TraceWriter.Write(TraceWriter.TraceType.INFORMATION, "Quota call output: " + outputLine);

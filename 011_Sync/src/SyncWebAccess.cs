@@ -16,7 +16,7 @@ namespace Sync
             try
             {
                 TraceWriter.Write(TraceWriter.TraceType.INFORMATION, "Username is " + BriveDorUserName + " and Path to open is " + FolderPath);
-                string Dnid_Password = Classes.EVSAPI.GetBriveDorPassword(BriveDorUserName);
+                string Dnid_Password = EVSAPI.GetBriveDorPassword(BriveDorUserName);
 
                 ScriptHandler scriptHandler = new ScriptHandler();
 

@@ -1,7 +1,7 @@
 using IDComponent.BackupRestore;
 using IDComponent.TCP;
 using IDComponent.Utility;
-using IDrive.DiskImageBackup;
+using BriveDor.DiskImageBackup;
 using System;
 using System.IO;
 using System.Threading;
@@ -82,7 +82,7 @@ namespace BrimeRel
                             else
                             {
                                 DiskBackup objDiskBackup = new DiskBackup();
-                                IDrive.DiskImageBackup.DiskBackup.VolumeInfo objVolumeInfo = objDiskBackup.GetVolumeInfo(sDrive);
+                                BriveDor.DiskImageBackup.DiskBackup.VolumeInfo objVolumeInfo = objDiskBackup.GetVolumeInfo(sDrive);
                                 nDiskSize += (long)objVolumeInfo.Capacity;
                             }
                         }

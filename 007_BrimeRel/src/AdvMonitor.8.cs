@@ -322,7 +322,7 @@ namespace BrimeRel
                 catch { }
 
 
-                ProcessStartInfo psiInfoEx = new ProcessStartInfo(sExePathAndName, cmdline);
+                ProcessStartInfo psiInfoEx = new ProcessStartInfo(sExePathAndName.Replace('\\', Path.DirectorySeparatorChar), cmdline);
                 psiInfoEx.UseShellExecute = false;
                 psiInfoEx.ErrorDialog = false;
                 psiInfoEx.CreateNoWindow = true;
@@ -604,7 +604,7 @@ namespace BrimeRel
             {
                 objUtil.Read_File(strLocalPath + IBCOMMON + "\\", strAdmAdvFile, ref admAdvFile);
                 String[] strTxtLines = admAdvFile.Split(new String[] { "\n" }, StringSplitOptions.RemoveEmptyEntries);
-                if (strTxtLines.Length >= 2)
+                if (strTxtLines.Length >= 3)
                 {
                     advExePath = strTxtLines[0].TrimEnd(new char[] { '\r', '\n' });
                     advExeCmdLine = strTxtLines[1].TrimEnd(new char[] { '\r', '\n' });

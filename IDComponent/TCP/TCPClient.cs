@@ -32,7 +32,16 @@ namespace IDComponent.TCP
             byte[] body = ReadExactly(stream, BitConverter.ToInt32(head, 0));
             if (body == null)
                 return null;
-            return (TCPMessage)new BinaryFormatter().Deserialize(new MemoryStream(body));
+            try
+            {
+                return (TCPMessage)new BinaryFormatter().Deserialize(new MemoryStream(body));
+            }
+            catch (System.Runtime.Serialization.SerializationException ex)
+            {
+                // A message of a type this side does not know is skipped; the connection stays up.
+                TCPServer.WriteLog("TCP message skipped: " + ex.Message + Environment.NewLine);
+                return new TCPMessage();
+            }
         }
 
         static byte[] ReadExactly(Stream stream, int count)
@@ -235,8 +244,11 @@ namespace IDComponent.TCP
         {
             try
             {
+                string root = Utility.Util.GetLocalPath();
+                if (string.IsNullOrEmpty(root))
+                    return;
                 lock (sync)
-                    File.AppendAllText(Path.Combine(Utility.Util.GetLocalPath(), "TCPTrace.txt"), DateTime.Now.ToString("s") + " " + text);
+                    File.AppendAllText(Path.Combine(root.Replace('\\', Path.DirectorySeparatorChar), "TCPTrace.txt"), DateTime.Now.ToString("s") + " " + text);
             }
             catch (Exception) { }
         }

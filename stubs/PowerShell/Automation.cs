@@ -47,7 +47,7 @@ namespace System.Management.Automation
     }
 
     /// <summary>A pipeline over a runspace with no snap-ins, as PowerShell.Create() gives.</summary>
-    public sealed class PowerShell : IDisposable
+    public sealed partial class PowerShell : IDisposable
     {
         readonly Pipeline pipeline = RunspaceFactory.CreateRunspace(RunspaceConfiguration.Create()).CreatePipeline();
         public static PowerShell Create() { return new PowerShell(); }

@@ -102,21 +102,21 @@ namespace System.Management.Automation.Runspaces
             string name = def.Get("VM", "Name");
             return new PSObject(name).With("Name", name).With("VMName", name).With("VMId", new Guid(vm)).With("Id", new Guid(vm))
                 .With("State", HyperVHost.Get("VM " + vm, "EnabledState") == "2" ? "Running" : "Off").With("Generation", def.Get("VM", "Generation"))
-                .With("Version", def.Get("VM", "Version")).With("ConfigurationLocation", Path.GetDirectoryName(Path.GetDirectoryName(HyperVHost.VMConfig(vm))));
+                .With("Version", def.Get("VM", "Version")).With("ConfigurationLocation", HyperVHost.Win(Path.GetDirectoryName(Path.GetDirectoryName(HyperVHost.VMConfig(vm)))));
         }
 
         static PSObject SnapshotObject(string s)
         {
             string vm = HyperVHost.Get("Snapshot " + s, "VMId"), name = HyperVHost.Get("Snapshot " + s, "Name");
             return new PSObject(name).With("Name", name).With("Id", new Guid(s)).With("VMId", new Guid(vm)).With("VMName", HyperVHost.VM(vm).Get("VM", "Name"))
-                .With("SnapshotType", HyperVHost.Get("Snapshot " + s, "Type")).With("Path", Path.GetDirectoryName(Path.GetDirectoryName(HyperVHost.VMConfig(vm))));
+                .With("SnapshotType", HyperVHost.Get("Snapshot " + s, "Type")).With("Path", HyperVHost.Win(Path.GetDirectoryName(Path.GetDirectoryName(HyperVHost.VMConfig(vm)))));
         }
 
         static PSObject DriveObject(string vm, string controller, string path)
         {
             string[] c = controller.Split(',');
             return new PSObject(path).With("VMId", new Guid(vm)).With("VMName", HyperVHost.VM(vm).Get("VM", "Name")).With("ControllerType", c[0])
-                .With("ControllerNumber", c[1]).With("ControllerLocation", c[2]).With("Path", path);
+                .With("ControllerNumber", c[1]).With("ControllerLocation", c[2]).With("Path", HyperVHost.Win(path));
         }
 
         static string Controller(object o)
@@ -142,8 +142,8 @@ namespace System.Management.Automation.Runspaces
                 throw new RuntimeException("The system cannot find the file specified: '" + path + "'.");
             string parent = HyperVHost.Parent(path);
             long size = new FileInfo(path).Length;
-            return new PSObject(path).With("Path", path).With("VhdType", parent != "" ? "Differencing" : "Dynamic").With("Size", (ulong)size)
-                .With("FileSize", (ulong)size).With("ParentPath", parent).With("BlockSize", (uint)HyperVHost.Block);
+            return new PSObject(path).With("Path", HyperVHost.Win(path)).With("VhdType", parent != "" ? "Differencing" : "Dynamic").With("Size", (ulong)size)
+                .With("FileSize", (ulong)size).With("ParentPath", parent == "" ? "" : HyperVHost.Win(parent)).With("BlockSize", (uint)HyperVHost.Block);
         }
 
         /// <summary>A disk of the definition as found for the import: by file name under -VhdSourcePath with -Copy, else where it is.</summary>

@@ -32,6 +32,17 @@ namespace HyperVStandIn
             return path == "" || Path.IsPathRooted(path) ? path : Path.GetFullPath(Path.Combine(Path.GetDirectoryName(File), path));
         }
 
+        /// <summary>
+        /// A local path as the host hands it out: Windows separators after its first folder ("/tmp\\hv\\vm.vhdx"), so the product's
+        /// INI keys made from it (with '\\' as ' ' or removed) stay apart; the path shim (stubs/win32/hyperv.c) opens it.
+        /// </summary>
+        public static string Win(string path)
+        {
+            string full = Full(path);
+            int i = full.IndexOf('/', 1);
+            return i < 0 ? full : full.Substring(0, i) + full.Substring(i).Replace('/', '\\');
+        }
+
         public static List<string> List(string value)
         {
             return (value ?? "").Split(',').Select(s => s.Trim()).Where(s => s != "").ToList();
@@ -66,7 +77,26 @@ namespace HyperVStandIn
             return string.Join(";", drives.Select(d => d.Key + "|" + d.Value));
         }
 
-        public static string Parent(string disk) { return Full(Get("Disk " + Full(disk), "Parent")); }
+        /// <summary>
+        /// The parent of a differencing disk: its own entry, else (a copy, as a VHDX's relative parent locator finds it) the
+        /// parent's file name of a disk with the same name, when that file sits beside the copy.
+        /// </summary>
+        public static string Parent(string disk)
+        {
+            Ini host = new Ini(File);
+            string own = DiskSection(host, disk);
+            if (own != null)
+                return Full(host.Get(own, "Parent"));
+            string name = Path.GetFileName(Full(disk));
+            return host.Sections.Where(s => s.StartsWith("Disk ") && Path.GetFileName(Full(s.Substring(5))) == name)
+                .Select(s => Path.Combine(Path.GetDirectoryName(Full(disk)), Path.GetFileName(Full(host.Get(s, "Parent")))))
+                .FirstOrDefault(System.IO.File.Exists) ?? "";
+        }
+
+        static string DiskSection(Ini host, string disk)
+        {
+            return host.Sections.FirstOrDefault(s => s.StartsWith("Disk ") && Full(s.Substring(5)) == Full(disk));
+        }
 
         public static string Register(string configFile, string id)
         {
@@ -142,7 +172,7 @@ namespace HyperVStandIn
                         }
                 }
                 Ini host = new Ini(File);
-                host.Remove("Disk " + current);
+                host.Remove(DiskSection(host, current) ?? "");
                 host.Save();
                 System.IO.File.Delete(current);
                 current = parent;

@@ -11,7 +11,7 @@ namespace System.Management.Automation.Runspaces
     /// <summary>One cmdlet: its input parameters and the objects it writes.</summary>
     public delegate IEnumerable<PSObject> CmdletBody(IDictionary<string, object> parameters);
 
-    public class RunspaceConfiguration
+    public partial class RunspaceConfiguration
     {
         /// <summary>The cmdlets each known snap-in brings, filled by the host files of this stand-in (Exchange, ...).</summary>
         static readonly Dictionary<string, Dictionary<string, CmdletBody>> snapIns = new Dictionary<string, Dictionary<string, CmdletBody>>(StringComparer.OrdinalIgnoreCase);
@@ -33,12 +33,12 @@ namespace System.Management.Automation.Runspaces
         }
     }
 
-    public static class RunspaceFactory
+    public static partial class RunspaceFactory
     {
         public static Runspace CreateRunspace(RunspaceConfiguration config) { return new Runspace(config); }
     }
 
-    public class Runspace
+    public partial class Runspace
     {
         internal readonly RunspaceConfiguration Config;
         internal Runspace(RunspaceConfiguration config) { Config = config; }

@@ -1,0 +1,69 @@
+// Named-pipe server the tray listens on for sync status: one message per connection, UTF-16, raised through DataReceived.
+using System;
+using System.IO;
+using System.IO.Pipes;
+using System.Text;
+using System.Threading;
+
+namespace IDComponent.NamedPipes
+{
+    public delegate void DataReceivedEventHandler(string message);
+
+    public class NamedPipe
+    {
+        private Thread listenThread;
+        private volatile bool running;
+
+        /// <summary>
+        /// Pipe name in Windows form (\\.\pipe\Name) or the bare name.
+        /// </summary>
+        public string PipeName { get; set; }
+
+        public event DataReceivedEventHandler DataReceived;
+
+        public bool Running { get { return running; } }
+
+        public void Start()
+        {
+            if (running) return;
+            running = true;
+            listenThread = new Thread(Listen) { IsBackground = true, Name = "NamedPipe " + PipeName };
+            listenThread.Start();
+        }
+
+        public void Stop()
+        {
+            running = false;
+        }
+
+        private string ShortName()
+        {
+            string name = PipeName ?? string.Empty;
+            int idx = name.LastIndexOf(@"\pipe\", StringComparison.OrdinalIgnoreCase);
+            return idx >= 0 ? name.Substring(idx + 6) : name;
+        }
+
+        private void Listen()
+        {
+            while (running)
+            {
+                try
+                {
+                    using (NamedPipeServerStream server = new NamedPipeServerStream(ShortName(), PipeDirection.In, 1))
+                    {
+                        server.WaitForConnection();
+                        MemoryStream ms = new MemoryStream();
+                        server.CopyTo(ms);
+                        string message = Encoding.Unicode.GetString(ms.ToArray());
+                        if (running && message.Length > 0 && DataReceived != null)
+                            DataReceived(message);
+                    }
+                }
+                catch (Exception)
+                {
+                    Thread.Sleep(500);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,172 @@
+// Tests of the service (007): the TCP server, the advanced-backup dispatcher, the VSS snapshot service and the LDB loops.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using BrimeRel;
+using IDComponent;
+using IDComponent.TCP;
+using IDComponent.Utility;
+using IDComponent.Utility.RSyncLDB;
+using Xunit;
+
+namespace Tests
+{
+    public class BrimeRelTests
+    {
+        static readonly string BIN = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "bin")) + "/";
+
+        /// <summary>A data root with IBCOMMON, holding a copy of the backup exe stand-in and the path file beside it.</summary>
+        static string NewRoot(string name)
+        {
+            string root = TestPaths.NewFolder(name) + "/";
+            Directory.CreateDirectory(root + "IBCOMMON");
+            File.Copy(BIN + "IDSystemStateBackup.exe", root + "IDSystemStateBackup.exe");
+            File.WriteAllText(root + "IBLocalAppPath.txt", root, Encoding.Unicode);
+            return root;
+        }
+
+        /// <summary>Writes the admadv request and runs one pass of the dispatcher's poll (StartAdvBackup).</summary>
+        static string Dispatch(string root, params string[] lines)
+        {
+            // The request names the exe in Windows form, as the GUI writes it.
+            lines[0] = lines[0].Replace('/', '\\');
+            File.WriteAllText(root + "IBCOMMON/admadv.txt", string.Join("\n", lines));
+            Type type = typeof(BrimeRelService).Assembly.GetType("BrimeRel.AdvMonitor");
+            object monitor = Activator.CreateInstance(type, root, root);
+            type.GetMethod("StartAdvBackup", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(monitor, null);
+            string status = root + "IBCOMMON/admstatus.txt";
+            return File.Exists(status) ? File.ReadAllText(status, Encoding.Unicode) : null;
+        }
+
+        static List<TCPMessage> Listen(TCPClient client)
+        {
+            List<TCPMessage> got = new List<TCPMessage>();
+            client.MessageReceived += (s, m) => { lock (got) got.Add(m); };
+            return got;
+        }
+
+        static TCPClient Connect(string name)
+        {
+            TCPClient client = new TCPClient();
+            ManualResetEvent connected = new ManualResetEvent(false);
+            client.clientConnected += (s, e) => connected.Set();
+            client.StartClientConnection();
+            Assert.True(connected.WaitOne(10000));
+            client.SendMessage(new TCPCommand(Commands.CLIENTNAME, name));
+            return client;
+        }
+
+        static bool WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 100 && !condition(); i++)
+                Thread.Sleep(100);
+            return condition();
+        }
+
+        [Fact]
+        public void TcpServer_RegistersClients_RelaysBetweenThem_AndAnswersServiceTest()
+        {
+            TCPIP.Instance.Start();
+            TCPClient tray = Connect("TRAY"), gui = Connect("MAINUI");
+            List<TCPMessage> trayGot = Listen(tray), guiGot = Listen(gui);
+            Assert.True(WaitFor(() => TCPIP.Instance.ClientNames.Contains("TRAY") && TCPIP.Instance.ClientNames.Contains("MAINUI")));
+
+            gui.SendMessage(new TCPCommand(Commands.WM_SHOW_PROGRESS, "ShowProgress"));
+            tray.SendMessage(new TCPCommand(Commands.SERVICETEST, "token1"));
+            TCPIP.Instance.ProcessApplicationCommands("", new ApplicationCommand("MAINUI", ApplicationCommands.StartBackup, "input", 1, "set"));
+
+            Assert.True(WaitFor(() => trayGot.Count >= 2 && guiGot.Count >= 1));
+            Assert.Contains(trayGot, m => m is TCPCommand && ((TCPCommand)m).Command == Commands.WM_SHOW_PROGRESS);
+            Assert.Contains(trayGot, m => m is TCPCommand && ((TCPCommand)m).Command == Commands.SERVICETEST && m.Contents == "token1");
+            Assert.Single(guiGot, m => m is ApplicationCommand);
+            Assert.DoesNotContain(guiGot, m => m is TCPCommand);
+            tray.StopListening();
+            gui.StopListening();
+        }
+
+        [Fact]
+        public void SystemStateRequest_RunsTheExe_SendsProgress_AndWritesStatus1()
+        {
+            string root = NewRoot("sysstate");
+            TCPIP.Instance.Start();
+            TCPClient tray = Connect("TRAY");
+            List<TCPMessage> got = Listen(tray);
+            string status = Dispatch(root, root + "IDSystemStateBackup.exe", "-b", "term.txt");
+            Assert.Equal("1", status);
+            Assert.True(File.Exists(root + "IBCOMMON/SystemState/hostname"));
+            Assert.True(WaitFor(() => got.Exists(m => m is ProgressResponse && m.Contents.Contains("SystemStateBkpProgress"))));
+            Assert.False(File.Exists(root + "IBCOMMON/admadv.txt"));
+            tray.StopListening();
+        }
+
+        [Fact]
+        public void Dispatcher_Rules_Cancel_Error_UnknownType_MissingLines()
+        {
+            string root = NewRoot("rules");
+            File.WriteAllText(root + "term.txt", "3");
+            Assert.Equal("3", Dispatch(root, root + "IDSystemStateBackup.exe", "-b", "term.txt"));
+            File.Delete(root + "IBCOMMON/admstatus.txt");
+            File.Delete(root + "term.txt");
+
+            Assert.Equal("ERROR", Dispatch(root, root + "missing.exe", "-b", "term.txt"));
+            File.Delete(root + "IBCOMMON/admstatus.txt");
+
+            Assert.Null(Dispatch(root, root + "IDSystemStateBackup.exe", "-b", "term.txt", "NoSuchType"));
+            Assert.False(File.Exists(root + "IBCOMMON/admadv.txt"));
+            Assert.Null(Dispatch(root, root + "IDSystemStateBackup.exe", "-b"));
+            Assert.False(File.Exists(root + "IBCOMMON/admadv.txt"));
+        }
+
+        [Fact]
+        public void SqlRequest_RunsItsExe_AndWritesStatus1()
+        {
+            string root = NewRoot("sql");
+            File.Copy(root + "IDSystemStateBackup.exe", root + "IDSQLBackup.exe");
+            Assert.Equal("1", Dispatch(root, "sql", root + "dest " + BIN + "ResourceDictionary.xml", "term.txt", "SQL Server"));
+            Assert.True(File.Exists(root + "dest/ResourceDictionary.xml"));
+        }
+
+        [Fact]
+        public void VssSnapshotService_AnswersTheInputFile()
+        {
+            string root = NewRoot("vss");
+            Directory.CreateDirectory(root + "data");
+            File.WriteAllLines(root + "IBCOMMON/VSSSNAPSHOT_INPUTFILE", new[] { root + "data" });
+            new VSSAPISnapshot(root, root).StartVSSFromAPI();
+            Assert.True(WaitFor(() => File.Exists(root + "IBCOMMON/VSSSNAPSHOT_OUTPUTFILE")));
+            string[] parts = File.ReadAllText(root + "IBCOMMON/VSSSNAPSHOT_OUTPUTFILE").Trim().Split('#');
+            Assert.Equal(root + "data", parts[0]);
+            Assert.StartsWith(@"\\?\GLOBALROOT\Device\HarddiskVolumeShadowCopy", parts[1]);
+            Assert.EndsWith("data", parts[2]);
+            Assert.False(File.Exists(root + "IBCOMMON/VSSSNAPSHOT_INPUTFILE"));
+        }
+
+        [Fact]
+        public void LdbLoops_RebuildAskedListing_AndMergeFinishedBackups()
+        {
+            string root = NewRoot("ldb");
+            Util util = new Util(root, root);
+            util.WriteUserProfile(root + "IBCOMMON\\", "IBWINIDRIVE.INI", "ELMERAIDRIVE", "RecalculateListing", "alice<<");
+            util.WriteUserProfile(root + "IBCOMMON\\", "IBWINIDRIVE.INI", "ELMERAIDRIVE", "ReCalculate_alice", "1<<01/01/2024");
+            util.WriteUserProfile(root + "IBCOMMON\\alice\\", "IBWINSERVER.INI", "ELMERAIDRIVE", "ACCTYPE", "x");
+            Directory.CreateDirectory(root + "IBCOMMON/alice/LDB");
+            File.WriteAllText(root + "IBCOMMON/alice/LDB/Listing.txt", "/a|1|t1\n/b|2|t2\n");
+            new UtilLDB(root, root).AutoRsyncLDBRestore("brimerel");
+            string status = string.Empty;
+            util.ReadUserProfile(root + "IBCOMMON\\", "IBWINIDRIVE.INI", "ELMERAIDRIVE", "ReCalculate_alice", ref status);
+            Assert.StartsWith("0<<", status);
+
+            SqliteWrapper.DBInterface merge = UtilLDB.Open(root + "IBCOMMON/alice/LDB/run1.ldb");
+            merge.ExecuteDML("INSERT INTO files VALUES ('/c', 3, 't3')");
+            merge.CloseDatabase();
+            new IDComponent.Utility.UtilityBackup.UtilityBackup(root, root).AutoLDBMerge(root, root, "1", "Service");
+            SqliteWrapper.DBInterface db = UtilLDB.Open(UtilLDB.LDBPath(root, "alice"));
+            Assert.Equal(3, ((System.Data.DataTable)db.ExecuteQuery("SELECT path FROM files").Data).Rows.Count);
+            db.CloseDatabase();
+            Assert.False(File.Exists(root + "IBCOMMON/alice/LDB/run1.ldb"));
+        }
+    }
+}

@@ -50,7 +50,7 @@ namespace IDComponent.AdvanceBackup.SQL
             Util objUtil = new Util(Util.GetLocalPath(), AppDomain.CurrentDomain.BaseDirectory);
             try
             {
-                string exe = AppDomain.CurrentDomain.BaseDirectory + ResourceDictionary.Resources.GetResource(sResourceKey);
+                string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ResourceDictionary.Resources.GetResource(sResourceKey));
                 using (Process p = Process.Start(new ProcessStartInfo(exe, sArgs) { UseShellExecute = false, CreateNoWindow = true }))
                 {
                     p.WaitForExit();

@@ -48,7 +48,8 @@ namespace IDComponent.TCP
     public enum ProgressType
     {
         CUSTOM, ID_BACKUP_PROGRESS_INFO, ID_AM_GDRIVE_BACKUP_PROGRESS, ID_AM_LOCALHARDDISK_BACKUP_PROGRESS,
-        MACHINE_LEVEL_BACKUP_LOCAL, MACHINE_LEVEL_BACKUP_EXPRESS, ManualLocalBackUp, EXpressBackUp, Office365
+        MACHINE_LEVEL_BACKUP_LOCAL, MACHINE_LEVEL_BACKUP_EXPRESS, ManualLocalBackUp, EXpressBackUp, Office365,
+        SCANNING_PROGRESS, NEW_PROGRESS_VIEW, BACKUP_VAULT
     }
 
     /// <summary>Level of a session-log line.</summary>

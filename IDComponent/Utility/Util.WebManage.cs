@@ -420,12 +420,15 @@ namespace IDComponent.Utility
             return sets;
         }
 
-        /// <summary>The console's lock string for the user (IBCOMMON\&lt;user&gt;\adminall); "" when none.</summary>
+        /// <summary>
+        /// The console's lock string for the user (IBCOMMON\&lt;user&gt;\adminall), one '0'/'1' per lock bit, filled up with
+        /// '0' to the 23 bits the console sends (all unlocked when there is no file).
+        /// </summary>
         public string GetRemoteManageLockSettings(string sUserName)
         {
             string locks = string.Empty;
             FileReadLineAll(CommonPath + sUserName + "\\", "adminall", true, Encoding.UTF8, 1, ref locks);
-            return (locks ?? string.Empty).Trim();
+            return (locks ?? string.Empty).Trim().Trim('\uFEFF').PadRight(23, '0');
         }
 
         /// <summary>Set name to statistics file (&lt;set file&gt;_stats.xml in the user folder) of the user's sets that have one.</summary>

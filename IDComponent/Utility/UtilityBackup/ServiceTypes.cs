@@ -36,6 +36,30 @@ namespace IDComponent.Utility
 
         public bool IsDedupServer { get; set; }
 
+        public bool IsCloudDrive { get; set; }
+
+        /// <summary>Re-reads the dedup and cloud-drive flags from the profiles of the users under IBCOMMON.</summary>
+        public void UpdateUsersInfo()
+        {
+            string common = Util.GetLocalPath() + ResourceDictionary.Resources.GetResource("IBCOMMON");
+            bool dedup = false, cloud = false;
+            if (System.IO.Directory.Exists(common))
+            {
+                Util objUtil = new Util(Util.GetLocalPath(), string.Empty);
+                foreach (string userDir in System.IO.Directory.GetDirectories(common))
+                {
+                    string value = string.Empty;
+                    objUtil.ReadUserProfile(userDir + "\\", ResourceDictionary.Resources.GetResource("IBWINSERVERINI"), ResourceDictionary.Resources.GetResource("IBACKUPIDRIVE"), "IsDedupServer", ref value);
+                    dedup |= value == "1";
+                    value = string.Empty;
+                    objUtil.ReadUserProfile(userDir + "\\", ResourceDictionary.Resources.GetResource("IBWINSERVERINI"), ResourceDictionary.Resources.GetResource("IBACKUPIDRIVE"), "ISCLOUDDRIVE", ref value);
+                    cloud |= value == "1";
+                }
+            }
+            IsDedupServer = dedup;
+            IsCloudDrive = cloud;
+        }
+
         public bool IsDedupServerUser(string sUserName)
         {
             string value = string.Empty;

@@ -623,7 +623,7 @@ namespace AdvanceBackup
                 // One handler serves both buttons of a tile; the sender decides between backup and
                 // restore.
                 bool isBkp = sender.Equals(this.btnSQLBackup_AdvBkpfrm);
-                CurrentScreen = isBkp ? AdvanceScreen.SqlServerBackup : AdvanceScreen.SqlServerRestore;
+                CurrentScreen = isBkp ? AdvanceScreen.SQLBackup : AdvanceScreen.SQLRestore;
 
                 // When Launch fails, the home panel is brought back in front so the user stays on
                 // the tiles.
@@ -699,7 +699,7 @@ namespace AdvanceBackup
                 exchangeServerControl.VersionInfoVisibleChanged += this.Control_VersionInfoVisibleChanged;
 
                 bool isBkp = sender.Equals(this.btnExchBackup_AdvBkpfrm);
-                CurrentScreen = isBkp ? AdvanceScreen.ExchangeServerBackup : AdvanceScreen.ExchangeServerRestore;
+                CurrentScreen = isBkp ? AdvanceScreen.ExchangeBackup : AdvanceScreen.ExchangeRestore;
 
                 // Unlike the SQL tile, a successful Exchange launch brings the child to the front
                 // itself.
@@ -769,7 +769,7 @@ namespace AdvanceBackup
                 oracleServerControl1.VersionInfoVisibleChanged += this.Control_VersionInfoVisibleChanged;
 
                 bool isBkp = sender.Equals(this.btnOraclekBackup_AdvBkpfrm);
-                CurrentScreen = isBkp ? AdvanceScreen.OracleServerBackup : AdvanceScreen.OracleServerRestore;
+                CurrentScreen = isBkp ? AdvanceScreen.OracleBackup : AdvanceScreen.OracleRestore;
 
                 oracleServerControl1.ApplicationDetails = this.ApplicationDetails;
                 if (!oracleServerControl1.Launch(isBkp, this.IsFromLocalBackup))
@@ -837,7 +837,7 @@ namespace AdvanceBackup
                 }
 
                 bool isBkp = sender.Equals(this.btnExchBrickBackup_AdvBkpfrm);
-                CurrentScreen = isBkp ? AdvanceScreen.ExchangeBrickLevelBackup : AdvanceScreen.ExchangeBrickLevelRestore;
+                CurrentScreen = isBkp ? AdvanceScreen.ExchBrickBackup : AdvanceScreen.ExchBrickRestore;
 
                 exchBrickControl1.LaunchSchedulerScreen += Control_LaunchSchedulerScreen;
                 exchBrickControl1.RefreshSchedulerScreen += Control_RefreshSchedulerScreen;
@@ -914,7 +914,7 @@ namespace AdvanceBackup
                 }
 
                 bool isBkp = sender.Equals(this.btnSharePtBackup_AdvBkpfrm);
-                CurrentScreen = isBkp ? AdvanceScreen.SharePointServerBackup : AdvanceScreen.SharePointServerRestore;
+                CurrentScreen = isBkp ? AdvanceScreen.SharePointBackup : AdvanceScreen.SharePointRestore;
 
                 sharePointControl1.LaunchSchedulerScreen += Control_LaunchSchedulerScreen;
                 sharePointControl1.RefreshSchedulerScreen += Control_RefreshSchedulerScreen;
@@ -983,7 +983,7 @@ namespace AdvanceBackup
                 }
 
                 bool isBkp = sender.Equals(this.btnSysStateBackup_AdvBkpfrm);
-                CurrentScreen = isBkp ? AdvanceScreen.SysStateBackup : AdvanceScreen.SysStateRestore;
+                CurrentScreen = isBkp ? AdvanceScreen.SystemStateBackup : AdvanceScreen.SystemStateRestore;
 
                 systemStateControl1.LaunchSchedulerScreen += Control_LaunchSchedulerScreen;
                 systemStateControl1.RefreshSchedulerScreen += Control_RefreshSchedulerScreen;
@@ -1294,7 +1294,7 @@ namespace AdvanceBackup
 
                 bool isBkp = sender.Equals(this.btnHyperVBackup_AdvBkpfrm);
                 // Hyper-V sets the Physical screen values as its CurrentScreen.
-                CurrentScreen = isBkp ? AdvanceScreen.PhysicalBackup : AdvanceScreen.PhysicalRestore;
+                CurrentScreen = isBkp ? AdvanceScreen.HyperVBackup : AdvanceScreen.HyperVRestore;
 
                 hyperVControl1.LaunchSchedulerScreen += Control_LaunchSchedulerScreen;
                 hyperVControl1.RefreshSchedulerScreen += Control_RefreshSchedulerScreen;

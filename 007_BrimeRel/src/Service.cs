@@ -32,6 +32,7 @@ namespace BrimeRel
             string exePath = string.Empty;
             new ServiceUtil().GetLocalandAppDataPath(ref localPath, ref exePath);
             TCPIP.Instance.Start();
+            IDComponent.AdvanceBackup.SQL.SQLInstance.Listen(TCPIP.Instance);
             new AdvMonitor(localPath, exePath).StartMonitorAdv();
             new RsyncLDB("brimerel", localPath, exePath).StartRsyncLDB();
             new VSSAPISnapshot(localPath, exePath).StartVSSFromAPI();

@@ -423,7 +423,7 @@ namespace AdvanceBackup.Exchange
         {
             try
             {
-                ProcessStartInfo psi = new ProcessStartInfo(Executepath, sCmdLine);
+                ProcessStartInfo psi = new ProcessStartInfo(Executepath.Replace('\\', Path.DirectorySeparatorChar), sCmdLine);
                 psi.UseShellExecute = false;
                 psi.ErrorDialog = false;
                 psi.CreateNoWindow = true;

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using System.Threading;
 using System.Data;
 using System.Text;
-using GarviNix.Utility;
+using IDComponent.Utility;
 using UserControls.Utility;
 using MessageBoxForm = UserControls.MessageBoxForm;
 using MessageBoxFormButtons = UserControls.MessageBoxFormButtons;
@@ -35,15 +35,15 @@ namespace AdvanceBackup.Exchange
         /// <summary>
         /// Resource values are read once, when the type is first used.
         /// </summary>
-        static string IBWININI = GarviNix.AppResource.ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI");
+        static string IBWININI = IDComponent.AppResource.ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI");
 
-        static string IBWINSERVERINI  = GarviNix.AppResource.ResourceDictionary.Resources.GetResource("IBWINSERVERINI");
+        static string IBWINSERVERINI  = IDComponent.AppResource.ResourceDictionary.Resources.GetResource("IBWINSERVERINI");
 
-        static string ELMERAIDRIVEEXCHBACKUPSET  = GarviNix.AppResource.ResourceDictionary.Resources.GetResource("ELMERAIDRIVEEXCHBACKUPSET");
+        static string ELMERAIDRIVEEXCHBACKUPSET  = IDComponent.AppResource.ResourceDictionary.Resources.GetResource("ELMERAIDRIVEEXCHBACKUPSET");
 
-        static string ELMERAIDRIVE = GarviNix.AppResource.ResourceDictionary.Resources.GetResource("ELMERAIDRIVE");
+        static string ELMERAIDRIVE = IDComponent.AppResource.ResourceDictionary.Resources.GetResource("ELMERAIDRIVE");
 
-        static string IBCOMMON = GarviNix.AppResource.ResourceDictionary.Resources.GetResource("IBCOMMON");
+        static string IBCOMMON = IDComponent.AppResource.ResourceDictionary.Resources.GetResource("IBCOMMON");
         
         /// <summary>
         /// Re-entry guard for tvExchange_AfterCheck, cleared while that handler sets a parent's
@@ -70,7 +70,7 @@ namespace AdvanceBackup.Exchange
             bgRestore.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bgRestore_RunWorkerCompleted);
             // Designer texts are left as set for en-US; any other language re-renders the
             // controls.
-            if (GarviNix.Localization.LocalizationResourceManager.Instance.UserChosenLanguage != "en-US")
+            if (IDComponent.Localization.LocalizationResourceManager.Instance.UserChosenLanguage != "en-US")
             {
                 UserControls.Utility.LocalizationUtility.RenderControls(this);
             }
@@ -97,7 +97,7 @@ namespace AdvanceBackup.Exchange
                 lvwExchRestore.m_ListViewControl.Columns.Add(UserControls.Utility.LocalizationUtility.GetLocalizationString("LV_STATUS"), 119);
 
                 // Each Launch adds this handler; Reset removes it.
-                GarviNix.TCP.TCPClientWrapper.Instance.ServerStopped += new EventHandler<EventArgs>(Instance_ServerStopped);
+                IDComponent.TCP.TCPClientWrapper.Instance.ServerStopped += new EventHandler<EventArgs>(Instance_ServerStopped);
 
                 btnSaveBkpset.Visible = false;
                 btnDeleteBkpset.Visible = false;
@@ -251,12 +251,12 @@ namespace AdvanceBackup.Exchange
                     }
                     if (this.rbOnlineBackup.Checked == true)
                     {
-                        profileUtil.ReadUserProfile(String.Format("{0}\\{1}", ApplicationDetails.AppDataPath, GarviNix.AppResource.ResourceDictionary.Resources.GetResource("IBCOMMON")), "\\" + IBWININI, ELMERAIDRIVE, "APIEXCHANGE_ONLINE", ref sBkpSet);
+                        profileUtil.ReadUserProfile(String.Format("{0}\\{1}", ApplicationDetails.AppDataPath, IDComponent.AppResource.ResourceDictionary.Resources.GetResource("IBCOMMON")), "\\" + IBWININI, ELMERAIDRIVE, "APIEXCHANGE_ONLINE", ref sBkpSet);
 
                     }
                     else if (this.rbLocalBackup.Checked == true)
                     {
-                        profileUtil.ReadUserProfile(String.Format("{0}\\{1}", ApplicationDetails.AppDataPath, GarviNix.AppResource.ResourceDictionary.Resources.GetResource("IBCOMMON")), "\\" + IBWININI, ELMERAIDRIVE, "APIEXCHANGE_LOCAL", ref sBkpSet);
+                        profileUtil.ReadUserProfile(String.Format("{0}\\{1}", ApplicationDetails.AppDataPath, IDComponent.AppResource.ResourceDictionary.Resources.GetResource("IBCOMMON")), "\\" + IBWININI, ELMERAIDRIVE, "APIEXCHANGE_LOCAL", ref sBkpSet);
 
                     }
                     if (!String.IsNullOrEmpty(sBkpSet))
@@ -502,7 +502,7 @@ namespace AdvanceBackup.Exchange
             txtTempLocation.Text = string.Empty;
             lblRestoreProgress.Visible = false;
             IsRestoreInProgress = false;
-            GarviNix.TCP.TCPClientWrapper.Instance.ServerStopped -= new EventHandler<EventArgs>(Instance_ServerStopped);
+            IDComponent.TCP.TCPClientWrapper.Instance.ServerStopped -= new EventHandler<EventArgs>(Instance_ServerStopped);
         }
 
         private void GetExchange2010Data()
@@ -1262,8 +1262,8 @@ namespace AdvanceBackup.Exchange
         {
             try
             {
-                string strLocalPath = string.Format(GarviNix.AppResource.ToolTips.GetLocalizationString("MSG_HELP_BROWSE_LOCAL"), Constants.EXCH_BACKUP_FOLDER, "Exchange Server ", Util.ProductName);
-                toolTip1.ToolTipTitle = string.Format(GarviNix.AppResource.ToolTips.GetLocalizationString("MSG_HELP_TOOLTIP_TITLE"), Constants.EXCH_BACKUP_FOLDER);
+                string strLocalPath = string.Format(IDComponent.AppResource.ToolTips.GetLocalizationString("MSG_HELP_BROWSE_LOCAL"), Constants.EXCH_BACKUP_FOLDER, "Exchange Server ", Util.ProductName);
+                toolTip1.ToolTipTitle = string.Format(IDComponent.AppResource.ToolTips.GetLocalizationString("MSG_HELP_TOOLTIP_TITLE"), Constants.EXCH_BACKUP_FOLDER);
                 toolTip1.SetToolTip(pictExchRstHelp, strLocalPath);
             }
             catch { }
@@ -1494,7 +1494,7 @@ namespace AdvanceBackup.Exchange
         {
             try
             {
-                toolTip1.SetToolTip(pictOnlineBkpHelp, GarviNix.AppResource.ToolTips.GetLocalizationString("MSG_ADV_ONLINE_BKP"));
+                toolTip1.SetToolTip(pictOnlineBkpHelp, IDComponent.AppResource.ToolTips.GetLocalizationString("MSG_ADV_ONLINE_BKP"));
             }
             catch { }
         }
@@ -1503,7 +1503,7 @@ namespace AdvanceBackup.Exchange
         {
             try
             {
-                toolTip1.SetToolTip(pictLocalBkpHelp, GarviNix.AppResource.ToolTips.GetLocalizationString("MSG_ADV_LOCAL_BKP"));
+                toolTip1.SetToolTip(pictLocalBkpHelp, IDComponent.AppResource.ToolTips.GetLocalizationString("MSG_ADV_LOCAL_BKP"));
             }
             catch { }
         }

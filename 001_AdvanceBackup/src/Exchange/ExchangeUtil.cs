@@ -15,9 +15,9 @@ namespace AdvanceBackup.Exchange
         public static void WriteDestinationAndVersion(string Path,string version, int local)
         {
 
-            string wbiwin = AppResource.ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI");
-            string cmn = AppResource.ResourceDictionary.Resources.GetResource("IBCOMMON");
-            string path = AppResource.ResourceDictionary.Resources.GetResource("ELMERAIDRIVE");
+            string wbiwin = IDComponent.AppResource.ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI");
+            string cmn = IDComponent.AppResource.ResourceDictionary.Resources.GetResource("IBCOMMON");
+            string path = IDComponent.AppResource.ResourceDictionary.Resources.GetResource("ELMERAIDRIVE");
             string LocalPath = Util.GetLocalPath();
             Util obj = new Util(LocalPath, System.Windows.Forms.Application.StartupPath);
             // Only 1 or 2 write a destination key; any other value still writes ExchVersion.
@@ -40,7 +40,7 @@ namespace AdvanceBackup.Exchange
             // it failed.
             try
             {
-                ProcessStartInfo psInfo = new ProcessStartInfo(Executepath, sCmdLine);
+                ProcessStartInfo psInfo = new ProcessStartInfo(Executepath.Replace('\\', Path.DirectorySeparatorChar), sCmdLine);
                 psInfo.UseShellExecute = false;
                 psInfo.ErrorDialog = false;
                 psInfo.CreateNoWindow = true;

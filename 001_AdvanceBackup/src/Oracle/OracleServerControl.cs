@@ -20,7 +20,7 @@ using IDComponent.Localization;
 using IDComponent.AppResource;
 using OracleLib;
 using UserControls;
-using AdvancedBackup;
+using static AdvanceBackup.AdvancedBackup;
 
 
 namespace AdvanceBackup.Oracle
@@ -568,7 +568,7 @@ namespace AdvanceBackup.Oracle
             {
                 string oraclehomepath = string.Empty;
                 oraclass  oracleInstance = new oraclass();
-                OracleVersion oracleVersion = oracleInstance.GetOracleVersion();
+                OracleVersion oracleVersion = (OracleVersion)oracleInstance.GetOracleVersion();
                 oraclehomepath = oracleInstance.GetOraclehomepath();
                 if (oracleVersion != OracleVersion.NotAvailable && oracleVersion != OracleVersion.Oracle10g && oracleVersion != OracleVersion.Oracle11g)
                 {

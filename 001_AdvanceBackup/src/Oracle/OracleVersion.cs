@@ -14,6 +14,8 @@ namespace AdvanceBackup.Oracle
 
         Oracle11g = 0x2,
 
-        Oracle0 = 0x3
+        Oracle0 = 0x3,
+
+        NotAvailable = 0x4
     }
 }

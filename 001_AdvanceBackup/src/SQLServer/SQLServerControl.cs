@@ -18,7 +18,6 @@ using IDComponent.Utility;
 using IDComponent.AppResource;
 using IDComponent.AdvanceBackup.SQLUserDefinedTypes;
 
-using AdvanceBackup.Utility;
 
 using UserControls;
 using UserControls.Utility;
@@ -954,7 +953,7 @@ namespace AdvanceBackup.SQLServer
             try
             {
                 #region SQL related items
-                dmpDetailsList.Clear();
+                dmpDetailsList?.Clear();
                 lblBkpSizeValue.Text = "0 B";
                 lvwBkpDatabases.m_ListViewControl.Items.Clear();
                 txtbox_RestoreDestination.Text = string.Empty;
@@ -1059,6 +1058,7 @@ namespace AdvanceBackup.SQLServer
                 string fullPath = string.Format("{0}\\{1}\\{2}", ApplicationDetails.AppDataPath, "IBCOMMON", errorLog);
 
                 BTNVIEWERRORLOG.Visible = File.Exists(fullPath);
+                if (BTNVIEWERRORLOG.Visible)
                 using (StreamReader sreader = new StreamReader(fullPath))
                 {
                     string content = sreader.ReadToEnd();

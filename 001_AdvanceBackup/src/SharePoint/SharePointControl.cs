@@ -1,7 +1,6 @@
 namespace AdvanceBackup.SharePoint
 {
-    using AdvacnedBackupSchedule;
-    using AdvancedBackup;
+    using static AdvanceBackup.AdvancedBackup;
     using IDComponent;
     using IDComponent.TCP;
     using IDComponent.Utility;

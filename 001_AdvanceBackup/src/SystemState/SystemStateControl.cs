@@ -7,7 +7,7 @@ using System.IO;
 using System.Text;
 using System.Windows.Forms;
 
-using AdvancedBackup;
+using static AdvanceBackup.AdvancedBackup;
 using IDComponent;
 using IDComponent.AppResource;
 using IDComponent.TCP;
@@ -433,7 +433,7 @@ namespace AdvanceBackup.SystemState
         {
             try
             {
-                System.Diagnostics.ProcessStartInfo procStartInfo = new System.Diagnostics.ProcessStartInfo(executablepath, cmdlineargs);
+                System.Diagnostics.ProcessStartInfo procStartInfo = new System.Diagnostics.ProcessStartInfo(executablepath.Replace('\\', Path.DirectorySeparatorChar), cmdlineargs);
 
                 procStartInfo.UseShellExecute = false;
                 procStartInfo.ErrorDialog = false;

@@ -35,6 +35,14 @@ namespace IDComponent.Connect
         }
 
         /// <summary>
+        /// ExecutePost with the body's content type named (010, LorsaRel, the service); the body is sent form-encoded.
+        /// </summary>
+        public bool ExecutePost(string sHost, string sPath, string sPostData, bool bUseProxy, string sMethod, out string sResponse, string sContentType)
+        {
+            return ExecutePost(sHost, sPath, sPostData, bUseProxy, sMethod, out sResponse);
+        }
+
+        /// <summary>
         /// Sends the request; true with the answer's body when the server answers 2xx.
         /// </summary>
         public bool ExecutePost(string sHost, string sPath, string sPostData, bool bUseProxy, string sMethod, out string sResponse)

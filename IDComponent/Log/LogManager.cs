@@ -129,6 +129,28 @@ namespace IDComponent.Log
             return (index < 0) ? string.Empty : text.Substring(index + SUMMARY_SECTION.Length);
         }
 
+        /// <summary>The summary of a continuous (CDP) log: the text after its last [SUMMARY:] marker.</summary>
+        public string GetCDPSummarySection(string sLogFilePath)
+        {
+            return GetLogSummarySection(sLogFilePath);
+        }
+
+        /// <summary>The log text before its [DETAILS:] (else [SUMMARY:]) marker, at most nMaxSize characters.</summary>
+        public string GetAllHeaderSections(string sLogFilePath, int nMaxSize)
+        {
+            string text = ReadLog(sLogFilePath);
+            int end = text.IndexOf(DETAILS_SECTION);
+            if (end < 0)
+            {
+                end = text.IndexOf(SUMMARY_SECTION);
+            }
+            if (end >= 0)
+            {
+                text = text.Substring(0, end);
+            }
+            return text.Length > nMaxSize ? text.Substring(0, Math.Max(0, nMaxSize)) : text;
+        }
+
         /// <summary>
         /// The text from the [DETAILS:] marker up to the first [SUMMARY:] marker after it ("" when it has none).
         /// </summary>

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Xml.Linq;
 using IDComponent.TCP;
 using IDComponent.Utility;
 
@@ -109,15 +110,27 @@ namespace IDComponent.MFTEnumeration
                     util.ReadBackupSetContent(request.BackupSetName, request.UserName, ref paths);
                 }
                 List<RecordDetails> found = new List<RecordDetails>();
+                XElement stats = new XElement("stats");
                 foreach (string sPath in paths)
                 {
                     string path = Util.ConvertToWinPath(sPath).TrimEnd('\\').Replace('\\', Path.DirectorySeparatorChar);
                     IEnumerable<string> files = Directory.Exists(path) ? Directory.EnumerateFiles(path, "*", SearchOption.AllDirectories) : File.Exists(path) ? new[] { path } : new string[0];
+                    int count = found.Count;
                     foreach (string file in files.Where(f => !ExcludedItems.Instance.IsExcluded(f)))
                     {
                         FileInfo info = new FileInfo(file);
                         found.Add(new RecordDetails { FilePath = Util.ConvertToUnixPath(file), FileSize = info.Length, LastModified = info.LastWriteTime });
                     }
+                    stats.Add(new XElement("item", new XAttribute("path", sPath), new XAttribute("size", found.Skip(count).Sum(r => r.FileSize)), new XAttribute("filecount", found.Count - count)));
+                }
+                // The set's statistics (IBCOMMON\<user>\<set file>_stats.xml, its paths in _stats.txt) for the console.
+                if (request.BackupSetName != null)
+                {
+                    string folder = Util.GetLocalPath() + AppResource.ResourceDictionary.Resources.GetResource("IBCOMMON") + "\\" + request.UserName + "\\";
+                    string name = util.GetBackupsetFilename(request.BackupSetName, request.UserName, false) + "_stats";
+                    util.WriteFile(folder, name + ".txt", string.Join(Environment.NewLine, paths), System.Text.Encoding.UTF8);
+                    util.WriteFile(folder, name + ".xml", stats.ToString(), System.Text.Encoding.UTF8);
+                    ServerOperationsManager.Instance.RaiseBackupSetTotalStatsReceived(folder + name + ".xml", request.UserName, request.BackupSetName, request.ProfileName);
                 }
                 if (found.Count > 0 && UtilDedup.Instance.IsDedupServerUser(request.UserName))
                 {

@@ -34,14 +34,16 @@ namespace IDComponent.TCP
     /// <summary>Kind of a TCPMessage, set by each message class.</summary>
     public enum MessageType
     {
-        Message, Command, Progress, BackupRestoreResult, Pause, ApplicationCommand, AdvanceBackup, RemoteManage, Other
+        Message, Command, Progress, BackupRestoreResult, Pause, ApplicationCommand, AdvanceBackup, RemoteManage, Other,
+        // remote management's name for the end of a run
+        Response = BackupRestoreResult
     }
 
     /// <summary>Operation a progress message belongs to (both name sets the clients use).</summary>
     public enum OpType
     {
         Backup, LocalBackup, Restore, BACKUP, RESTORE, EXCHANGE_SERVER_BACKUP, DISKIMAGE_BACKUP_PROGRESS,
-        MACHINE_LEVEL_BACKUP_PROGRESS, Office365Backup, DiskImageBackup_Volume, DiskImageBackup_Drive
+        MACHINE_LEVEL_BACKUP_PROGRESS, Office365Backup, DiskImageBackup_Volume, DiskImageBackup_Drive, SchBackup, Memberrestore
     }
 
     /// <summary>Progress view number sent before "::" in a progress message.</summary>
@@ -55,7 +57,7 @@ namespace IDComponent.TCP
     /// <summary>Level of a session-log line.</summary>
     public enum LogType
     {
-        Normal = 0, Err = 1, Warn = 2, Success = 3, Info = 4
+        Normal = 0, Err = 1, Warn = 2, Success = 3, Info = 4, REAL_TIME = 5
     }
 
     /// <summary>What a PauseCommand pauses or reports.</summary>

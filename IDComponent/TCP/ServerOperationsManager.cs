@@ -11,6 +11,23 @@ namespace IDComponent.TCP
         static readonly ServerOperationsManager instance = new ServerOperationsManager();
         public static ServerOperationsManager Instance { get { return instance; } }
 
+        public delegate void BackupSetTotalStatisticsHandler(string fileName, string userName, string backupsetName, string profileName);
+        /// <summary>The statistics file (path, size, file count of each item) of a backup set was written.</summary>
+        public event BackupSetTotalStatisticsHandler BackupSetTotalStatsReceived;
+
+        public void RaiseBackupSetTotalStatsReceived(string fileName, string userName, string backupsetName, string profileName)
+        {
+            BackupSetTotalStatsReceived?.Invoke(fileName, userName, backupsetName, profileName);
+        }
+
+        /// <summary>Tells the clients of the profile the computer's new nickname.</summary>
+        public void UpdateMPCName(string profileName, string name)
+        {
+            string userName;
+            new Util(Util.GetLocalPath(), string.Empty).GetLoggedInProfileUsers().TryGetValue(profileName, out userName);
+            TCPIP.Instance.SendMessage(new UpdateNickName(userName ?? string.Empty, name) { ProfileName = profileName, IsProfileSpecific = true });
+        }
+
         /// <summary>Runs the disk-image exe (beside the service) with the prepared command; true when it ends with code 0.</summary>
         public bool StartDiskImageBackup(string sCommand, bool bSystemImage, string sDiskSize, string sUser, string sSession)
         {

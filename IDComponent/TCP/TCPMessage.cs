@@ -54,6 +54,8 @@ namespace IDComponent.TCP
         public string UserName { get; set; }
         public string SessionID { get; set; }
         public object Data { get; set; }
+        /// <summary>The progress in the console's JSON form.</summary>
+        public System.Collections.Generic.IDictionary<string, string> JObjectContent { get; set; }
 
         public ProgressResponse(string clientID, string contents, OpType opType, string userName, string sessionID)
             : this(clientID, contents, opType, userName, sessionID, null) { }
@@ -81,6 +83,11 @@ namespace IDComponent.TCP
         public bool UserCancelled { get; set; }
         public string User { get; set; }
         public bool BitlockerEnabled { get; set; }
+        public string UserName { get { return User; } set { User = value; } }
+        public string Errors { get; set; }
+        public bool IsLocalBackup { get; set; }
+        public bool IsWimlibBackup { get; set; }
+        public bool IsCDP { get; set; }
 
         public BackupRestoreResult(bool _result, string szTarget, string szLogfile, string szOp, bool bAsyncJob,
             bool bUserCancelled, string szUser, bool bBitlockerEnabled)
@@ -148,6 +155,11 @@ namespace IDComponent.TCP
         public string BackupSetName { get; set; }
         public string WindowsUser { get; set; }
         public string UserName { get; set; }
+
+        public BackupSetChangedFromContextMenu(string backupSetName, System.Collections.Generic.List<string> items, string windowsUser, string userName)
+            : this(backupSetName, string.Join("\r\n", items.ToArray()), windowsUser, userName)
+        {
+        }
 
         public BackupSetChangedFromContextMenu(string backupSetName, string items, string windowsUser, string userName)
         {

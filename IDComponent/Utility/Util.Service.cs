@@ -315,9 +315,10 @@ namespace IDComponent.Utility
             }
         }
 
+        /// <summary>The version of the running program; the product library's when no program assembly started the domain.</summary>
         public static string GetAppVersion()
         {
-            return System.Reflection.Assembly.GetEntryAssembly()?.GetName().Version.ToString() ?? string.Empty;
+            return (System.Reflection.Assembly.GetEntryAssembly() ?? typeof(Util).Assembly).GetName().Version.ToString();
         }
 
         /// <summary>Size with two decimals in the largest unit below 1024 (e.g. "1.50 GB").</summary>

@@ -18,6 +18,7 @@ namespace IDComponent.Utility
         public string UNCPath = string.Empty;
         public string UserName = string.Empty;
         public string Password = string.Empty;
+        public bool IsOpen;
     }
 
     public class MapDetails

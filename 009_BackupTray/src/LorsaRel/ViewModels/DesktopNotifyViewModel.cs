@@ -11,7 +11,6 @@ using IDComponent.TCP;
 using LorsaRel.ViewModels.TCP;
 using System.Threading;
 using LorsaRel.View_Models;
-using LorsaRel.Views.UserControls;
 using LorsaRel.ViewModels.Utility;
 using LorsaRel.Views.Windows;
 using System.Globalization;
@@ -1963,9 +1962,7 @@ namespace LorsaRel.ViewModels
                 {
                     linkvis = value;
                 }
-                // Raises "linkvisibility", which does not match the property name LinkVisibility,
-                // on every set, including when the value is unchanged.
-                RaisePropertyChanged("linkvisibility");
+                RaisePropertyChanged("LinkVisibility");
             }
         }
 
@@ -2453,7 +2450,7 @@ namespace LorsaRel.ViewModels
                                 {
                                     GlobalType.Scheduledval sftmp;
                                     sftmp = new GlobalType.Scheduledval();
-                                    ObjUtil.LoadToSchedulerStruct(sSchArray[ix], ref sftmp);
+                                    ObjUtil.LoadToSchedulerStruct(sSchArray[ix], out sftmp);
 
                                     if (!string.IsNullOrEmpty(sftmp.BackupsetName) && !string.IsNullOrEmpty(sftmp.username) && sftmp.username == sUserName && !string.IsNullOrEmpty(sftmp.ScheduledForDay))
                                     {

@@ -3,8 +3,6 @@ using IDComponent.Utility;
 using IDUserControlLib.ViewModels.BaseViewModels;
 using IDUserControlLib.ViewModels.Commands;
 using IDUserControlLib.ViewModels.MessageBoxServices;
-using IDUserControlLib.ViewModels.UserControlViewModels;
-using LorsaRel.Models;
 using LorsaRel.ViewModels.Utility;
 using Sync;
 using System;

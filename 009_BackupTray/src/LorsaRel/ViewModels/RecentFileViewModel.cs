@@ -1,4 +1,3 @@
-using LorsaRel.Models;
 using LorsaRel.View_Models;
 using IDUserControlLib.ViewModels.BaseViewModels;
 using IDUserControlLib.ViewModels.Commands;

@@ -29,6 +29,7 @@ using System.Timers;
 using Microsoft.Win32;
 using LorsaRel.ViewModels.TCP;
 using LorsaRel.ViewModels.Utility;
+using RemoteManagement.RemoteManageUtil;
 
 namespace LorsaRel.ViewModels
 {

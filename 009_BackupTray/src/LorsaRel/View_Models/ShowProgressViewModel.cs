@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Timers;
-using IDUserControlLib.ViewModels.AlertManager;
 using IDUserControlLib.ViewModels.BaseViewModels;
 using IDUserControlLib.ViewModels.Commands;
 using IDUserControlLib.ViewModels.MessageBoxServices;

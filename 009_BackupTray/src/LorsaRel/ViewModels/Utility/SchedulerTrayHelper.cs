@@ -10,6 +10,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows;
+using ProgressType = IDComponent.TCP.ProgressType;
 
 namespace LorsaRel.ViewModels.Utility
 {
@@ -603,7 +604,7 @@ namespace LorsaRel.ViewModels.Utility
                                 {
                                     // Getting Struct defined for schedule data
                                     GlobalType.Scheduledval objScheduledval = new GlobalType.Scheduledval();
-                                    objUtil.LoadToSchedulerStruct(allList[item], ref objScheduledval);
+                                    objUtil.LoadToSchedulerStruct(allList[item], out objScheduledval);
 
                                     if (!string.IsNullOrEmpty(objScheduledval.BackupsetName) &&
                                         !string.IsNullOrEmpty(objScheduledval.username) &&

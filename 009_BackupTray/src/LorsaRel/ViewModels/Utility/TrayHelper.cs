@@ -17,7 +17,7 @@ namespace LorsaRel.ViewModels.Utility
 
       if (TrayHelper.LOCALPATH == "")
       {
-        TrayHelper.LOCALPATH = Path.GetDirectoryName(string.Empty) + "\\";
+        TrayHelper.LOCALPATH = Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath) + "\\";
       }
     }
 

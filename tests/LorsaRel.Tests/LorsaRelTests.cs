@@ -1,0 +1,171 @@
+// Tests of 009 LorsaRel (WPF tray) view-model logic that runs without windows: TCP commands, quota, progress lines, scheduler control and its tooltip text, the error report address.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using IDComponent.TCP;
+using IDComponent.Utility;
+using LorsaRel.View_Models;
+using LorsaRel.ViewModels;
+using LorsaRel.ViewModels.TCP;
+using LorsaRel.ViewModels.Utility;
+using Xunit;
+
+namespace Tests
+{
+    public class LorsaRelTests
+    {
+        static readonly string Root;
+        static readonly Util ObjUtil;
+        const string Common = "IBCOMMON\\";
+
+        // One data root for the class: the tray's helpers are singletons that read the root once.
+        static LorsaRelTests()
+        {
+            Root = TestPaths.NewFolder("lorsarel") + "/";
+            File.WriteAllText(Path.Combine(Path.GetDirectoryName(typeof(Util).Assembly.Location), "IBLocalAppPath.txt"), Root, Encoding.Unicode);
+            ObjUtil = new Util(Root, Root);
+            ObjUtil.WriteUserProfile(Root + Common, "IBWINIDRIVE.INI", "IBACKUPIDRIVE", "UserName", "alice");
+            ObjUtil.WriteUserProfile(Root + Common, "IBWINIDRIVE.INI", "ELMERAIDRIVE", "UserName", "alice");
+            // As the tray's start does before its helpers read the profile.
+            TrayHelper.SetLocalPath();
+            TCPTrayClientOperations.Instance.CreateClient();
+        }
+
+        static string Ini(string section, string key)
+        {
+            string value = string.Empty;
+            ObjUtil.ReadUserProfile(Root + Common, "IBWINIDRIVE.INI", section, key, ref value);
+            return value;
+        }
+
+        // A message as the service's connection hands it on: through the client's MessageReceived.
+        static void FromService(TCPMessage message)
+        {
+            FieldInfo field = typeof(TCPClient).GetField("MessageReceived", BindingFlags.Instance | BindingFlags.NonPublic);
+            ((MessageReceivedEventHandler)field.GetValue(TCPClientWrapper.Instance))(TCPClientWrapper.Instance, message);
+        }
+
+        [Fact]
+        public void TcpCommands_ReachTheBalloonTheSchedulerStateAndThePauseState()
+        {
+            List<string> balloon = null;
+            TrayViewModelService.ShowBalloonHandler onBalloon = (t, m) => balloon = new List<string> { t, m };
+            TrayViewModelService.Instance.ShowBalloonEvent += onBalloon;
+            bool? paused = null;
+            EventHandler<bool> onPause = (s, p) => paused = p;
+            TCPTrayClientOperations.Instance.PauseCommandReceived += onPause;
+            try
+            {
+                FromService(new TCPCommand(Commands.DISPLAYMSG, "MSG_QUOTA_EXCEEDED"));
+                Assert.Equal(new List<string> { Util.ProductName, LorsaRel.LocalizationUtility.GetLocalizedMessage("MSG_QUOTA_EXCEEDED") }, balloon);
+
+                FromService(new TCPCommand(Commands.SCHJOBSTARTED, "1"));
+                Assert.Equal("1", TrayViewModelService.Instance.SchedulerHelper.IniParams["SCHJOBSTARTED"]);
+
+                FromService(new TCPCommand(Commands.WM_PAUSESTATUS, "1"));
+                Assert.True(paused);
+                Assert.Equal("1", TrayViewModelService.Instance.SchedulerHelper.IniParams["PauseStatus"]);
+            }
+            finally
+            {
+                TrayViewModelService.Instance.ShowBalloonEvent -= onBalloon;
+                TCPTrayClientOperations.Instance.PauseCommandReceived -= onPause;
+            }
+        }
+
+        [Fact]
+        public void OverQuota_CountsOnlyForTheLoggedInUser()
+        {
+            new Util(Root, Root).WriteUserProfile(Root + Common + "alice\\", "IBWINSERVER.INI", "ELMERAIDRIVE", "QUOTALIMIT", "0");
+            TrayViewModelService.Instance.QuotaHelper.LoadIniDetails("alice");
+            TCPTrayClientOperations.GetUserNameHandler user = () => "alice";
+            TCPTrayClientOperations.Instance.GetUserName += user;
+            try
+            {
+                FromService(new TCPCommand(Commands.OVERQUOTALIMIT, "1" + (char)3 + "bob"));
+                Assert.False(TrayViewModelService.Instance.QuotaHelper.bQuotaLimitExceeded);
+
+                FromService(new TCPCommand(Commands.OVERQUOTALIMIT, "1" + (char)3 + "alice"));
+                Assert.True(TrayViewModelService.Instance.QuotaHelper.bQuotaLimitExceeded);
+                Assert.Equal("1", TrayViewModelService.Instance.QuotaHelper.IniParams["QUOTALIMIT"]);
+
+                FromService(new TCPCommand(Commands.OVERQUOTALIMIT, "0" + (char)3 + "alice"));
+                Assert.False(TrayViewModelService.Instance.QuotaHelper.bQuotaLimitExceeded);
+            }
+            finally
+            {
+                TCPTrayClientOperations.Instance.GetUserName -= user;
+            }
+        }
+
+        [Fact]
+        public void ProgressLine_FillsTheProgressViewAndStopClosesIt()
+        {
+            ShowProgressViewModel vm = new ShowProgressViewModel();
+            bool closed = false;
+            vm.CloseAppEvent += () => closed = true;
+
+            FromService(new ProgressResponse(string.Empty, "1::<item fname=\"docs\\a&amp;b.txt\" size=\"2048\" cumsize=\"1024\" totrfsize=\"4096\" totpers=\"25\" telapse=\"00:00:05\" tleft=\"00:00:15\" bckstart=\"0\" username=\"alice\"/>",
+                OpType.LocalBackup, "alice", string.Empty));
+            Assert.Equal("25%", vm.ProgressPercentage);
+            Assert.Equal(25, vm.ProgressValue);
+            Assert.Equal("00:00:15", vm.EstimatedTimeLeft);
+            Assert.Equal("alice", vm.UserName);
+            Assert.Contains("a&b.txt", vm.FilePath);
+            Assert.Equal("1", TrayViewModelService.Instance.SchedulerHelper.IniParams["SCHJOBSTARTED"]);
+            Assert.False(closed);
+
+            FromService(new ProgressResponse(string.Empty, "1::stop", OpType.LocalBackup, "alice", string.Empty));
+            Assert.True(closed);
+            Assert.Equal("0", TrayViewModelService.Instance.SchedulerHelper.IniParams["SCHJOBSTARTED"]);
+        }
+
+        [Fact]
+        public void SchedulerControl_TogglesDisableAllAndPauseInTheIniAndTheMenu()
+        {
+            var helper = TrayViewModelService.Instance.SchedulerHelper;
+            string before = Ini("IBACKUPIDRIVE", "DisableAllSchdulers");
+            helper.EnableDisableScheduledJob(null);
+            string after = Ini("IBACKUPIDRIVE", "DisableAllSchdulers");
+            Assert.Equal(before == "1" ? "0" : "1", after);
+            Assert.Equal(after == "1", TrayViewModelService.Instance.UpdateDisableAllSchIsVisible);
+            // The tooltip names the disabled state only while all jobs are disabled.
+            Assert.Equal(after == "1" ? LorsaRel.LocalizationUtility.GetLocalizedMessage("MSG_DISABLEDALLSCHJOBS") : "", helper.GetSchedulejobStatus());
+
+            TrayViewModelService.Instance.UpdateScheduledPauseVisible = true;
+            TrayViewModelService.Instance.UpdateSchPauseEnable = true;
+            helper.PauseResumeScheduledJobs();
+            Assert.Equal("1", Ini("IBACKUPIDRIVE", "PAUSEBACKUP_SCH"));
+            Assert.True(TrayViewModelService.Instance.UpdateSchResumeEnable);
+            Assert.False(TrayViewModelService.Instance.UpdateScheduledPauseVisible);
+
+            helper.PauseResumeScheduledJobs();
+            Assert.Equal("0", Ini("IBACKUPIDRIVE", "PAUSEBACKUP_SCH"));
+            Assert.True(TrayViewModelService.Instance.UpdateScheduledPauseVisible);
+        }
+
+        [Fact]
+        public void StopScheduledJobs_WritesTheTermFiles()
+        {
+            TrayViewModelService.Instance.SchedulerHelper.StopScheduledJobs();
+            Assert.Equal("3", File.ReadAllText(Root + "schedule_term.txt").Trim('\uFEFF', '\0', ' ', '\r', '\n'));
+            Assert.Equal("3", File.ReadAllText(Root + "schedulerestore_term.txt").Trim('\uFEFF', '\0', ' ', '\r', '\n'));
+        }
+
+        [Fact]
+        public void ErrorReport_AcceptsOnlyAnAddressWithADomain()
+        {
+            ErrorReportViewModel vm = new ErrorReportViewModel();
+            foreach (string bad in new[] { "", "@x.com", "bob@", "bob@.com", "bob@localhost" })
+            {
+                vm.EmailAddress = bad;
+                Assert.False(vm.ValidateEmailAddress(), bad);
+            }
+            vm.EmailAddress = "bob@example.com";
+            Assert.True(vm.ValidateEmailAddress());
+        }
+    }
+}

@@ -7,6 +7,7 @@ using System.Threading;
 using Newtonsoft.Json;
 using IDComponent.Utility;
 using IDComponent.AppResource;
+using IDComponent.Connect;
 
 namespace BrimeRel
 {
@@ -237,7 +238,7 @@ namespace BrimeRel
                 objUtil.Write_Software_Update_Trace("CheckForNewVersion call: " + strResponse.Trim());
                 // The check date is written before the response is parsed, so a failed or empty
                 // response still counts as today's check.
-                objUtil.WriteUserProfile(LOCALPATH + IBCOMMON, IBWINIDRIVEINI, ELMERAIDRIVE, "VersionCheckDate", objUtil.FormatDate());
+                objUtil.WriteUserProfile(LOCALPATH + IBCOMMON + "\\", IBWINIDRIVEINI, ELMERAIDRIVE, "VersionCheckDate", objUtil.FormatDate());
                 strSetupName = Util.GetJsonAttribValue("setupname", strResponse);
                 version = Util.GetJsonAttribValue("version", strResponse);
                 if (!string.IsNullOrEmpty(version.Trim()) && !version.ToLowerInvariant().Contains("enter application name") && !version.ToLowerInvariant().Contains("no application with the given name"))

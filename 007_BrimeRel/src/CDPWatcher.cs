@@ -97,7 +97,7 @@ namespace BrimeRel
                 watcher = new FileSystemWatcher();
                 watcher.IncludeSubdirectories = true;
                 watcher.NotifyFilter = NotifyFilters.FileName | NotifyFilters.DirectoryName | NotifyFilters.LastWrite | NotifyFilters.CreationTime | NotifyFilters.Security;
-                watcher.Path = watch_dir;
+                watcher.Path = watch_dir.Replace('\\', Path.DirectorySeparatorChar);
                 // 64 KB * 40 = 2,621,440 bytes, to make buffer overflow less likely on busy
                 // drives.
                 watcher.InternalBufferSize = (64 * 1024) * 40;
@@ -148,7 +148,7 @@ namespace BrimeRel
                 // A fresh Util is built per event, hiding the field of the same name.
                 Util objUtil = new Util(_localPath, APPPATH);
 
-                string strModifiedFullFileName = e.FullPath;// Modified File Name
+                string strModifiedFullFileName = Util.ConvertToWinPath(e.FullPath);// Modified File Name
                 // All watchers share Global.syncLock, so events from every drive are added to the
                 // list one at a time.
                 lock (Global.syncLock)

@@ -10,6 +10,9 @@ using System.ServiceProcess;
 using System.Threading;
 using IDComponent;
 using IDComponent.AppResource;
+using IDComponent.MFTEnumeration;
+using IDComponent.Scheduler;
+using IDComponent.Utility.CDP;
 
 namespace BrimeRel
 {
@@ -33,6 +36,7 @@ namespace BrimeRel
             new ServiceUtil().GetLocalandAppDataPath(ref localPath, ref exePath);
             TCPIP.Instance.Start();
             IDComponent.AdvanceBackup.SQL.SQLInstance.Listen(TCPIP.Instance);
+            TCPIP.Instance.MessageReceived += OnBackupSetContentChanged;
             new AdvMonitor(localPath, exePath).StartMonitorAdv();
             new RsyncLDB("brimerel", localPath, exePath).StartRsyncLDB();
             new VSSAPISnapshot(localPath, exePath).StartVSSFromAPI();
@@ -41,6 +45,13 @@ namespace BrimeRel
             RunLoop(() => logThumb.StartThumbBackup("brimerel"));
             RunLoop(() => new MonitorLDB(localPath, exePath).MonitorForLDBMerge("brimerel"));
             RunLoop(() => new AutoSync(localPath, exePath).StartAutoCleanup("brimerel"));
+            CDPBkpsetUtil.Instance.LoadCDPBkpsetInformation();
+            CDPUtil cdp = new CDPUtil(localPath, exePath);
+            cdp.InitializeCDPTimer();
+            cdp.StartCDPWatcher();
+            RunLoop(() => cdp.StartCDPBackup("brimerel", new SchBackup(localPath, exePath)));
+            new AutoUpdateManager(localPath, exePath).Start();
+            RunLoop(() => RemoteManage.CloudManagement.Instance.StartWebManagement());
         }
 
         protected override void OnStop()
@@ -48,6 +59,14 @@ namespace BrimeRel
             TCPIP.Instance.Stop();
             // The workers' loops run on foreground threads that never end; the stopped service ends its process.
             Environment.Exit(0);
+        }
+
+        /// <summary>A client (the context menu) changed a backup set's content: the set is counted again.</summary>
+        static void OnBackupSetContentChanged(object sender, IDComponent.TCP.TCPMessage message)
+        {
+            IDComponent.TCP.BackupSetContentChanged c = message as IDComponent.TCP.BackupSetContentChanged;
+            if (c != null)
+                FileEnumHandler.Instance.EnqueueRequest(new FileEnumRequest(c.BackupSetName, c.UserName, c.ProfileName, c.IsPriority, c.ChangeType, c.ChangedItems, false, c.Source));
         }
 
         static void RunLoop(ThreadStart loop)

@@ -315,10 +315,18 @@ namespace IDComponent.Utility
             }
         }
 
-        /// <summary>The version of the running program; the product library's when no program assembly started the domain.</summary>
+        /// <summary>
+        /// The version of the running program; the product library's when no program assembly started the domain, or
+        /// when the entry assembly is Mono's service host (mono-service) rather than the service.
+        /// </summary>
         public static string GetAppVersion()
         {
-            return (System.Reflection.Assembly.GetEntryAssembly() ?? typeof(Util).Assembly).GetName().Version.ToString();
+            System.Reflection.Assembly entry = System.Reflection.Assembly.GetEntryAssembly();
+            if (entry == null || entry.GetName().Name.StartsWith("mono-service"))
+            {
+                entry = typeof(Util).Assembly;
+            }
+            return entry.GetName().Version.ToString();
         }
 
         /// <summary>Size with two decimals in the largest unit below 1024 (e.g. "1.50 GB").</summary>

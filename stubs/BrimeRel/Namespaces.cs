@@ -10,5 +10,3 @@ namespace IDShared.Utils { }
 namespace ExchDBBackup { }
 namespace BrimeRel.VssBackup { }
 namespace BrimeRel.BackupLibraryNs { }
-// 011's namespace; the service takes nothing from it until the CDP files join the build.
-namespace Sync { }

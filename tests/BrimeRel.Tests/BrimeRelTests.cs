@@ -1,12 +1,14 @@
-// Tests of the service (007): the TCP server, the advanced-backup dispatcher, the VSS snapshot service and the LDB loops.
+// Tests of the service (007): the TCP server, backup-set statistics, the advanced-backup dispatcher, the VSS snapshot service and the LDB loops.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Text;
 using System.Threading;
+using System.Xml.Linq;
 using BrimeRel;
 using IDComponent;
+using IDComponent.MFTEnumeration;
 using IDComponent.TCP;
 using IDComponent.Utility;
 using IDComponent.Utility.RSyncLDB;
@@ -85,6 +87,33 @@ namespace Tests
             Assert.DoesNotContain(guiGot, m => m is TCPCommand);
             tray.StopListening();
             gui.StopListening();
+        }
+
+        [Fact]
+        public void BackupSetContentChangedFromTheContextMenu_WritesTheSetStatistics_ForTheConsole()
+        {
+            string root = NewRoot("stats");
+            File.WriteAllText(Path.GetDirectoryName(typeof(Util).Assembly.Location) + "/IBLocalAppPath.txt", root, Encoding.Unicode);
+            Directory.CreateDirectory(root + "data/sub");
+            File.WriteAllText(root + "data/a.txt", "12345");
+            File.WriteAllText(root + "data/sub/b.txt", "123");
+            string item = (root + "data/").Replace('/', '\\');
+            new Util(root, root).WriteBackupSetContent("Photos", "alice", item);
+            string written = null;
+            ServerOperationsManager.Instance.BackupSetTotalStatsReceived += (file, user, set, profile) => { if (user == "alice" && set == "Photos" && profile == "p1") written = file; };
+            TCPIP.Instance.Start();
+            // The service's own handler, as OnStart registers it.
+            TCPIP.Instance.MessageReceived += (MessageReceivedEventHandler)Delegate.CreateDelegate(typeof(MessageReceivedEventHandler), typeof(BrimeRelService).GetMethod("OnBackupSetContentChanged", BindingFlags.NonPublic | BindingFlags.Static));
+            TCPClient menu = Connect("CONTEXTMENU");
+            menu.SendMessage(new BackupSetContentChanged("alice", "Photos", false, BackupSetChangeType.FolderSize, new List<string>(), string.Empty, EnumRequestSource.BACKUP) { ProfileName = "p1" });
+
+            Assert.True(WaitFor(() => written != null));
+            XElement stats = XDocument.Load(written.Replace('\\', '/')).Root.Element("item");
+            Assert.Equal(item, (string)stats.Attribute("path"));
+            Assert.Equal("8", (string)stats.Attribute("size"));
+            Assert.Equal("2", (string)stats.Attribute("filecount"));
+            Assert.Equal(item, File.ReadAllText(written.Replace('\\', '/').Replace(".xml", ".txt")).Trim('\uFEFF'));
+            menu.StopListening();
         }
 
         [Fact]

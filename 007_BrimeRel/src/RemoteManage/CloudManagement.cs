@@ -3878,6 +3878,7 @@ namespace BrimeRel.RemoteManage
                     case ChannelType.BFSearch:
                     case ChannelType.VersionRestore:
                     case ChannelType.getRestoreDBSize:
+                    case ChannelType.getpath: case ChannelType.setpath: case ChannelType.restore: case ChannelType.lrestore: case ChannelType.stop: case ChannelType.getrestoreset:
                         RestoreProcess restoreprocess = new RestoreProcess(this.APPPATH, this.EXEPATH);
                         jsonresp = new KeyValuePair<ChannelType, object>(requestcontent.channeltype, restoreprocess.ProcessJsonRestoreRequest(requestcontent));
                         break;

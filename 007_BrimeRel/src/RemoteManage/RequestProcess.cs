@@ -1867,11 +1867,11 @@ namespace BrimeRel.RemoteManage
                 // Gets the account name of each GUI process owner without its domain: "CORP\bob"
                 // gives "bob".
                 var profileNames = Process.GetProcessesByName(procname).Select(proc => proc.WindowsIdentity().Name.Substring(proc.WindowsIdentity().Name.LastIndexOf(@"\") + 1)).ToArray();
-                objUtil.WriteUserProfile(APPPATH + IBCOMMON, IBWINIDRIVEINI, ELMERAIDRIVE, "Install", Util.StripSpecialChars(profilename));
-                objUtil.WriteUserProfile(APPPATH + IBCOMMON, IBWINIDRIVEINI, ELMERAIDRIVE, "REMOTEINSTALL", "1");
-                objUtil.WriteUserProfile(APPPATH + IBCOMMON, IBWINIDRIVEINI, ELMERAIDRIVE, "LAUNCHPROFILES", string.Join(",", profileNames));
+                objUtil.WriteUserProfile(APPPATH + IBCOMMON + "\\", IBWINIDRIVEINI, ELMERAIDRIVE, "Install", Util.StripSpecialChars(profilename));
+                objUtil.WriteUserProfile(APPPATH + IBCOMMON + "\\", IBWINIDRIVEINI, ELMERAIDRIVE, "REMOTEINSTALL", "1");
+                objUtil.WriteUserProfile(APPPATH + IBCOMMON + "\\", IBWINIDRIVEINI, ELMERAIDRIVE, "LAUNCHPROFILES", string.Join(",", profileNames));
                 if (isAutoUpdate)
-                    objUtil.WriteUserProfile(APPPATH + IBCOMMON, IBWINIDRIVEINI, ELMERAIDRIVE, "NotifyAutoUpdate", "1");
+                    objUtil.WriteUserProfile(APPPATH + IBCOMMON + "\\", IBWINIDRIVEINI, ELMERAIDRIVE, "NotifyAutoUpdate", "1");
                 SetupDownloadManager setupDownloadManager = new SetupDownloadManager();
                 if (APPID == "1")
                 {

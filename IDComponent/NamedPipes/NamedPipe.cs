@@ -49,20 +49,33 @@ namespace IDComponent.NamedPipes
             {
                 try
                 {
-                    using (NamedPipeServerStream server = new NamedPipeServerStream(ShortName(), PipeDirection.In, 1))
-                    {
-                        server.WaitForConnection();
-                        MemoryStream ms = new MemoryStream();
-                        server.CopyTo(ms);
-                        string message = Encoding.Unicode.GetString(ms.ToArray());
-                        if (running && message.Length > 0 && DataReceived != null)
-                            DataReceived(message);
-                    }
+                    NamedPipeServerStream server = new NamedPipeServerStream(ShortName(), PipeDirection.In, NamedPipeServerStream.MaxAllowedServerInstances);
+                    server.WaitForConnection();
+                    // The message is read apart, so the next sender finds a listening instance at once.
+                    ThreadPool.QueueUserWorkItem(delegate { Read(server); });
                 }
                 catch (Exception)
                 {
                     Thread.Sleep(500);
                 }
+            }
+        }
+
+        private void Read(NamedPipeServerStream server)
+        {
+            try
+            {
+                using (server)
+                {
+                    MemoryStream ms = new MemoryStream();
+                    server.CopyTo(ms);
+                    string message = Encoding.Unicode.GetString(ms.ToArray());
+                    if (running && message.Length > 0 && DataReceived != null)
+                        DataReceived(message);
+                }
+            }
+            catch (Exception)
+            {
             }
         }
     }

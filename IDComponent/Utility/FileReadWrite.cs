@@ -12,7 +12,7 @@ namespace IDComponent.Utility
 
         /// <summary>
         /// sLocalPath: the data root (Util.GetLocalPath(), empty when not set up); sExePath: the folder of the
-        /// programs. Both end with "\".
+        /// programs, ending with the system's separator.
         /// </summary>
         public bool GetLocalandAppDataPath(ref string sLocalPath, ref string sExePath)
         {
@@ -20,7 +20,8 @@ namespace IDComponent.Utility
             {
                 sLocalPath = Util.GetLocalPath();
                 string exeDir = Path.GetDirectoryName(typeof(FileReadWrite).Assembly.Location);
-                sExePath = exeDir.EndsWith("\\") ? exeDir : exeDir + "\\";
+                // The programs' own separator: a program started from this path must be found as written.
+                sExePath = exeDir.EndsWith(Path.DirectorySeparatorChar.ToString()) ? exeDir : exeDir + Path.DirectorySeparatorChar;
                 return sLocalPath != string.Empty;
             }
             catch (Exception)

@@ -33,7 +33,6 @@ namespace BackupTray
     {
         #region Private Variables
 
-        private static bool m_MainUILoadComplete;
 
         #endregion
         

@@ -35,7 +35,7 @@ namespace BackupTray
         /// <summary>
         /// delegate for cross thread operation
         /// </summary>
-        public delegate void DataReceiveHandler(TCP.ProgressResponse response);
+        public delegate void DataReceiveHandler(IDComponent.TCP.ProgressResponse response);
         /// <summary>
         /// bIsFile tells a single file from a folder.
         /// </summary>

@@ -21,7 +21,7 @@ namespace BackupTray
         {
         }
 
-        private void UpdateForms(string msg, bool bForPause)
+        private void UpdateForms(string msg, bool bForPause = false)
         {
             if (frmProgress != null)
             {
@@ -342,10 +342,10 @@ namespace BackupTray
                             {
                                 Process syncProc = null;
                                 ProcessStartInfo procInfo = new ProcessStartInfo();
-                                // A trailing backslash is appended so the exe name concatenates
+                                // A trailing path separator is appended so the exe name concatenates
                                 // into a valid path. The field itself is modified, so this happens
                                 // once.
-                                if (!FILEPATHNAME.EndsWith("\\"))
+                                if (!FILEPATHNAME.EndsWith(Path.DirectorySeparatorChar.ToString()))
                                 {
                                     FILEPATHNAME = FILEPATHNAME + "\\";
                                 }

@@ -17,6 +17,7 @@ using IDMBX;
 using Microsoft.Win32;
 using IDComponent;
 using IDComponent.Utility;
+using AppResource = IDComponent.AppResource;
 using IDComponent.Localization;
 using IDComponent.GenericHandlers;
 using IDComponent.Preferences;

@@ -26,7 +26,6 @@ namespace BackupTray
 
         #region Declarations
         #region Public Member.
-        public static string strData = string.Empty;
         #endregion Public Member.
         #endregion Constructor
 

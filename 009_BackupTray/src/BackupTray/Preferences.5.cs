@@ -15,7 +15,6 @@ namespace BackupTray
     {
         #region Load Preferences
 
-        delegate void delegateLoadPref();
         void LoadPreferences()
         {
             // This may be called from a worker thread, so it re-enters itself on the UI thread.

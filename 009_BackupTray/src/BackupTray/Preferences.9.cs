@@ -53,9 +53,9 @@ namespace BackupTray
                 string strSyncResetPassword = string.Empty;
                 // The shared profile sits under LOCALPATH + IBCOMMON. Per-user values such as
                 // QUOTALIMIT and the Sync section come from the sUserName subfolder instead.
-                objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\", IBWINIDRIVEINI, ELMERAIDRIVE, "NotifyUsers", out sNotifyUsersValue);
+                objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\", IBWINIDRIVEINI, ELMERAIDRIVE, "NotifyUsers", ref sNotifyUsersValue);
                 AddToIniParams("NotifyUsers", sNotifyUsersValue);
-                objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\" + sUserName + @"\", IBWINSERVERINI, ELMERAIDRIVE, "QUOTALIMIT", out sQuotaLimitValue);
+                objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\" + sUserName + @"\", IBWINSERVERINI, ELMERAIDRIVE, "QUOTALIMIT", ref sQuotaLimitValue);
                 AddToIniParams("QUOTALIMIT", sQuotaLimitValue);
                 // These run after NotifyUsers and QUOTALIMIT have been stored, so they can see
                 // those values.
@@ -69,7 +69,7 @@ namespace BackupTray
                     AddToIniParams("SCHJOBSTARTED", sScheduledJobStarted);
                 }
                // Read DisableAllScheduler & sendto CDP Engine.
-                objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\", IBWINIDRIVEINI, ELMERAIDRIVE, "DisableAllSchdulers", out sDisableAllSchdulers);
+                objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\", IBWINIDRIVEINI, ELMERAIDRIVE, "DisableAllSchdulers", ref sDisableAllSchdulers);
                 // When the value is empty, bNoSchEvent keeps whatever value it had before this
                 // call.
                 if (!string.IsNullOrEmpty(sDisableAllSchdulers))
@@ -85,7 +85,7 @@ namespace BackupTray
                         bNoSchEvent = false;
                 }
 
-                objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\", IBWINIDRIVEINI, ELMERAIDRIVE, "PAUSEBACKUP_SCH", out sBkpStatus);
+                objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\", IBWINIDRIVEINI, ELMERAIDRIVE, "PAUSEBACKUP_SCH", ref sBkpStatus);
                 if (!string.IsNullOrEmpty(sBkpStatus))
                 {
                     AddToIniParams("PauseStatus", sBkpStatus);
@@ -98,7 +98,7 @@ namespace BackupTray
                     TCPClientWrapper.Instance.SendMessage(new TCPCommand((Commands)cCaption, sUserName));
                 }
 
-                objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\" + sUserName + @"\", IBWINSERVERINI, "Sync", "SyncEnabled", out strReadBufferSyncStatus);
+                objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\" + sUserName + @"\", IBWINSERVERINI, "Sync", "SyncEnabled", ref strReadBufferSyncStatus);
                 if (!string.IsNullOrEmpty(strReadBufferSyncStatus))
                 {
                     AddToIniParams("SyncEnabled", strReadBufferSyncStatus);
@@ -115,19 +115,19 @@ namespace BackupTray
                     ResetTrayIcon();
                 }
 
-                objUtil.ReadUserProfile(LOCALPATH + @"\" + IBCOMMON, IBWINIDRIVEINI, "Sync", "RestartSync", out strRestartSyncNotificationValue);
+                objUtil.ReadUserProfile(LOCALPATH + @"\" + IBCOMMON, IBWINIDRIVEINI, "Sync", "RestartSync", ref strRestartSyncNotificationValue);
                 if (!string.IsNullOrEmpty(strRestartSyncNotificationValue))
                 {
                     AddToIniParams("RestartSync", strRestartSyncNotificationValue);
                 }
 
-                objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\" + sUserName + @"\", IBWINSERVERINI, "Sync", "syncFolderChanged", out strSyncFolder);
+                objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\" + sUserName + @"\", IBWINSERVERINI, "Sync", "syncFolderChanged", ref strSyncFolder);
                 if (!string.IsNullOrEmpty(strSyncFolder))
                 {
                     AddToIniParams("syncFolderChanged", strSyncFolder);
                 }
 
-                objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\" + sUserName + @"\", IBWINSERVERINI, "Sync", "SyncPasswordReset", out strSyncResetPassword);
+                objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\" + sUserName + @"\", IBWINSERVERINI, "Sync", "SyncPasswordReset", ref strSyncResetPassword);
                 if (!string.IsNullOrEmpty(strSyncResetPassword))
                 {
                     AddToIniParams("SyncPasswordReset", strSyncResetPassword);
@@ -135,7 +135,7 @@ namespace BackupTray
 
                 if (File.Exists(LOCALPATH + IBCOMMON + @"\" + SCHDATAFILE))
                 {
-                    objUtil.Read_File(LOCALPATH + IBCOMMON + @"\", SCHDATAFILE, out strScheduledVal);
+                    objUtil.Read_File(LOCALPATH + IBCOMMON + @"\", SCHDATAFILE, ref strScheduledVal);
                     if ((strScheduledVal.Trim() != ""))
                     {
                         // Each line of the schedule file holds one schedule, and blank lines are
@@ -334,7 +334,7 @@ namespace BackupTray
                     Util objutils = new Util(LOCALPATH, FILEPATHNAME);
                     // The threaded path polls the schedule progress file. A blank file leaves the
                     // display unchanged.
-                    objutils.ReadUTF8file(LOCALPATH + IBCOMMON + @"\", "SchProgress.txt", out strData, -1);
+                    objutils.ReadUTF8file(LOCALPATH + IBCOMMON + @"\", "SchProgress.txt", ref strData, -1);
                     if (strData.Trim() != "")
                     {
                         // This mirrors the message path but leaves SCHJOBSTARTED as it is.
@@ -422,7 +422,7 @@ namespace BackupTray
             string sSubAcc = string.Empty;
             try
             {
-                objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\" + strUserName + @"\", IBWINSERVERINI, ELMERAIDRIVE, "SUBACC", out sSubAcc);
+                objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\" + strUserName + @"\", IBWINSERVERINI, ELMERAIDRIVE, "SUBACC", ref sSubAcc);
                 if (sSubAcc.Trim().ToLower() == "true")
                 {
                     return true;
@@ -446,7 +446,7 @@ namespace BackupTray
             string strQuota = string.Empty;
             try
             {
-                objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\" + strUserName + @"\", IBWINSERVERINI, ELMERAIDRIVE, "QUOTALIMIT", out strQuota);
+                objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\" + strUserName + @"\", IBWINSERVERINI, ELMERAIDRIVE, "QUOTALIMIT", ref strQuota);
                 if (strQuota.Trim() == "1")
                 {
                     return true;
@@ -482,7 +482,7 @@ namespace BackupTray
                 // The value is stored per user under the key LastBackupMonitor-<user>. Its fields
                 // are separated by '/' in the order month/day/year/hour/minute/second, for example
                 // "3/15/2020/10/30/0".
-                objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\", IBWINIDRIVEINI, ELMERAIDRIVE, "LastBackupMonitor-" + strUserName, out strLastUsername);
+                objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\", IBWINIDRIVEINI, ELMERAIDRIVE, "LastBackupMonitor-" + strUserName, ref strLastUsername);
                 if (strLastUsername.Trim() != "")
                 {
                     arrTempStr = strLastUsername.Split('/');
@@ -639,10 +639,10 @@ namespace BackupTray
                 // The notification delay in days is read first. It falls between 1 and 30, or is 7
                 // after a read error.
                 iDays = ReadNoofDaysforNotification(strErrUserName);
-                objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\" + tempUserName + @"\", IBWINSERVERINI, ELMERAIDRIVE, "Notify_Err", out strBackupError);
+                objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\" + tempUserName + @"\", IBWINSERVERINI, ELMERAIDRIVE, "Notify_Err", ref strBackupError);
                 if (Util.StripNull(strBackupError, false).Trim() == "1")
                 {
-                    objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\" + tempUserName.Trim() + @"\", IBWINSERVERINI, ELMERAIDRIVE, "SchAlert", out strErrRedFlag);
+                    objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\" + tempUserName.Trim() + @"\", IBWINSERVERINI, ELMERAIDRIVE, "SchAlert", ref strErrRedFlag);
                     // An empty or "0" SchAlert clears a pending notification so it does not come
                     // back later.
                     if (string.IsNullOrEmpty(strErrRedFlag) || strErrRedFlag == "0")
@@ -653,7 +653,7 @@ namespace BackupTray
                         objUtil.WriteUserServerProfile("Notifymsg", "", strErrUserName);
                         return string.Empty;
                     }
-                    objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\" + tempUserName + @"\", IBWINSERVERINI, ELMERAIDRIVE, "DateFailed", out strErrDate);
+                    objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\" + tempUserName + @"\", IBWINSERVERINI, ELMERAIDRIVE, "DateFailed", ref strErrDate);
 
                     // DateFailed must be exactly 8 characters in yyyyMMdd form, year then month
                     // then day. Any other length leaves the flags untouched and returns nothing.
@@ -676,7 +676,7 @@ namespace BackupTray
                             else
                             {
                                 string sAccountStatus = string.Empty;
-                                objUtil.CheckForCancelAccount(tempUserName, "", out sAccountStatus);
+                                objUtil.CheckForCancelAccount(tempUserName, "", ref sAccountStatus);
                                 // A cancelled ("C") or expired ("E") account overrides the stored
                                 // failure reason.
                                 if (sAccountStatus == "C")
@@ -689,7 +689,7 @@ namespace BackupTray
                                 }
                                 else
                                 {
-                                    objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\" + tempUserName + @"\", IBWINSERVERINI, ELMERAIDRIVE, "Notifymsg", out strErrRedFlag);
+                                    objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\" + tempUserName + @"\", IBWINSERVERINI, ELMERAIDRIVE, "Notifymsg", ref strErrRedFlag);
                                     if (strErrRedFlag != "")
                                     {
                                         // The reasons are compared in upper case, and only
@@ -723,7 +723,7 @@ namespace BackupTray
                                         else if (strErrRedFlag.ToUpper() == "LOCALPERMISSIONDENIED")
                                         {
                                             string sPortablePath = string.Empty;
-                                            objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\", IBWINIDRIVEINI, ELMERAIDRIVE, "PortableDrive", out sPortablePath);
+                                            objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\", IBWINIDRIVEINI, ELMERAIDRIVE, "PortableDrive", ref sPortablePath);
                                             strErrorMessage = LocalizationUtility.GetLocalizedMessage("MSG_SCHBKP_ERR_PERM") + sPortablePath + ":\\" + ResourceDictionary.Resources.GetResource("StrPortablePath") + "\\'.";
                                         }
                                         else if (strErrRedFlag.ToUpper() == "MOBILEONLY")
@@ -739,7 +739,7 @@ namespace BackupTray
                                         else if (strErrRedFlag.ToUpper() == "LOGINFAILED")
                                         {
                                             string strTempJobName = string.Empty;
-                                            objUtil.Read_File_ASCII(LOCALPATH + @"\" + IBCOMMON + @"\", "ibwincurjobname_" + Util.StripSpecialChars(Environment.UserName) + ".txt", out strTempJobName);
+                                            objUtil.Read_File_ASCII(LOCALPATH + @"\" + IBCOMMON + @"\", "ibwincurjobname_" + Util.StripSpecialChars(Environment.UserName) + ".txt", ref strTempJobName);
                                             strErrorMessage = string.Format(LocalizationUtility.GetLocalizedMessage("MSG_SCHBKP_ERR"), strTempJobName.ToLower()) + LocalizationUtility.GetLocalizedMessage("MSG_SCH_LOGIN_FAILED_GENERIC_MSG") + ".";
                                         }
                                     }
@@ -786,7 +786,7 @@ namespace BackupTray
             string strNoOfDays = "0";
             try
             {
-                objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\" + strUserName + @"\", IBWINSERVERINI, ELMERAIDRIVE, "NoofDays", out strNoOfDays);
+                objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\" + strUserName + @"\", IBWINSERVERINI, ELMERAIDRIVE, "NoofDays", ref strNoOfDays);
                 if (strNoOfDays.Trim() == "")
                 {
                     strNoOfDays = "2";
@@ -817,11 +817,11 @@ namespace BackupTray
         /// </summary>
         private void GetImmediateSchedulerData(string strSchUserName)
         {
-            bool bSetImmediatebackupnext;
+            bool bSetImmediatebackupnext = false;
             try
             {
                 Scheduler objSchedule = new Scheduler(LOCALPATH);
-                objSchedule.GetImmediateSchedulerData(strSchUserName, objUtil, IBCOMMON, out sSchedulerDateTime, out sSmallDate, out sBackupsetname, out sDesktopName, out bSetImmediatebackupnext);
+                objSchedule.GetImmediateSchedulerData(strSchUserName, objUtil, IBCOMMON, ref sSchedulerDateTime, ref sSmallDate, ref sBackupsetname, ref sDesktopName, ref bSetImmediatebackupnext);
             }
             catch (Exception ex)
             {

@@ -1,0 +1,90 @@
+// Stand-in for the sync engine id_sync.exe that the tray starts as "id_sync.exe <user>". It listens on the pipe
+// SyncReceiver<user>2 for the tray's commands (TBIPC101 pause, 102 resume, 103 sync folder changed, 104 exit,
+// 105 hello) and writes status codes to the tray's pipe SyncReceiver<user>: "1011||n" for the n files found in the
+// sync folder of the user's sync config, then "1014" (up to date). Every command received is printed.
+using System;
+using System.IO;
+using System.Threading;
+using CSNamedPipeClient;
+using IDComponent.NamedPipes;
+
+namespace IdSyncStandIn
+{
+    static class Program
+    {
+        static NativeNamedPipeClient toTray;
+        static string user;
+        static bool paused;
+        static readonly ManualResetEvent exit = new ManualResetEvent(false);
+
+        static int Main(string[] args)
+        {
+            if (args.Length < 1)
+            {
+                Console.Error.WriteLine("usage: id_sync.exe USER");
+                return 1;
+            }
+            user = args[0];
+            toTray = new NativeNamedPipeClient { PipeName = @"\\.\pipe\SyncReceiver" + user };
+            NamedPipe commands = new NamedPipe { PipeName = @"\\.\pipe\SyncReceiver" + user + "2" };
+            commands.DataReceived += OnCommand;
+            commands.Start();
+            ReportFolder();
+            exit.WaitOne();
+            commands.Stop();
+            return 0;
+        }
+
+        static void OnCommand(string message)
+        {
+            string command = message.Trim('\0', ' ', '\r', '\n');
+            Console.WriteLine("command " + command);
+            switch (command)
+            {
+                case "TBIPC101":
+                    paused = true;
+                    break;
+                case "TBIPC102":
+                    paused = false;
+                    ReportFolder();
+                    break;
+                case "TBIPC103":
+                case "TBIPC105":
+                    ReportFolder();
+                    break;
+                case "TBIPC104":
+                    exit.Set();
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Counts the files of the sync folder and tells the tray.
+        /// </summary>
+        static void ReportFolder()
+        {
+            if (paused) return;
+            string folder = string.Empty;
+            try
+            {
+                folder = Sync.UserSettingsReaderWriter.GetConfigurationValue(Sync.PathEngine.GetSyncConfigFullFilePath(user), Sync.ConfigurationKey.SyncFolderPath);
+            }
+            catch (Exception ex)
+            {
+                Console.Error.WriteLine("no sync config: " + ex.Message);
+            }
+            int count = 0;
+            if (!string.IsNullOrEmpty(folder) && Directory.Exists(folder))
+                count = Directory.GetFiles(folder, "*", SearchOption.AllDirectories).Length;
+            if (count > 0)
+                Send("1011||" + count);
+            Send("1014");
+        }
+
+        static void Send(string status)
+        {
+            bool sent = toTray.SendMessage(status);
+            Console.WriteLine((sent ? "sent " : "not sent ") + status);
+        }
+    }
+}

@@ -326,9 +326,9 @@ namespace AdvanceBackup
         #endregion
         #region GetEndIndex
         /// <summary>
-        /// Returns the folder part of a path. For example, "C:\Bkp\Set\ExchBackupINI.ini" gives
-        /// "C:\Bkp\Set". A null path, or one without a backslash, throws inside the try. The error
-        /// is traced and "" is returned.
+        /// Returns the folder part of a path with its backslash, to which the callers add the file
+        /// name. For example, "C:\Bkp\Set\ExchBackupINI.ini" gives "C:\Bkp\Set\". A path without a
+        /// backslash gives "", and a null path throws inside the try: the error is traced and "" is returned.
         /// </summary>
         public string GetEndIndex(string sPath)
         {
@@ -336,7 +336,7 @@ namespace AdvanceBackup
             try
             {
                 int iIndex = sPath.LastIndexOf('\\');
-                return sPath.Substring(0, iIndex);
+                return sPath.Substring(0, iIndex + 1);
             }
             catch (Exception ex)
             {

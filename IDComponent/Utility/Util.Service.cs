@@ -108,7 +108,7 @@ namespace IDComponent.Utility
         {
             try
             {
-                string path = FsPath(sPath + sFileName);
+                string path = FsPath(JoinPath(sPath, sFileName));
                 lock (m_FileLock)
                 {
                     CreateDirStructure(Path.GetDirectoryName(path));
@@ -141,7 +141,7 @@ namespace IDComponent.Utility
         {
             try
             {
-                string path = FsPath(sPath + sFileName);
+                string path = FsPath(JoinPath(sPath, sFileName));
                 if (!File.Exists(path))
                     return false;
                 string[] lines = File.ReadAllLines(path, Encoding.UTF8);

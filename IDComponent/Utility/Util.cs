@@ -49,6 +49,15 @@ namespace IDComponent.Utility
             return path.Replace('\\', '/');
         }
 
+        /// <summary>A folder and a file name in it: a "\" goes between them when neither brings one.</summary>
+        private static string JoinPath(string sFolder, string sFile)
+        {
+            sFolder = sFolder ?? string.Empty;
+            sFile = sFile ?? string.Empty;
+            bool bSeparated = sFolder == string.Empty || sFolder.EndsWith("\\") || sFolder.EndsWith("/") || sFile.StartsWith("\\") || sFile.StartsWith("/");
+            return bSeparated ? sFolder + sFile : sFolder + "\\" + sFile;
+        }
+
         private static string WithSlash(string path)
         {
             path = path ?? string.Empty;
@@ -307,7 +316,7 @@ namespace IDComponent.Utility
         /// </summary>
         public static bool FileReadLineAll(string sFolderPath, string sFilePath, bool bReadLine, Encoding EncMode, int iRetry, ref string sFileData)
         {
-            string path = FsPath(sFolderPath + sFilePath);
+            string path = FsPath(JoinPath(sFolderPath, sFilePath));
             for (int attempt = 0; attempt <= Math.Max(0, iRetry); attempt++)
             {
                 try
@@ -353,7 +362,7 @@ namespace IDComponent.Utility
         /// </summary>
         public bool File_WriteAppend(string sPath, string sFileName, string sData, bool bAppend, bool bNewLine, int iRetry, Encoding EncMode)
         {
-            string path = FsPath(sPath + sFileName);
+            string path = FsPath(JoinPath(sPath, sFileName));
             for (int attempt = 0; attempt <= Math.Max(0, iRetry); attempt++)
             {
                 try
@@ -520,7 +529,7 @@ namespace IDComponent.Utility
         {
             try
             {
-                string path = FsPath(sPath + sIniFile);
+                string path = FsPath(JoinPath(sPath, sIniFile));
                 if (!File.Exists(path))
                 {
                     return false;
@@ -544,7 +553,7 @@ namespace IDComponent.Utility
         {
             try
             {
-                string path = FsPath(sPath + sIniFile);
+                string path = FsPath(JoinPath(sPath, sIniFile));
                 lock (m_FileLock)
                 {
                     CreateDirStructure(Path.GetDirectoryName(path));

@@ -28,13 +28,15 @@ namespace AdvanceBackupExample
             AdvancedBackup advancedBackup = new AdvancedBackup
             {
                 Dock = DockStyle.Fill,
-                ApplicationDetails = new AppDetails { AppDataPath = dataRoot.TrimEnd('\\'), ExePath = Application.StartupPath, UserName = user }
+                // Both folders end with their separator: the screens add file names to them with and without one.
+                ApplicationDetails = new AppDetails { AppDataPath = dataRoot, ExePath = Application.StartupPath + "\\", UserName = user }
             };
             advancedBackup.Navigated += e => form.Text = e.HeaderText;
             advancedBackup.LaunchSchedulerScreen += e => MessageBox.Show("Schedule the backup set " + e.BackupSet, form.Text);
             advancedBackup.HandleServiceStopped += (s, e) => MessageBox.Show("The backup service is not running.", form.Text);
             Button btnHome = new Button { Text = "Home", Dock = DockStyle.Top };
-            btnHome.Click += (s, e) => advancedBackup.ResetControls();
+            // A host leaves the screens only when no restore is running (reading the property names the busy one).
+            btnHome.Click += (s, e) => { if (!advancedBackup.IsRestoreInProgress) advancedBackup.ResetControls(); };
             form.Controls.Add(advancedBackup);
             form.Controls.Add(btnHome);
             Application.Run(form);

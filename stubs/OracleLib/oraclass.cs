@@ -78,7 +78,8 @@ namespace OracleLib
             osUser = Environment.UserName;
         }
 
-        /// <summary>The backup in dir: DBID, mode, date, time and size (bytes) of its files.</summary>
+        /// <summary>The backup in dir: DBID, mode, date, time and size (bytes) of its files; errmsg carries the name of the
+        /// host string's database on success (the restore screen takes it from there), the RMAN error otherwise.</summary>
         public void OracleRestoreDetails(string user, string password, string host, string dir, ref string errmsg, ref string dbid, ref string mode,
             ref string date, ref string time, ref string size, ref string configmsg)
         {
@@ -93,6 +94,7 @@ namespace OracleLib
             date = Read(ini, "Backup", "Date");
             time = Read(ini, "Backup", "Time");
             size = Directory.GetFiles(Fs(dir)).Sum(f => new FileInfo(f).Length).ToString();
+            errmsg = Read(HostFile, "Database " + host, "Name");
         }
 
         public void Database_Complete_Recovery(string localPath, string user, string password, string dbname, string backupPath, ref string errmsg)

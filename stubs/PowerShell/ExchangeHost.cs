@@ -1,5 +1,5 @@
 // Stand-in for the Exchange Management Shell snap-in: Get-MailboxServer, Get-MailboxDatabase, Get-PublicFolderDatabase,
-// Get-Mailbox and Mount-Database over a small local description of the Exchange host (an INI file, see README).
+// Get-Mailbox, Get-MailboxFolderStatistics and Mount-Database over a small local description of the Exchange host (an INI file, see README).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,6 +14,7 @@ namespace System.Management.Automation.Runspaces
     /// [Exchange] Drives (the folder standing for drive letters, E:\x is Drives/E/x; relative to the description's folder), Servers (comma list);
     /// [Server name] Databases, PublicFolderDatabases, RedundantMachines; [Database name] Guid, EdbFilePath, LogFolderPath,
     /// LogFilePrefix, Mounted, AllowFileRestore, Recovery, Mailboxes. The native stand-ins read the same file.
+    /// [Exchange] Mailboxes names the folder of the mailbox stores: Mailboxes/name/folder/items.
     /// </summary>
     public static class ExchangeHost
     {
@@ -56,9 +57,20 @@ namespace System.Management.Automation.Runspaces
                 { "Get-MailboxDatabase", p => Databases("Databases", p) },
                 { "Get-PublicFolderDatabase", p => Databases("PublicFolderDatabases", p) },
                 { "Get-Mailbox", p => List("Database " + Identity(p, "Database"), "Mailboxes").Select(m => Object(m, "Name", m)).ToList() },
+                { "Get-MailboxFolderStatistics", p => MailboxFolders(Identity(p, "Identity")) },
                 { "Mount-Database", Mount },
             };
             RunspaceConfiguration.RegisterSnapIn("Microsoft.Exchange.Management.PowerShell.E2010", cmdlets);
+        }
+
+        /// <summary>The folders of a mailbox's store with their item counts (FolderPath "/Inbox").</summary>
+        static IEnumerable<PSObject> MailboxFolders(string mailbox)
+        {
+            string store = Path.Combine(Path.GetDirectoryName(File), Read("Exchange", "Mailboxes"), mailbox);
+            if (Read("Exchange", "Mailboxes") == "" || !Directory.Exists(store))
+                throw new RuntimeException("The operation couldn't be performed because object '" + mailbox + "' couldn't be found.");
+            return Directory.GetDirectories(store).OrderBy(d => d).Select(d => Object(Path.GetFileName(d), "Name", Path.GetFileName(d),
+                "FolderPath", "/" + Path.GetFileName(d), "ItemsInFolder", Directory.GetFiles(d).Length.ToString())).ToList();
         }
 
         static string Identity(IDictionary<string, object> p, string name)

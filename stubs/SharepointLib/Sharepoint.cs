@@ -125,8 +125,8 @@ namespace SharepointLib
                 File.AppendAllText(log, DateTime.Now + " Restore of " + source.Text + " to " + destination + " failed: site not found\r\n");
                 return;
             }
-            if (source.Type == SPNodeType.SPXML)
-                dest = Path.Combine(dest, "lists", source.Text);
+            // A backed-up site holds one folder per list; a list (SPXML) is restored into the list of its name.
+            dest = source.Type == SPNodeType.SPXML ? Path.Combine(dest, "lists", source.Text) : Path.Combine(dest, "lists");
             foreach (string f in Directory.GetFiles(src, "*", SearchOption.AllDirectories))
             {
                 string target = Path.Combine(dest, f.Substring(src.Length).TrimStart('/'));

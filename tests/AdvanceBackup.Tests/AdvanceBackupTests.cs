@@ -1,5 +1,6 @@
-// Tests of 001's advanced backup screens as the host joins them (the home screen, the SQL, System State and Exchange jobs),
-// of the SQL requests' service side over the SQL Server stand-in, and of the set naming and dump file rules.
+// Tests of 001's advanced backup screens as the host joins them (the home screen and its restore guard, the SQL, Exchange,
+// mailbox, Oracle, SharePoint, System State and Hyper-V jobs), of the SQL requests' service side over the SQL Server stand-in,
+// and of the set naming and dump file rules.
 using System;
 using System.Collections;
 using System.Diagnostics;
@@ -7,8 +8,12 @@ using System.IO;
 using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
+using System.Collections.Generic;
 using AdvanceBackup;
 using AdvanceBackup.Exchange;
+using AdvanceBackup.HyperV;
+using AdvanceBackup.Oracle;
+using AdvanceBackup.SharePoint;
 using AdvanceBackup.SQLServer;
 using AdvanceBackup.SystemState;
 using IDComponent.AdvanceBackup.SQL;
@@ -46,6 +51,43 @@ namespace Tests
         static object Call(object o, string name, params object[] args)
         {
             return o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
+        }
+
+        /// <summary>Runs the action, closing each message box it shows; the texts they showed.</summary>
+        static List<string> Answering(Action action)
+        {
+            List<string> shown = new List<string>();
+            using (Timer timer = new Timer { Interval = 200 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form f in Application.OpenForms)
+                        if (f is UserControls.MessageBoxForm)
+                        {
+                            shown.Add(Texts(f));
+                            f.Close();
+                            return;
+                        }
+                };
+                timer.Start();
+                action();
+            }
+            return shown;
+        }
+
+        static string Texts(Control c)
+        {
+            string text = c.Text;
+            foreach (Control child in c.Controls)
+                text += " " + Texts(child);
+            return text;
+        }
+
+        /// <summary>A copy of a stand-in's folder (stubs/name) under the data root.</summary>
+        string Copy(string name)
+        {
+            Process.Start("cp", "-r '" + Repo + "/stubs/" + name + "' '" + root + "'").WaitForExit();
+            return Path.Combine(root, Path.GetFileName(name));
         }
 
         string SetFile(string name, string suffix)
@@ -166,6 +208,136 @@ namespace Tests
             Assert.Contains("APIEXCHANGE_LOCAL=/backups/exch", ini);
             Assert.Contains("ExchVersion=2010", ini);
             Assert.DoesNotContain("APIEXCHANGE_ONLINE", ini);
+        }
+
+        /// <summary>The host leaves the screens only when no restore runs: the guard names the busy one.</summary>
+        [Fact]
+        public void RestoreGuard_NamesTheScreenWithARestoreRunning()
+        {
+            AdvancedBackup home = new AdvancedBackup { ApplicationDetails = app };
+            bool busy = true;
+            Assert.Empty(Answering(() => busy = home.IsRestoreInProgress));
+            Assert.False(busy);
+
+            Field<HyperVControl>(home, "hyperVControl1").IsRestoreInProgress = true;
+            List<string> shown = Answering(() => busy = home.IsRestoreInProgress);
+            Assert.True(busy);
+            Assert.Contains("Hyper-V", shown[0]);
+        }
+
+        [Fact]
+        public void ExchangeBackupSet_SavesCheckedDatabasesForLocalDestination()
+        {
+            ExchangeServerControl exchange = new ExchangeServerControl { ApplicationDetails = app };
+            typeof(ExchangeServerControl).GetField("sExchangeVersion", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(exchange, 2010L);
+            typeof(ExchangeServerControl).GetField("util", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(exchange, new Util(root, Bin));
+            Field<RadioButton>(exchange, "rbLocalBackup").Checked = true;
+            Field<TextBox>(exchange, "txtTempLocation").Text = root;
+            ListView list = Field<UserControls.ListViewControl>(exchange, "lvwExchBackup").m_ListViewControl;
+            list.CheckBoxes = true;
+            list.Items.Add("Mailbox Database 01").Checked = true;
+            list.Items.Add("Recovery DB");
+            list.Items.Add("Public Folder Database 01").Checked = true;
+
+            Assert.True((bool)Call(exchange, "SaveBackupSet"));
+
+            Assert.Contains("Name=\"IDExchangeBkset[Local]\" Type=\"5\"", File.ReadAllText(Path.Combine(root, "IBCOMMON", "alice", "BackupSets.xml")));
+            Assert.Equal("Mailbox Database 01\bPublic Folder Database 01", File.ReadAllText(Path.Combine(root, "IBCOMMON", "TmpExchangeBackupSet.txt")));
+            Assert.Contains("APIEXCHANGE_LOCAL=" + root, File.ReadAllText(Path.Combine(root, "IBCOMMON", "IBWINIDRIVE.INI")));
+        }
+
+        /// <summary>The restore reads the backup folder's ExchBackupINI.ini: the server and the databases backed up.</summary>
+        [Fact]
+        public void ExchangeRestore_ReadsTheBackupFoldersDescription()
+        {
+            string folder = TestPaths.NewFolder("ELMERAIDRIVEEXCHBACKUPSET");
+            File.WriteAllText(Path.Combine(folder, "ExchBackupINI.ini"), "[Microsoft Exchange Server]\r\nSAName=EXCH01\r\nVSSBackup=True\r\n[BACKEDUP Databases]\r\nDB1=Mailbox Database 01\r\nDB2=Public Folder Database 01\r\nNODB=2\r\n");
+            object exchange = Activator.CreateInstance(typeof(AdvancedBackup).Assembly.GetType("AdvanceBackup.ExchangeServer"));
+            object[] args = { folder + "\\ExchBackupINI.ini", "", "", new Hashtable() };
+
+            exchange.GetType().GetMethod("ReadExchnageBackupIni").Invoke(exchange, args);
+
+            Assert.Equal("EXCH01", args[1]);
+            Assert.Equal("VSSBackup", args[2]);
+            Assert.Equal("Public Folder Database 01\bMailbox Database 01\b", ((Hashtable)args[3])["EXCH01"]);
+        }
+
+        [Fact]
+        public void MailboxTree_ListsTheMailboxsFolders()
+        {
+            Environment.SetEnvironmentVariable("STUB_EXCHANGE_HOST", Path.Combine(Copy("Exchange"), "ExchangeHost.ini"));
+            List<string> folders = new List<string>();
+
+            new BrickLevel().DB_Mailboxes("EXCH01", "Mailbox Database 01", "Alice Smith", ref folders);
+
+            Assert.Equal(new[] { "Inbox", "Sent Items" }, folders);
+        }
+
+        /// <summary>The set is named after the host string and the destination; its settings file holds the login and the databases.</summary>
+        [Fact]
+        public void OracleBackupSet_SavedUnderHostAndDestinationName()
+        {
+            OracleServerControl oracle = new OracleServerControl { ApplicationDetails = app };
+            foreach (string[] f in new[] { new[] { "hostString", "ORCL" }, new[] { "userName", "system" }, new[] { "password", "manager" } })
+                typeof(OracleServerControl).GetField(f[0], BindingFlags.NonPublic | BindingFlags.Instance).SetValue(oracle, f[1]);
+            Field<RadioButton>(oracle, "rbLocalBackup").Checked = true;
+            Field<TextBox>(oracle, "txtOracleBackupLoc").Text = root;
+            Field<UserControls.ListViewControl>(oracle, "lvwOracleBackup").m_ListViewControl.Items.Add("ORCL");
+
+            Assert.True((bool)Call(oracle, "SaveBackupSet"));
+
+            Assert.Contains("Name=\"IDOracleBkset(ORCL_DB)[Local]\" Type=\"7\"", File.ReadAllText(Path.Combine(root, "IBCOMMON", "alice", "BackupSets.xml")));
+            string[] lines = File.ReadAllLines(SetFile("IDOracleBkset(ORCL_DB)[Local]", "_bkpdata.txt"), Encoding.Unicode);
+            Assert.Equal(new[] { "Server=ORCL", "Username=system", "LocalPath=" + root, "ORCL" }, new[] { lines[0], lines[1], lines[3], lines[4] });
+            Assert.NotEqual("Password=manager", lines[2]);
+        }
+
+        /// <summary>A fully checked web application goes into the set file whole; the set names the file and its location.</summary>
+        [Fact]
+        public void SharePointBackupSet_SavesTheCheckedWebApplication()
+        {
+            SharePointControl sharePoint = new SharePointControl { ApplicationDetails = app };
+            Directory.CreateDirectory(Path.Combine(root, "IBCOMMON", "alice"));
+            Field<TextBox>(sharePoint, "txtLocalBackupLoc").Text = root;
+            TreeView tree = Field<TreeView>(sharePoint, "trvSPBackup");
+            TreeNode webApp = tree.Nodes.Add("SharePoint - 80");
+            webApp.Tag = new SharepointLib.SPNode { Text = "SharePoint - 80", Type = SharepointLib.SPNodeType.SPWebApp };
+            webApp.Nodes.Add("http://intranet").Tag = new SharepointLib.SPNode { Text = "http://intranet", Type = SharepointLib.SPNodeType.SPWeb };
+            webApp.Checked = webApp.Nodes[0].Checked = true;
+
+            Assert.True((bool)Call(sharePoint, "SaveBackupSet"));
+
+            Assert.Contains("Name=\"IDSharePointBkset\" Type=\"6\"", File.ReadAllText(Path.Combine(root, "IBCOMMON", "alice", "BackupSets.xml")));
+            Assert.Contains("Backup=SharePoint - 80#", File.ReadAllText(Path.Combine(root, "IBCOMMON", "alice", "TempShBkupSet.ini")));
+            Assert.StartsWith(root + "\r\n", File.ReadAllText(SetFile("IDSharePointBkset", "_bkpdata.txt"), Encoding.Unicode));
+        }
+
+        /// <summary>Each machine is saved with its id from the host; a machine the host has not is refused.</summary>
+        [Fact]
+        public void HyperVBackupSet_SavesEachMachineWithItsId()
+        {
+            Environment.SetEnvironmentVariable("STUB_HYPERV_HOST", Path.Combine(Copy("HyperV/host"), "HyperVHost.ini"));
+            HyperVControl hyperV = new HyperVControl { ApplicationDetails = app };
+            Field<TextBox>(hyperV, "txtBackupLocation").Text = root;
+            Field<TextBox>(hyperV, "txtMachines").Text = "web01";
+
+            Assert.True((bool)Call(hyperV, "SaveBackupSet"));
+            Assert.Contains("Name=\"IDHyperVBkset[Local]\" Type=\"13\"", File.ReadAllText(Path.Combine(root, "IBCOMMON", "alice", "BackupSets.xml")));
+            Assert.Equal("LocalPath=" + root + "\r\nweb01\b\b5C1F3A8E-2B7D-4E61-9A0C-7D2E8F4B1A63", File.ReadAllText(SetFile("IDHyperVBkset[Local]", "_bkpdata.txt"), Encoding.Unicode));
+
+            Field<TextBox>(hyperV, "txtMachines").Text = "web01\r\ndb99";
+            bool saved = true;
+            Assert.Contains("db99", Answering(() => saved = (bool)Call(hyperV, "SaveBackupSet"))[0]);
+            Assert.False(saved);
+        }
+
+        /// <summary>The helper runs a program (its path may come quoted) and returns when it has exited.</summary>
+        [Fact]
+        public void ExchangeUtil_RunsTheProgramToItsEnd()
+        {
+            string done = Path.Combine(root, "done.txt");
+            ExchangeUtil.ShellExecuteforSQlExchange("\"/bin/sh\"", "-c \"sleep 1; echo ok > '" + done + "'\"");
+            Assert.Equal("ok\n", File.ReadAllText(done));
         }
     }
 }

@@ -423,7 +423,7 @@ namespace AdvanceBackup.Exchange
         {
             try
             {
-                ProcessStartInfo psi = new ProcessStartInfo(Executepath.Replace('\\', Path.DirectorySeparatorChar), sCmdLine);
+                ProcessStartInfo psi = new ProcessStartInfo(Executepath.Trim('"').Replace('\\', Path.DirectorySeparatorChar), sCmdLine);
                 psi.UseShellExecute = false;
                 psi.ErrorDialog = false;
                 psi.CreateNoWindow = true;
@@ -739,7 +739,7 @@ namespace AdvanceBackup.Exchange
                     objUtil.WriteUserProfile(string.Format(@"{0}\{1}\{2}", ApplicationDetails.AppDataPath, IBCOMMON, ApplicationDetails.UserName), EXCHBRICKINI, ELMERAIDRIVE, "EXCHRESTORE", txtExBrickTmpPath.Text.Trim());
 
                     // Check whether the Pst chosen is same as the Mailbox
-                    int iindex = txtExBrickTmpPath.Text.LastIndexOf('\\'); //To get the position of the Backslash so that we can get the file name after it
+                    int iindex = txtExBrickTmpPath.Text.LastIndexOf(Path.DirectorySeparatorChar); //To get the position of the Backslash so that we can get the file name after it
                     string fileName = txtExBrickTmpPath.Text.Substring(iindex + 1);
                     var fullpath = tvExchBrick.SelectedNode.FullPath;
                     int index = fullpath.LastIndexOf('\\');

@@ -1552,8 +1552,8 @@ namespace AdvanceBackup.Exchange
                     // Takes the text after the last backslash. "D:\a\b" gives "\b", then "b" after
                     // the trim below. A path ending in a backslash yields an empty name and
                     // repeats the prompt.
-                    sMacSubStr = strGetDBFolderPath.Substring(strGetDBFolderPath.LastIndexOf('\\'), strGetDBFolderPath.Length - strGetDBFolderPath.LastIndexOf('\\'));
-                    sMacSubStr = sMacSubStr.Trim(new char[] { '\\' });
+                    sMacSubStr = strGetDBFolderPath.Substring(strGetDBFolderPath.LastIndexOf(System.IO.Path.DirectorySeparatorChar), strGetDBFolderPath.Length - strGetDBFolderPath.LastIndexOf(System.IO.Path.DirectorySeparatorChar));
+                    sMacSubStr = sMacSubStr.Trim(new char[] { System.IO.Path.DirectorySeparatorChar });
                     if (sMacSubStr != ELMERAIDRIVEEXCHBACKUPSET)
                     {
                         MessageBoxForm.Show(string.Format(UserControls.Utility.LocalizationUtility.GetLocalizedMessage("MSG_EXCH_SELECTEXCHBKPFLDR_RESTORE"), ELMERAIDRIVEEXCHBACKUPSET));

@@ -40,7 +40,7 @@ namespace AdvanceBackup.Exchange
             // it failed.
             try
             {
-                ProcessStartInfo psInfo = new ProcessStartInfo(Executepath.Replace('\\', Path.DirectorySeparatorChar), sCmdLine);
+                ProcessStartInfo psInfo = new ProcessStartInfo(Executepath.Trim('"').Replace('\\', Path.DirectorySeparatorChar), sCmdLine);
                 psInfo.UseShellExecute = false;
                 psInfo.ErrorDialog = false;
                 psInfo.CreateNoWindow = true;

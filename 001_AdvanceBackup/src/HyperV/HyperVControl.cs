@@ -1,14 +1,17 @@
-// The Hyper-V screen: a backup set of virtual machines (saved and scheduled like the other sets) and the restore of a
-// machine's backup folder through HyperVBackup.exe.
+// The Hyper-V screen: a local backup set of virtual machines (saved and scheduled like the other sets; each machine with its
+// id from the host's WMI, as HyperVBackup.exe's backup takes them) and the restore of a machine's backup folder through HyperVBackup.exe.
 using System;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Management;
 using System.Text;
 using System.Windows.Forms;
+using IDComponent.AppResource;
 using IDComponent.TCP;
 using IDComponent.Utility;
+using Hyperv;
 using UserControls;
 using static AdvanceBackup.AdvancedBackup;
 
@@ -16,7 +19,8 @@ namespace AdvanceBackup.HyperV
 {
     public class HyperVControl : UserControl
     {
-        public const string HYPERV_BKPSET = "IDHyperVBkset";
+        /// <summary>Hyper-V backups go to a local drive only: the set is the tray's "IDHyperVBkset[Local]".</summary>
+        static readonly string HYPERV_BKPSET = Constants.HYPERV_BKPSET + "[Local]";
 
         public event LaunchScheduleHandler LaunchSchedulerScreen;
         public event RefreshScheduleHandler RefreshSchedulerScreen;
@@ -90,7 +94,8 @@ namespace AdvanceBackup.HyperV
                 {
                     string[] lines = data.Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
                     txtBackupLocation.Text = lines.Length > 0 ? lines[0].Replace("LocalPath=", string.Empty) : string.Empty;
-                    txtMachines.Text = string.Join("\r\n", lines, Math.Min(1, lines.Length), Math.Max(0, lines.Length - 1));
+                    for (int i = 1; i < lines.Length; i++)
+                        txtMachines.AppendText((i > 1 ? "\r\n" : string.Empty) + lines[i].Split('\b')[0]);
                 }
             }
             if (VersionInfoVisibleChanged != null)
@@ -103,7 +108,11 @@ namespace AdvanceBackup.HyperV
             txtMachines.Text = txtBackupLocation.Text = txtRestoreFolder.Text = txtRestoreTarget.Text = lblStatus.Text = string.Empty;
         }
 
-        /// <summary>The set IDHyperVBkset (HyperV) and its _bkpdata.txt: LocalPath=, then the machine names.</summary>
+        /// <summary>
+        /// The set IDHyperVBkset[Local] (HyperV), its drive as HYPERV_LOCALDRIVE in IBWINIDRIVE.INI (where the tray looks for it)
+        /// and its _bkpdata.txt: LocalPath=, then one "name\b\bid" line a machine (the library's machine list form). The id is the
+        /// Name of the host's Msvm_ComputerSystem whose ElementName is the machine name; a name the host has not is refused.
+        /// </summary>
         private bool SaveBackupSet()
         {
             string[] machines = txtMachines.Text.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
@@ -112,7 +121,18 @@ namespace AdvanceBackup.HyperV
                 MessageBoxForm.Show("Select the virtual machines and the backup location.");
                 return false;
             }
+            for (int i = 0; i < machines.Length; i++)
+            {
+                ManagementObject vm = WmiUtilities.GetVirtualMachine(machines[i].Trim(), new ManagementScope(@"root\virtualization\v2"));
+                if (vm == null)
+                {
+                    MessageBoxForm.Show("The virtual machine " + machines[i].Trim() + " is not on this Hyper-V host.");
+                    return false;
+                }
+                machines[i] = Convert.ToString(vm["ElementName"]) + "\b\b" + Convert.ToString(vm["Name"]);
+            }
             Util util = new Util(ApplicationDetails.AppDataPath, ApplicationDetails.ExePath);
+            util.WriteUserProfile(ApplicationDetails.AppDataPath + "\\IBCOMMON\\", ResourceDictionary.Resources.GetResource("IBWINIDRIVEINI"), ResourceDictionary.Resources.GetResource("ELMERAIDRIVE"), "HYPERV_LOCALDRIVE", Path.GetPathRoot(txtBackupLocation.Text.Trim()).TrimEnd('\\', ':'));
             return util.WriteBackupSetXML(HYPERV_BKPSET, ApplicationDetails.UserName, BackupSetType.HyperV)
                 && util.WriteFile(ApplicationDetails.AppDataPath + "\\IBCOMMON\\" + ApplicationDetails.UserName + "\\", util.GetBackupsetFilename(HYPERV_BKPSET, ApplicationDetails.UserName, false) + "_bkpdata.txt",
                     "LocalPath=" + txtBackupLocation.Text.Trim() + "\r\n" + string.Join("\r\n", machines), Encoding.Unicode);

@@ -753,8 +753,8 @@ namespace AdvanceBackup.Oracle
                     // Keeps only the last path segment. "C:\data\X" gives "X". A selection ending
                     // in a backslash gives an empty segment, which never matches, so the user is
                     // asked again.
-                    foldername = folder.Substring(folder.LastIndexOf('\\'), folder.Length - folder.LastIndexOf('\\'));
-                    foldername = foldername.Trim(new char[] { '\\' });
+                    foldername = folder.Substring(folder.LastIndexOf(Path.DirectorySeparatorChar), folder.Length - folder.LastIndexOf(Path.DirectorySeparatorChar));
+                    foldername = foldername.Trim(new char[] { Path.DirectorySeparatorChar });
                     if (foldername != Constants.ORACLE_BACKUP_FOLDER)
                     {
                         UserControls.MessageBoxForm.Show(string.Format(UserControls.Utility.LocalizationUtility.GetLocalizedMessage("MSG_ORC_SELECTBKPFOLDER"),IBIDORACLEBACKUP));

@@ -1481,7 +1481,7 @@ namespace AdvanceBackup.SQLServer
                         // this control compare them exactly.
                         if (DMPFileName.ToLower() == xyz.sDMPName.ToLower())
                         {
-                            int index = DMPFileName.LastIndexOf('\\');
+                            int index = DMPFileName.LastIndexOf(Path.DirectorySeparatorChar);
                             sDrive = DMPFileName.Substring(0, index);
                             // The database name comes from the dump file name with ".dmp" removed.
                             // For example, "C:\Bkp\[Sales].dmp" gives "[Sales]", which is compared

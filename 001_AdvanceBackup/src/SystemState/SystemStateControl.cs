@@ -433,7 +433,7 @@ namespace AdvanceBackup.SystemState
         {
             try
             {
-                System.Diagnostics.ProcessStartInfo procStartInfo = new System.Diagnostics.ProcessStartInfo(executablepath.Replace('\\', Path.DirectorySeparatorChar), cmdlineargs);
+                System.Diagnostics.ProcessStartInfo procStartInfo = new System.Diagnostics.ProcessStartInfo(executablepath.Trim('"').Replace('\\', Path.DirectorySeparatorChar), cmdlineargs);
 
                 procStartInfo.UseShellExecute = false;
                 procStartInfo.ErrorDialog = false;
@@ -887,7 +887,7 @@ namespace AdvanceBackup.SystemState
                     {
                         return;
                     }
-                } while (spath.Substring(spath.LastIndexOf("\\") + 1) != IBIDSYSTEMSTATEDATA);
+                } while (spath.Substring(spath.LastIndexOf(Path.DirectorySeparatorChar) + 1) != IBIDSYSTEMSTATEDATA);
                 if (!String.IsNullOrEmpty(spath))
                 {
                     this.txtTempPathRst.Text = spath;

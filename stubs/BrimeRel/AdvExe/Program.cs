@@ -26,14 +26,31 @@ namespace AdvBackupStandIn
                 string exeDir = AppDomain.CurrentDomain.BaseDirectory;
                 string local = Fs(File.ReadAllText(Path.Combine(exeDir, "IBLocalAppPath.txt"), Encoding.Unicode).Trim());
                 string common = Path.Combine(local, "IBCOMMON");
-                string input = Path.Combine(local, "SysStateInput.dat");
+                // The service writes SysStateInput.dat in the data root, the restore screen beside the exe.
+                string input = File.Exists(Path.Combine(exeDir, "SysStateInput.dat")) ? Path.Combine(exeDir, "SysStateInput.dat") : Path.Combine(local, "SysStateInput.dat");
                 string dest = null, image = null;
                 List<string> sources = new List<string> { "/etc/hostname", "/etc/hosts", "/etc/os-release" };
-                if (File.Exists(input))
+                string[] f = File.Exists(input) ? File.ReadAllText(input, Encoding.Unicode).Split('\b') : new string[0];
+                if (f.Length > 5)
+                    dest = Fs(f[5]);
+                // -r: a restore of the backup folder (field 6); the files are staged in IBCOMMON\SystemStateRestore for the restart
+                // that applies them. Status (field 4 in field 1's folder): 6 done, 3 failed (reason in the error file, field 3).
+                if (f.Length > 5 && f[4] == "-r")
                 {
-                    string[] f = File.ReadAllText(input, Encoding.Unicode).Split('\b');
-                    if (f.Length > 5)
-                        dest = Fs(f[5]);
+                    string status = Path.Combine(Fs(f[0]), f[3]);
+                    string[] backedUp = Directory.Exists(dest) ? Directory.GetFiles(dest) : new string[0];
+                    if (backedUp.Length == 0)
+                    {
+                        File.WriteAllText(Path.Combine(Fs(f[0]), f[2]), "No system state backup in " + dest);
+                        File.WriteAllText(status, "3");
+                        return 1;
+                    }
+                    string staged = Path.Combine(common, "SystemStateRestore");
+                    Directory.CreateDirectory(staged);
+                    foreach (string file in backedUp)
+                        File.Copy(file, Path.Combine(staged, Path.GetFileName(file)), true);
+                    File.WriteAllText(status, "6");
+                    return 0;
                 }
                 foreach (string a in args)
                 {

@@ -34,7 +34,7 @@ namespace BrimeRel
         }
 
         /// <summary>
-        /// Starts the exe and waits for it, polling the term file every second: "3" kills it (returns true, cancelled).
+        /// Starts the exe and waits for it, polling the term file every second and once at its end: "3" kills it (returns true, cancelled).
         /// A failed start or a non-zero exit code writes "ERROR" to the status file.
         /// </summary>
         bool RunBackupExe(string sExePath, string sCmdArgs, string termfile, string strAdmStatus)
@@ -42,16 +42,19 @@ namespace BrimeRel
             try
             {
                 Process p = Process.Start(new ProcessStartInfo(sExePath.Trim('"').Replace('\\', Path.DirectorySeparatorChar), sCmdArgs) { UseShellExecute = false, CreateNoWindow = true });
-                while (!p.WaitForExit(1000))
+                bool exited;
+                do
                 {
+                    exited = p.WaitForExit(1000);
                     string tfcontent = string.Empty;
                     objUtil.ReadUTF8file(strLocalPath, termfile, ref tfcontent, -1);
                     if (tfcontent.Trim() == "3")
                     {
-                        try { p.Kill(); } catch { }
+                        // An exe that reads the term file itself (HyperVBackup -term) may have stopped already.
+                        try { if (!exited) p.Kill(); } catch { }
                         return true;
                     }
-                }
+                } while (!exited);
                 if (p.ExitCode != 0)
                 {
                     objUtil.Write_Trace("AdvMonitor.RunBackupExe: " + sExePath + " exit code " + p.ExitCode);

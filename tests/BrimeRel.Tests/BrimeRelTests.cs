@@ -1,7 +1,9 @@
 // Tests of the service (007): the TCP server, backup-set statistics, the advanced-backup dispatcher, the VSS snapshot service and the LDB loops.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Threading;
@@ -33,8 +35,9 @@ namespace Tests
         /// <summary>Writes the admadv request and runs one pass of the dispatcher's poll (StartAdvBackup).</summary>
         static string Dispatch(string root, params string[] lines)
         {
-            // The request names the exe in Windows form, as the GUI writes it.
-            lines[0] = lines[0].Replace('/', '\\');
+            // The request names the exe in Windows form, as the GUI writes it (Hyper-V: exe\bargs, args left as they are).
+            int b = (lines[0] + "\b").IndexOf('\b');
+            lines[0] = lines[0].Substring(0, b).Replace('/', '\\') + lines[0].Substring(b);
             File.WriteAllText(root + "IBCOMMON/admadv.txt", string.Join("\n", lines));
             Type type = typeof(BrimeRelService).Assembly.GetType("BrimeRel.AdvMonitor");
             object monitor = Activator.CreateInstance(type, root, root);
@@ -156,6 +159,19 @@ namespace Tests
             File.Copy(root + "IDSystemStateBackup.exe", root + "IDSQLBackup.exe");
             Assert.Equal("1", Dispatch(root, "sql", root + "dest " + BIN + "ResourceDictionary.xml", "term.txt", "SQL Server"));
             Assert.True(File.Exists(root + "dest/ResourceDictionary.xml"));
+        }
+
+        [Fact]
+        public void HyperVRequest_RunsTheExeAndArgsOfItsFirstLine_AndTheVmBackupLands()
+        {
+            string root = NewRoot("hyperv");
+            foreach (string f in Directory.GetFiles(BIN).Where(f => !File.Exists(root + Path.GetFileName(f))))
+                File.Copy(f, root + Path.GetFileName(f));
+            Process.Start("cp", "-r " + BIN + "../stubs/HyperV/host " + root + "host").WaitForExit();
+            Environment.SetEnvironmentVariable("STUB_HYPERV_HOST", root + "host/HyperVHost.ini");
+            string id = "5C1F3A8E-2B7D-4E61-9A0C-7D2E8F4B1A63";
+            Assert.Equal("1", Dispatch(root, root + "HyperVBackup.exe\bbackup " + root + "bk web01 " + id, "-", "term.txt", "Hyper-V"));
+            Assert.True(File.ReadAllBytes(root + "host/VMs/web01/Virtual Hard Disks/web01.vhdx").SequenceEqual(File.ReadAllBytes(root + "bk/web01_" + id + "/web01.vhdx")));
         }
 
         [Fact]

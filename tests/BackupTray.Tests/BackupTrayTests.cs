@@ -180,6 +180,56 @@ namespace Tests
         }
 
         [Fact]
+        public void TrayMenu_AccountItemsNeedThePassword_SchedulerNeedsTheScheduleFile()
+        {
+            Preferences tray = NewTray();
+            ContextMenuStrip menu = Get<ContextMenuStrip>(tray, "mnuTray");
+            Call(tray, "mnuTray_Opening", menu, new System.ComponentModel.CancelEventArgs());
+            Assert.False(Get<ToolStripMenuItem>(tray, "mnuStatus").Enabled);
+            Assert.False(Get<ToolStripMenuItem>(tray, "mnuScheduler").Enabled);
+
+            File.WriteAllText(common + "testuser/testuser.txt", Util.EncryptPwd("pw1"));
+            WriteSchedule();
+            Call(tray, "mnuTray_Opening", menu, new System.ComponentModel.CancelEventArgs());
+            Assert.True(Get<ToolStripMenuItem>(tray, "mnuStatus").Enabled);
+            Assert.True(Get<ToolStripMenuItem>(tray, "mnuScheduler").Enabled);
+            Assert.True(Get<ToolStripMenuItem>(tray, "mnuManageAllSchJob").Enabled);
+        }
+
+        void WriteSchedule()
+        {
+            new IDComponent.Scheduler.SchBackup(root, root).WriteSchData(new GlobalType.Scheduledval() { recordno = "1", BackupsetName = "Default BackupSet_x",
+                Nexttransfer = "01-02-2030 9:00:00", ScheduledForDay = "1234567" }, "testuser", false, false);
+        }
+
+        [Fact]
+        public void StatusWindow_And_ViewLogs_Open()
+        {
+            Preferences tray = NewTray();
+            Call(tray, "mnuStatus_Click", null, EventArgs.Empty);
+            Assert.True(Get<DesktopNotify>(tray, "frmStatusNotify").Visible);
+            Call(tray, "mnuViewLogs_Click", null, EventArgs.Empty);
+            Assert.True(Get<UserControls.ViewLogs>(tray, "frmViewLogs").Visible);
+            Get<DesktopNotify>(tray, "frmStatusNotify").Hide();
+            Get<UserControls.ViewLogs>(tray, "frmViewLogs").Hide();
+        }
+
+        [Fact]
+        public void FinishedJobMarker_ShowsTheDesktopNotificationOnce()
+        {
+            Preferences tray = NewTray();
+            string marker = common + "ibwincurjobname_" + Util.StripSpecialChars(Environment.UserName) + ".txt";
+            File.WriteAllText(marker, "Backup");
+            Set(tray, "sUserName", "testuser");
+            DesktopNotify notify = new DesktopNotify();
+            Set(tray, "frmNotifyBackupStatus", notify);
+            Call(tray, "RemoteLoadMethod", new TCPCommand(Commands.DESKTOPNOTIFY, ""));
+            Assert.True(notify.Visible);
+            Assert.False(File.Exists(marker));
+            notify.Hide();
+        }
+
+        [Fact]
         public void ProgressMessage_FillsTheProgressWindow()
         {
             Preferences tray = NewTray();

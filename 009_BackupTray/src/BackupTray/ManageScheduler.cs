@@ -35,9 +35,11 @@ namespace BackupTray
             this.ManageSch = new SchControl();
             this.SuspendLayout();
             this.ManageSch.ShowSchListview = true;
-            this.ManageSch.Dock = DockStyle.Fill;
+            // Not docked: a list-mode SchControl sets its own height, which a Fill dock resets without end under Mono.
+            this.ManageSch.Location = new Point(0, 0);
+            this.ManageSch.Width = 700;
             this.ManageSch.Name = "ManageSch";
-            this.ClientSize = new Size(700, 420);
+            this.AutoSize = true;
             this.Controls.Add(this.ManageSch);
             this.Name = "ManageScheduler";
             this.Text = Util.ProductName;

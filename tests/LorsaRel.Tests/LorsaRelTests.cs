@@ -1,10 +1,16 @@
-// Tests of 009 LorsaRel (WPF tray) view-model logic that runs without windows: TCP commands, quota, progress lines, scheduler control and its tooltip text, the error report address.
+// Tests of 009 LorsaRel (WPF tray) view-model logic that runs without windows: TCP commands, quota, progress lines, scheduler control and its tooltip text, the error report address; the tray menu's bindings, its text keys and the sync engine's place.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
+using System.Threading.Tasks;
+using System.Xml.Linq;
+using IDComponent.Localization;
 using IDComponent.TCP;
 using IDComponent.Utility;
 using LorsaRel.View_Models;
@@ -20,6 +26,8 @@ namespace Tests
         static readonly string Root;
         static readonly Util ObjUtil;
         const string Common = "IBCOMMON\\";
+        static readonly string Repo = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(Util).Assembly.Location), "..", ".."));
+        static readonly string Src = Path.Combine(Repo, "009_BackupTray", "src", "LorsaRel");
 
         // One data root for the class: the tray's helpers are singletons that read the root once.
         static LorsaRelTests()
@@ -166,6 +174,65 @@ namespace Tests
             }
             vm.EmailAddress = "bob@example.com";
             Assert.True(vm.ValidateEmailAddress());
+        }
+
+        // The tray menu as the view binds it: Resume shows while Pause is hidden; each remote-management item passes
+        // whether remote management is on now ("true" asks to turn it off); a recent-file item passes its file.
+        [Fact]
+        public void TrayMenu_ResumeShowsWhenPauseHides_ItemsPassTheirArgument()
+        {
+            XNamespace wpf = "http://schemas.microsoft.com/winfx/2006/xaml/presentation";
+            List<XElement> items = XDocument.Load(Path.Combine(Src, "Views", "TrayIconView.xaml")).Descendants(wpf + "MenuItem").ToList();
+            Func<string, XElement> item = header => items.Single(i => (string)i.Attribute("Header") == header);
+
+            Assert.StartsWith("{Binding ScheduledPauseVisible,", (string)item("Pause scheduled backup").Attribute("Visibility"));
+            XElement resumeStyle = item("Resume scheduled backup").Element(wpf + "MenuItem.Style").Element(wpf + "Style");
+            Assert.Equal("Collapsed", (string)resumeStyle.Element(wpf + "Setter").Attribute("Value"));
+            XElement trigger = resumeStyle.Descendants(wpf + "DataTrigger").Single();
+            Assert.Equal(new[] { "{Binding ScheduledPauseVisible}", "False", "Visible" },
+                new[] { (string)trigger.Attribute("Binding"), (string)trigger.Attribute("Value"), (string)trigger.Element(wpf + "Setter").Attribute("Value") });
+
+            Dictionary<string, string> remote = items.Where(i => (string)i.Attribute("Command") == "{Binding RemoteManageCommand}")
+                .ToDictionary(i => ((string)i.Attribute("Visibility")).Split(' ', ',')[1], i => (string)i.Attribute("CommandParameter"));
+            Assert.Equal(new Dictionary<string, string> { { "DisableWebAccess", "true" }, { "EnableWebAccess", "false" } }, remote);
+
+            XElement recent = item("Recently changed files").Descendants(wpf + "Setter").Single(s => (string)s.Attribute("Property") == "CommandParameter");
+            Assert.Equal("{Binding FullPath}", (string)recent.Attribute("Value"));
+            Assert.NotNull(typeof(RecentFileViewModel).GetProperty("FullPath"));
+        }
+
+        // Every text key the tray's code looks up (and the progress description it translates) is in the string table.
+        [Fact]
+        public void EveryTextKeyOfTheTray_ResolvesToText()
+        {
+            List<string> keys = Directory.GetFiles(Src, "*.cs", SearchOption.AllDirectories)
+                .SelectMany(f => Regex.Matches(File.ReadAllText(f), "(?:GetLocalizedMessage|GetLocalizationString)\\(\"([^\"]+)\"").Cast<Match>())
+                .Select(m => m.Groups[1].Value).Concat(new[] { "MSG_PREP_FILE_LIST" }).Distinct().ToList();
+            Assert.True(keys.Count > 100, keys.Count.ToString());
+            Assert.Empty(keys.Where(k => LocalizationResourceManager.GetLocalizedMessage(k) == string.Empty));
+        }
+
+        // EnableSync and StartOrStopSync start <exe dir>\Sync\id_sync.exe: the build puts the engine stand-in there, and it runs from there.
+        [Fact]
+        public void SyncEngine_StartsFromTheSyncFolderBesideTheTray()
+        {
+            Assert.True(File.Exists(Path.Combine(Repo, "bin", "LorsaRel.exe")));
+            Process engine = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(Repo, "bin", "Sync", "id_sync.exe") + "\" lorsa" + Process.GetCurrentProcess().Id)
+                { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
+            try
+            {
+                Task<string> line = engine.StandardOutput.ReadLineAsync();
+                Assert.True(line.Wait(30000), "no status from the engine");
+                Assert.EndsWith("1014", line.Result);
+            }
+            finally
+            {
+                if (!engine.HasExited)
+                {
+                    engine.Kill();
+                }
+                engine.WaitForExit(5000);
+            }
         }
     }
 }

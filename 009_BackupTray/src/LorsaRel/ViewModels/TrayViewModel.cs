@@ -4573,7 +4573,9 @@ namespace LorsaRel.ViewModels
         {
             try
             {
-                ApplicationClose();
+                // Raised on the TCP thread; the single-instance mutex belongs to the UI thread
+                // (App.Main), so only there can ApplicationClose release it.
+                System.Windows.Application.Current.Dispatcher.Invoke(new Action(() => ApplicationClose()));
             }
             catch (Exception Ex)
             {

@@ -199,12 +199,12 @@ namespace Sync
             {
                 return;
             }
+            // Mono raises CellClick before the clicked row is selected, so the row is taken from the event.
+            DataGridViewRow clickedRow = DataGridView_FileVersion.Rows[e.RowIndex];
             //if makeversion is clicked call evs.exe with make version
             if (e.ColumnIndex == 3)
             {
-                // The grid uses FullRowSelect with MultiSelect off, so SelectedRows[0] is the row
-                // that was clicked.
-                if (DataGridView_FileVersion.SelectedRows[0].Cells[3].Value.ToString() != "")
+                if (clickedRow.Cells[3].Value.ToString() != "")
                 //if not empty
                 {
                     Cursor = Cursors.WaitCursor;
@@ -221,7 +221,7 @@ namespace Sync
                     string strEvsArguments = "" +
                     " --xml-output" +
                     " --encode" +
-                    " --make-current=" + DataGridView_FileVersion.SelectedRows[0].Cells[0].Value.ToString() +
+                    " --make-current=" + clickedRow.Cells[0].Value.ToString() +
                     " --password-file=" + encodedPassword +
                     " --pvt-key=" + encodedEncryptionKey +
                     " --port=" + evsPort +
@@ -237,13 +237,13 @@ namespace Sync
                         Cursor = Cursors.Default;
                         UseWaitCursor = false;
                         Hide();
-                        MakeCurrentStatus = "Made version " + DataGridView_FileVersion.SelectedRows[0].Cells[0].Value.ToString() + " as current version for the file " + strFilePath;
+                        MakeCurrentStatus = "Made version " + clickedRow.Cells[0].Value.ToString() + " as current version for the file " + strFilePath;
                         // The notice has the form
                         // {"UID":"<host>fvc","TOPIC":"<user>","ID":"1013","PATH":"<local
                         // path>:<version>"}. hostIDForNotification is only ever set to "" in the
                         // code shown, so UID is just "fvc". Values are concatenated without JSON
                         // escaping, so backslashes in the local path go out as they are.
-                        string msgContent = "{\"UID\":\"" + hostIDForNotification + "fvc\",\"TOPIC\":\"" + syncUserId + "\",\"ID\":\"1013\",\"PATH\":\"" + strSelectedFilePath + ":" + DataGridView_FileVersion.SelectedRows[0].Cells[0].Value.ToString() + "\"}";
+                        string msgContent = "{\"UID\":\"" + hostIDForNotification + "fvc\",\"TOPIC\":\"" + syncUserId + "\",\"ID\":\"1013\",\"PATH\":\"" + strSelectedFilePath + ":" + clickedRow.Cells[0].Value.ToString() + "\"}";
                         ScriptHandler notification = new ScriptHandler();
                         notification.ScriptPostForSetVersionPNS(msgContent, configPath);
                     }
@@ -258,7 +258,7 @@ namespace Sync
                 // TopMost is dropped so the folder picker and progress window can appear above
                 // this dialog. It is restored only when the form stays open.
                 TopMost = false;
-                if (FileVersionDownload(strSelectedFilePath, DataGridView_FileVersion.SelectedRows[0].Cells[0].Value.ToString()))
+                if (FileVersionDownload(strSelectedFilePath, clickedRow.Cells[0].Value.ToString()))
                 {
                     this.Close();
                 }

@@ -55,7 +55,7 @@ namespace Sync
         /// </summary>
         private void FormProgressforVersion_FormClosing(object sender, FormClosingEventArgs e)
         {
-            if (e.CloseReason != CloseReason.UserClosing || !(Tag is int) || ProgressBarVersion.Value >= 100)
+            if (e.CloseReason != CloseReason.UserClosing || !(Tag is int) || !EngineRuns())
             {
                 return;
             }
@@ -71,6 +71,21 @@ namespace Sync
             catch (Exception ex)
             {
                 TraceWriter.Write(TraceWriter.TraceType.FAILURE, "Exception while cancelling version restore: " + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Whether the engine (its id in Tag) still runs; the bar can be below 100 after it ended, its last lines arriving late.
+        /// </summary>
+        private bool EngineRuns()
+        {
+            try
+            {
+                return !Process.GetProcessById((int)Tag).HasExited;
+            }
+            catch (Exception)
+            {
+                return false;
             }
         }
     }

@@ -39,32 +39,56 @@ namespace Tests
         }
 
         /// <summary>
-        /// Runs the program; with a key, waits for its window and presses the key there.
+        /// Runs the program; with a key, waits for the message box it opens (one not on the display before the start)
+        /// and presses the key there. The program is ended in any case.
         /// </summary>
         void Run(string arg, string key = null)
         {
+            string[] before = Boxes();
             Process p = Process.Start(new ProcessStartInfo("mono", "RemoteManageReadWrite.exe " + arg) { WorkingDirectory = appDir, UseShellExecute = false });
-            if (key != null)
+            try
             {
-                string window = string.Empty;
-                for (int i = 0; i < 60 && window == string.Empty && !p.HasExited; i++)
+                if (key != null)
                 {
-                    Thread.Sleep(500);
-                    window = Xdotool("search --onlyvisible --name \"\"").Split('\n').Last(l => true).Trim();
+                    string window = null;
+                    for (int i = 0; i < 60 && window == null && !p.HasExited; i++)
+                    {
+                        Thread.Sleep(500);
+                        window = Boxes().Except(before).FirstOrDefault();
+                    }
+                    Assert.NotNull(window);
+                    Thread.Sleep(1000);
+                    Xdotool("windowfocus --sync " + window + " key " + key);
                 }
-                Assert.NotEqual(string.Empty, window);
-                Thread.Sleep(1000);
-                Xdotool("windowfocus " + window + " key " + key);
+                Assert.True(p.WaitForExit(60000), "the program did not end");
             }
-            Assert.True(p.WaitForExit(60000), "the program did not end");
+            finally
+            {
+                if (!p.HasExited) p.Kill();
+                p.Dispose();
+            }
+        }
+
+        /// <summary>The visible windows of 012's MessageBoxForm (Mono's X11 windows carry no pid).</summary>
+        static string[] Boxes()
+        {
+            return Xdotool("search --onlyvisible --name \"^MessageBoxForm$\"").Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
         }
 
         static string Xdotool(string args)
         {
             Process p = Process.Start(new ProcessStartInfo("xdotool", args) { UseShellExecute = false, RedirectStandardOutput = true });
-            string output = p.StandardOutput.ReadToEnd();
-            p.WaitForExit();
-            return output.Trim();
+            try
+            {
+                System.Threading.Tasks.Task<string> output = p.StandardOutput.ReadToEndAsync();
+                Assert.True(p.WaitForExit(20000), "xdotool " + args + " did not end");
+                return output.Result.Trim();
+            }
+            finally
+            {
+                if (!p.HasExited) p.Kill();
+                p.Dispose();
+            }
         }
 
         string TempSet(string name, params string[] lines)

@@ -38,7 +38,7 @@ namespace Tests
         }
 
         /// <summary>Sets the account keys the engine calls read and makes a file with two past versions in the store.</summary>
-        string MakeVersionedFile(string name)
+        string MakeVersionedFile(string name, bool withVersions = true)
         {
             string syncRoot = Path.Combine(host.Root, "profile", "BriveDor-Sync");
             Set(host.Config, ConfigurationKey.SUserId, SyncHost.User);
@@ -48,32 +48,51 @@ namespace Tests
             Set(host.Config, ConfigurationKey.PNS, "127.0.0.1:8480");
             string remote = Path.Combine(host.Store, SyncHost.User, "ibackup", "docs", name);
             Directory.CreateDirectory(Path.GetDirectoryName(remote));
-            File.WriteAllText(remote + "_IBVER001", "first");
-            File.WriteAllText(remote + "_IBVER002", "second, longer");
+            if (withVersions)
+            {
+                File.WriteAllText(remote + "_IBVER001", "first");
+                File.WriteAllText(remote + "_IBVER002", "second, longer");
+            }
             File.WriteAllText(remote, "current");
             return syncRoot + "/docs/" + name;
+        }
+
+        /// <summary>
+        /// Runs a call that shows a modal window: act runs once find returns a visible form; after 30 s every window this run
+        /// opened is closed, so the call returns.
+        /// </summary>
+        static T Modal<T>(Func<Form> find, Action<Form> act, Func<T> show)
+        {
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += delegate
+            {
+                Form form = find();
+                if (form == null || !form.Visible) return;
+                timer.Stop();
+                act(form);
+            };
+            System.Threading.Timer deadline = new System.Threading.Timer(delegate
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
+                    if (form.IsHandleCreated) form.BeginInvoke((MethodInvoker)form.Close);
+            }, null, 30000, 1000);
+            timer.Start();
+            try { return show(); }
+            finally { timer.Dispose(); deadline.Dispose(); }
         }
 
         /// <summary>Opens the version window over the engine stand-in; act runs once it lists the rows.</summary>
         static string ShowVersions(string file, Action<Form, DataGridView> act)
         {
-            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
-            timer.Tick += delegate
-            {
-                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "FormFileVersionList");
-                if (form == null || !form.Visible) return;
-                timer.Stop();
-                act(form, Find<DataGridView>(form));
-            };
-            timer.Start();
-            try { return new ShowVersionForm(file, SyncHost.User, PathEngine.GetSyncConfigFullFilePath(SyncHost.User)).Show(); }
-            finally { timer.Dispose(); }
+            return Modal(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "FormFileVersionList"), form => act(form, Find<DataGridView>(form)),
+                () => new ShowVersionForm(file, SyncHost.User, PathEngine.GetSyncConfigFullFilePath(SyncHost.User)).Show());
         }
 
+        /// <summary>Clicks a cell of a version's row while another row is selected, as under Mono, which selects the clicked row after CellClick.</summary>
         static void Click(DataGridView grid, int column, string version)
         {
             DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells[0].Value == version);
-            row.Selected = true;
+            grid.Rows.Cast<DataGridViewRow>().First(r => r != row).Selected = true;
             typeof(DataGridView).GetMethod("OnCellClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                 .Invoke(grid, new object[] { new DataGridViewCellEventArgs(column, row.Index) });
         }
@@ -180,6 +199,24 @@ namespace Tests
             string restored = Path.Combine(dest, "plan.txt");
             WaitFor(() => File.Exists(restored) && File.ReadAllText(restored).Length > 0);
             Assert.Equal("second, longer", File.ReadAllText(restored));
+            // The finished restore closes its progress window without asking whether to cancel it.
+            WaitFor(() => !Application.OpenForms.Cast<Form>().Any(f => f.GetType().Name == "FormProgressforVersion" || f is FrmMessagebox));
+            FrmMessagebox[] questions = Application.OpenForms.OfType<FrmMessagebox>().ToArray();
+            try { Assert.Empty(questions); }
+            finally { foreach (FrmMessagebox box in questions) box.BeginInvoke((MethodInvoker)box.Close); }
+        }
+
+        [Fact]
+        public void VersionWindow_SaysNoVersionAvailableForAFileWithoutPastVersions()
+        {
+            string file = MakeVersionedFile("single.txt", false);
+            File.WriteAllText(PathEngine.GetBriveDorIniPath().Replace('\\', '/'), "[" + Environment.UserName + "BriveDor]\nCurrentLanguage=en-US\n");
+            string text = null;
+            string status = Modal(() => Application.OpenForms.OfType<FrmMessagebox>().FirstOrDefault(),
+                box => { text = box.Controls.Find("labelMessagesText", true)[0].Text; box.Close(); },
+                () => new ShowVersionForm(file, SyncHost.User, host.Config).Show());
+            Assert.Equal("No Version available", text);
+            Assert.Null(status);
         }
 
         [Fact]
@@ -203,6 +240,13 @@ namespace Tests
             string answer = EVSAPI.ShareItemOnBrivedor(SyncHost.User, "\\photos\\a.jpg", host.Config);
             Assert.StartsWith("SUCCESS:", answer);
             Assert.Contains("op_type=share&from=sync&filePaths=%2fphotos%2fa.jpg", host.WebRequests());
+        }
+
+        [Fact]
+        public void WebAccess_OpensTheFolderOfAPathWithAToken()
+        {
+            new SyncWebAccess().Open(SyncHost.User, "/photos/a.jpg", host.Config);
+            Assert.Contains("op_type=browseFolder&folderPaths=%2fphotos&from=sync", host.WebRequests());
         }
 
         [Fact]
@@ -256,18 +300,10 @@ namespace Tests
         [Fact]
         public void MessageBox_ReturnsTheButtonPressed()
         {
-            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
-            timer.Tick += delegate
-            {
-                FrmMessagebox box = Application.OpenForms.OfType<FrmMessagebox>().FirstOrDefault();
-                if (box == null || !box.Visible) return;
-                timer.Stop();
-                typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                    .Invoke(box.Controls.Find("buttonNo", true)[0], new object[] { EventArgs.Empty });
-            };
-            timer.Start();
-            Assert.Equal(DialogResult.No, FrmMessagebox.Show("Keep the file?", "BriveDor", MessageBoxButtons.YesNo, MessageBoxIcon.Question));
-            timer.Dispose();
+            Assert.Equal(DialogResult.No, Modal(() => Application.OpenForms.OfType<FrmMessagebox>().FirstOrDefault(),
+                box => typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(box.Controls.Find("buttonNo", true)[0], new object[] { EventArgs.Empty }),
+                () => FrmMessagebox.Show("Keep the file?", "BriveDor", MessageBoxButtons.YesNo, MessageBoxIcon.Question)));
         }
 
         [Fact]

@@ -210,7 +210,7 @@ namespace Tests
         public void VersionWindow_SaysNoVersionAvailableForAFileWithoutPastVersions()
         {
             string file = MakeVersionedFile("single.txt", false);
-            File.WriteAllText(PathEngine.GetBriveDorIniPath().Replace('\\', '/'), "[" + Environment.UserName + "BriveDor]\nCurrentLanguage=en-US\n");
+            File.Delete(PathEngine.GetBriveDorIniPath().Replace('\\', '/'));
             string text = null;
             string status = Modal(() => Application.OpenForms.OfType<FrmMessagebox>().FirstOrDefault(),
                 box => { text = box.Controls.Find("labelMessagesText", true)[0].Text; box.Close(); },

@@ -176,7 +176,7 @@ namespace WindowsApplication1
                 // If there is an Exchange Device, then perform the backup
                 if (!(string.IsNullOrEmpty(sExchangeServerName) & string.IsNullOrEmpty(sExchangeAnnotationName)))
                 {
-                    string versionText = Trf_ReadProfile(sInstallPath + @"\IBCOMMON\ExchSystemPath.ini", "SYSPATH", "ExchVersion");
+                    string versionText = Trf_ReadProfile(sCommonPath + "IBWINIDRIVE.INI", "ELMERAIDRIVE", "ExchVersion");
                     long exchVersion;
 
                     if (Microsoft.VisualBasic.Strings.Trim(versionText) != "")
@@ -572,7 +572,7 @@ namespace WindowsApplication1
                             continue;
                         }
 
-                        string versionText = Trf_ReadProfile(systemPathFile, "SYSPATH", "ExchVersion");
+                        string versionText = Trf_ReadProfile(sCommonPath + "IBWINIDRIVE.INI", "ELMERAIDRIVE", "ExchVersion");
                         long exchVersion;
 
                         if (Microsoft.VisualBasic.Strings.Trim(versionText) != "")

@@ -246,6 +246,44 @@ namespace Tests
             Assert.Contains("APIEXCHANGE_LOCAL=" + root, File.ReadAllText(Path.Combine(root, "IBCOMMON", "IBWINIDRIVE.INI")));
         }
 
+        /// <summary>A 2007 set of two single databases (of a group of three) saved on the screen is backed up by ExchBkp64.exe (003).</summary>
+        [Fact]
+        public void ExchangeBackupSet2007_SingleDatabasesBackedUpByTheHelper()
+        {
+            ExchangeServerControl exchange = new ExchangeServerControl { ApplicationDetails = app };
+            typeof(ExchangeServerControl).GetField("sExchangeVersion", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(exchange, 2007L);
+            typeof(ExchangeServerControl).GetField("util", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(exchange, new Util(root, Bin));
+            Field<RadioButton>(exchange, "rbLocalBackup").Checked = true;
+            Field<TextBox>(exchange, "txtTempLocation").Text = root;
+            Hashtable groups = new Hashtable { { "EXCHAnnotName", "Microsoft Information Store" }, { "EXCH01", "First Storage Group#" }, { "First Storage Group", "Mailbox Database 01#Public Folder Database 01#Recovery DB#" } };
+            Call(exchange, "FillExchangeBackupTreeView", "EXCH01", groups);
+            TreeNode group = Field<TreeView>(exchange, "tvExchange").Nodes[0].Nodes[0].Nodes[0];
+            group.Nodes[0].Checked = group.Nodes[1].Checked = true;
+            Assert.True((bool)Call(exchange, "SaveBackupSet"));
+
+            string host = Copy("Exchange"), helper = Path.Combine(root, "app"), dest = Path.Combine(root, "dest");
+            File.WriteAllText(Path.Combine(host, "ExchangeHost.ini"), File.ReadAllText(Path.Combine(host, "ExchangeHost.ini")).Replace("Version=2010", "Version=2007"));
+            Directory.CreateDirectory(Path.Combine(helper, "IBCOMMON"));
+            foreach (string f in new[] { "ExchBkp64.exe", "libwin32stub.so" })
+                File.Copy(Path.Combine(Repo, "bin", f), Path.Combine(helper, f));
+            File.WriteAllText(Path.Combine(helper, "IBLocalAppPath.txt"), root + "/", Encoding.Unicode);
+            ProcessStartInfo info = new ProcessStartInfo("mono", "ExchBkp64.exe \"" + dest + "\"") { UseShellExecute = false, WorkingDirectory = helper };
+            info.EnvironmentVariables["STUB_EXCHANGE_HOST"] = Path.Combine(host, "ExchangeHost.ini");
+            Process p = Process.Start(info);
+            try
+            {
+                Assert.True(p.WaitForExit(60000));
+            }
+            finally
+            {
+                if (!p.HasExited) p.Kill();
+            }
+
+            string set = Path.Combine(dest, "BriveDorExchBackupset", "First Storage Group");
+            Assert.True(File.Exists(Path.Combine(set, "Mailbox Database 01", "MDB01.edb")));
+            Assert.True(File.Exists(Path.Combine(set, "Public Folder Database 01", "PF01.edb")));
+        }
+
         /// <summary>The restore reads the backup folder's ExchBackupINI.ini: the server and the databases backed up.</summary>
         [Fact]
         public void ExchangeRestore_ReadsTheBackupFoldersDescription()

@@ -191,6 +191,8 @@ namespace System.Management.Automation.Runspaces
                     else
                         parameters.Add(words[i].Substring(1), true);
                 }
+                if (items != null && items.Count == 0)
+                    continue;
                 if (items != null)
                     parameters.Add("InputObject", items);
                 items = body(parameters).Cast<object>().ToList();

@@ -76,6 +76,18 @@ namespace Tests
             Assert.Single(File.ReadAllLines(Path.Combine(Bin, "changefile.txt")));
         }
 
+        /// <summary>A VM the host does not have: the backup fails and its folder holds nothing of web01.</summary>
+        [Fact]
+        public void Backup_OfAnUnknownVm_HoldsNothingOfAnotherVm()
+        {
+            string folder = Path.Combine(backup, "ghost99_11111111-2222-3333-4444-555555555555");
+
+            Assert.Equal(1, Run("backup", backup, "ghost99", "11111111-2222-3333-4444-555555555555"));
+
+            Assert.Equal(new[] { "Hypervbackup.ini" }, Directory.GetFiles(folder, "*", SearchOption.AllDirectories).Select(Path.GetFileName));
+            Assert.DoesNotContain("web01", File.ReadAllText(folder + "/Hypervbackup.ini"));
+        }
+
         [Fact]
         public void BackupTotalSize_IsTheDisksForAFullBackup()
         {

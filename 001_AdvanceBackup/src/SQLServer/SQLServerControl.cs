@@ -493,6 +493,8 @@ namespace AdvanceBackup.SQLServer
                         if (_isOtherFileSelected)
                         {
                             MessageBoxForm.Show(LocalizationUtility.GetLocalizedMessage("MSG_SELECT_DMP_ONLY"), MessageBoxFormButtons.OK);
+                            TCPClientWrapper.Instance.MessageReceived -= Instance_MessageReceived;
+                            TCPClientWrapper.Instance.ServerStopped -= Instance_ServerStopped;
                             return false;
                         }
 

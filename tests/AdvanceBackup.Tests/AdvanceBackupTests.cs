@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
@@ -143,6 +144,48 @@ namespace Tests
             Assert.Equal(dmp.sDMPName, restored.Response);
             Assert.Equal("rows of Sales", File.ReadAllText(Path.Combine(root, "sql", "drives", "C", "Restored", "Sales2.mdf")));
             Assert.Contains("Sales2", ((System.Collections.Generic.List<DatabaseDetail>)SQLInstance.HandleCommand(new SQLLoginCommand("", "", "SQL01")).Response).ConvertAll(d => d.Name));
+        }
+
+        /// <summary>A selection holding a file not named [db].dmp is refused; the next, good one lists its dump once.</summary>
+        [Fact]
+        public void SqlRestore_RejectedSelectionThenAGoodOne_ListsTheDumpOnce()
+        {
+            string dumps = TestPaths.NewFolder("dumps"), good = Path.Combine(dumps, "[Sales].dmp"), bad = Path.Combine(dumps, "sales.dmp");
+            File.WriteAllText(good, "SQLDUMP\nDatabase=Sales\nDataFile=C:\\SQLData\\Sales.mdf\nLogFile=C:\\SQLData\\Sales_log.ldf\n\nrows of Sales");
+            File.Copy(good, bad);
+            SQLServerControl sql = new SQLServerControl { ApplicationDetails = app };
+            List<string> selection = null;
+            using (Form form = new Form())
+            using (Timer timer = new Timer { Interval = 200 })
+            {
+                form.Controls.Add(sql);
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                        if (f is SQLLogin)
+                            f.DialogResult = DialogResult.OK;
+                        else if (f is UserControls.LocalFileBrowseDialog)
+                        {
+                            typeof(UserControls.LocalFileBrowseDialog).GetProperty("FileNames").SetValue(f, selection);
+                            f.DialogResult = DialogResult.OK;
+                        }
+                        else if (f is UserControls.MessageBoxForm)
+                            f.Close();
+                };
+                timer.Start();
+                selection = new List<string> { good, bad };
+                Assert.False(sql.Launch(false, false));
+                selection = new List<string> { good };
+                Assert.True(sql.Launch(false, false));
+            }
+
+            // The service's answer to the parse request, given to each handler the control left subscribed.
+            AdvanceBackupResponse parsed = SQLInstance.HandleCommand(new SQLParseDMP("sa", "Secret1", "SQL01", good));
+            Delegate received = (Delegate)typeof(TCPClient).GetField("MessageReceived", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(TCPClientWrapper.Instance);
+            foreach (Delegate handler in received.GetInvocationList())
+                if (handler.Target == sql)
+                    handler.DynamicInvoke(TCPClientWrapper.Instance, parsed);
+            Assert.Single(Field<UserControls.ListViewControl>(sql, "lvwRstDatabases").m_ListViewControl.Items.Cast<ListViewItem>(), item => item.Text == good);
         }
 
         /// <summary>The set is named after the server ("\" as "##") and the destination; its settings file holds the checked databases.</summary>

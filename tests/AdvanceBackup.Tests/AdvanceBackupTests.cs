@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
@@ -145,6 +146,48 @@ namespace Tests
             Assert.Contains("Sales2", ((System.Collections.Generic.List<DatabaseDetail>)SQLInstance.HandleCommand(new SQLLoginCommand("", "", "SQL01")).Response).ConvertAll(d => d.Name));
         }
 
+        /// <summary>A selection holding a file not named [db].dmp is refused; the next, good one lists its dump once.</summary>
+        [Fact]
+        public void SqlRestore_RejectedSelectionThenAGoodOne_ListsTheDumpOnce()
+        {
+            string dumps = TestPaths.NewFolder("dumps"), good = Path.Combine(dumps, "[Sales].dmp"), bad = Path.Combine(dumps, "sales.dmp");
+            File.WriteAllText(good, "SQLDUMP\nDatabase=Sales\nDataFile=C:\\SQLData\\Sales.mdf\nLogFile=C:\\SQLData\\Sales_log.ldf\n\nrows of Sales");
+            File.Copy(good, bad);
+            SQLServerControl sql = new SQLServerControl { ApplicationDetails = app };
+            List<string> selection = null;
+            using (Form form = new Form())
+            using (Timer timer = new Timer { Interval = 200 })
+            {
+                form.Controls.Add(sql);
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                        if (f is SQLLogin)
+                            f.DialogResult = DialogResult.OK;
+                        else if (f is UserControls.LocalFileBrowseDialog)
+                        {
+                            typeof(UserControls.LocalFileBrowseDialog).GetProperty("FileNames").SetValue(f, selection);
+                            f.DialogResult = DialogResult.OK;
+                        }
+                        else if (f is UserControls.MessageBoxForm)
+                            f.Close();
+                };
+                timer.Start();
+                selection = new List<string> { good, bad };
+                Assert.False(sql.Launch(false, false));
+                selection = new List<string> { good };
+                Assert.True(sql.Launch(false, false));
+            }
+
+            // The service's answer to the parse request, given to each handler the control left subscribed.
+            AdvanceBackupResponse parsed = SQLInstance.HandleCommand(new SQLParseDMP("sa", "Secret1", "SQL01", good));
+            Delegate received = (Delegate)typeof(TCPClient).GetField("MessageReceived", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(TCPClientWrapper.Instance);
+            foreach (Delegate handler in received.GetInvocationList())
+                if (handler.Target == sql)
+                    handler.DynamicInvoke(TCPClientWrapper.Instance, parsed);
+            Assert.Single(Field<UserControls.ListViewControl>(sql, "lvwRstDatabases").m_ListViewControl.Items.Cast<ListViewItem>(), item => item.Text == good);
+        }
+
         /// <summary>The set is named after the server ("\" as "##") and the destination; its settings file holds the checked databases.</summary>
         [Theory]
         [InlineData(null, "IDSQLServerBkset(SQL01##SQLEXPRESS)")]
@@ -244,6 +287,44 @@ namespace Tests
             Assert.Contains("Name=\"IDExchangeBkset[Local]\" Type=\"5\"", File.ReadAllText(Path.Combine(root, "IBCOMMON", "alice", "BackupSets.xml")));
             Assert.Equal("Mailbox Database 01\bPublic Folder Database 01", File.ReadAllText(Path.Combine(root, "IBCOMMON", "TmpExchangeBackupSet.txt")));
             Assert.Contains("APIEXCHANGE_LOCAL=" + root, File.ReadAllText(Path.Combine(root, "IBCOMMON", "IBWINIDRIVE.INI")));
+        }
+
+        /// <summary>A 2007 set of two single databases (of a group of three) saved on the screen is backed up by ExchBkp64.exe (003).</summary>
+        [Fact]
+        public void ExchangeBackupSet2007_SingleDatabasesBackedUpByTheHelper()
+        {
+            ExchangeServerControl exchange = new ExchangeServerControl { ApplicationDetails = app };
+            typeof(ExchangeServerControl).GetField("sExchangeVersion", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(exchange, 2007L);
+            typeof(ExchangeServerControl).GetField("util", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(exchange, new Util(root, Bin));
+            Field<RadioButton>(exchange, "rbLocalBackup").Checked = true;
+            Field<TextBox>(exchange, "txtTempLocation").Text = root;
+            Hashtable groups = new Hashtable { { "EXCHAnnotName", "Microsoft Information Store" }, { "EXCH01", "First Storage Group#" }, { "First Storage Group", "Mailbox Database 01#Public Folder Database 01#Recovery DB#" } };
+            Call(exchange, "FillExchangeBackupTreeView", "EXCH01", groups);
+            TreeNode group = Field<TreeView>(exchange, "tvExchange").Nodes[0].Nodes[0].Nodes[0];
+            group.Nodes[0].Checked = group.Nodes[1].Checked = true;
+            Assert.True((bool)Call(exchange, "SaveBackupSet"));
+
+            string host = Copy("Exchange"), helper = Path.Combine(root, "app"), dest = Path.Combine(root, "dest");
+            File.WriteAllText(Path.Combine(host, "ExchangeHost.ini"), File.ReadAllText(Path.Combine(host, "ExchangeHost.ini")).Replace("Version=2010", "Version=2007"));
+            Directory.CreateDirectory(Path.Combine(helper, "IBCOMMON"));
+            foreach (string f in new[] { "ExchBkp64.exe", "libwin32stub.so" })
+                File.Copy(Path.Combine(Repo, "bin", f), Path.Combine(helper, f));
+            File.WriteAllText(Path.Combine(helper, "IBLocalAppPath.txt"), root + "/", Encoding.Unicode);
+            ProcessStartInfo info = new ProcessStartInfo("mono", "ExchBkp64.exe \"" + dest + "\"") { UseShellExecute = false, WorkingDirectory = helper };
+            info.EnvironmentVariables["STUB_EXCHANGE_HOST"] = Path.Combine(host, "ExchangeHost.ini");
+            Process p = Process.Start(info);
+            try
+            {
+                Assert.True(p.WaitForExit(60000));
+            }
+            finally
+            {
+                if (!p.HasExited) p.Kill();
+            }
+
+            string set = Path.Combine(dest, "BriveDorExchBackupset", "First Storage Group");
+            Assert.True(File.Exists(Path.Combine(set, "Mailbox Database 01", "MDB01.edb")));
+            Assert.True(File.Exists(Path.Combine(set, "Public Folder Database 01", "PF01.edb")));
         }
 
         /// <summary>The restore reads the backup folder's ExchBackupINI.ini: the server and the databases backed up.</summary>

@@ -39,7 +39,7 @@ namespace Tests
             File.WriteAllText(Path.Combine(Bin, "IBLocalAppPath.txt"), root + "/", Encoding.Unicode);
             foreach (string exe in new[] { "IDSQLDBList.exe", "IDSQLBackup.exe" })
                 File.Copy(Path.Combine(Repo, "bin", exe), Path.Combine(Bin, exe), true);
-            Process.Start("cp", "-r '" + Repo + "/stubs/SQLServer' '" + root + "/sql'").WaitForExit();
+            Process.Start("cp", "-r '" + Repo + "/stubs/SQLServer' '" + root + "/sql'").WaitForExit(60000);
             Environment.SetEnvironmentVariable("STUB_SQLSERVER_HOST", Path.Combine(root, "sql", "SqlServerHost.ini"));
             app = new AppDetails { AppDataPath = root, ExePath = Bin, UserName = "alice" };
         }
@@ -87,7 +87,7 @@ namespace Tests
         /// <summary>A copy of a stand-in's folder (stubs/name) under the data root.</summary>
         string Copy(string name)
         {
-            Process.Start("cp", "-r '" + Repo + "/stubs/" + name + "' '" + root + "'").WaitForExit();
+            Process.Start("cp", "-r '" + Repo + "/stubs/" + name + "' '" + root + "'").WaitForExit(60000);
             return Path.Combine(root, Path.GetFileName(name));
         }
 

@@ -32,7 +32,7 @@ namespace Tests
         static void Shell(string command)
         {
             using (Process p = Process.Start(new ProcessStartInfo("sh", "-c \"" + command.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"") { UseShellExecute = false }))
-                p.WaitForExit();
+                Assert.True(p.WaitForExit(60000), command + " did not end");
         }
 
         void Run(string exe, string args)

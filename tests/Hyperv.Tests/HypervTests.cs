@@ -45,8 +45,12 @@ namespace Tests
         static int Run(params string[] args)
         {
             Process p = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(Bin, "HyperVBackup.exe") + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\""))) { UseShellExecute = false });
-            p.WaitForExit();
-            return p.ExitCode;
+            try
+            {
+                Assert.True(p.WaitForExit(300000), "HyperVBackup.exe did not end");
+                return p.ExitCode;
+            }
+            finally { if (!p.HasExited) p.Kill(); }
         }
 
         string VmFolder { get { return Path.Combine(backup, "web01_" + Id); } }

@@ -36,15 +36,20 @@ namespace UserControls.Tests
         // Runs the action on the first visible form of type T once it shows (a modal dialog started after this call).
         static void WhenShown<T>(Action<T> action) where T : Form
         {
+            // Bounded: no form within 30 s stops looking; a failing action closes the form, so the modal call returns.
+            DateTime until = DateTime.Now.AddSeconds(30);
             Timer timer = new Timer() { Interval = 50 };
             timer.Tick += (s, e) =>
             {
                 T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
-                if (form == null)
+                if (form == null && DateTime.Now < until)
                     return;
                 timer.Stop();
                 timer.Dispose();
-                action(form);
+                if (form == null)
+                    return;
+                try { action(form); }
+                catch (Exception) { form.Close(); }
             };
             timer.Start();
         }

@@ -1475,6 +1475,16 @@ namespace BrimeRel
         }
 
         /// <summary>
+        /// The fixed drive (GetCDPDrives) that holds the path, else the path's root: a drive-level
+        /// watcher watches a drive the system reports, not a root of its own making.
+        /// </summary>
+        private string GetCDPDriveOf(string path)
+        {
+            string drive = GetCDPDrives().Where(d => path.StartsWith(Util.ConvertToWinPath(d), StringComparison.InvariantCultureIgnoreCase)).OrderByDescending(d => d.Length).FirstOrDefault();
+            return drive ?? Path.GetPathRoot(path).ToUpperInvariant();
+        }
+
+        /// <summary>
         /// Rebuilds every per-folder watcher from the current backup sets, then reconciles the
         /// drive-level rename watchers with the drives those items sit on.
         /// </summary>
@@ -1554,7 +1564,7 @@ namespace BrimeRel
                         lstItemsMissedforCDP.Add(bkpitem);
                         // The drive is still watched for renames, so the item's later creation by
                         // rename can be seen.
-                        tempdrives.Add(Path.GetPathRoot(bkpitem).ToUpperInvariant());
+                        tempdrives.Add(GetCDPDriveOf(bkpitem));
                         return;
                     }
                     filter = Path.GetFileName(bkpitem);
@@ -1563,7 +1573,7 @@ namespace BrimeRel
                 else if (!Directory.Exists(bkpitem))
                 {
                     lstItemsMissedforCDP.Add(bkpitem);
-                    tempdrives.Add(Path.GetPathRoot(bkpitem).ToUpperInvariant());
+                    tempdrives.Add(GetCDPDriveOf(bkpitem));
                     return;
                 }
                 try
@@ -1574,7 +1584,7 @@ namespace BrimeRel
                     if (!(Path.GetPathRoot(path) == path && filter == "*"))
                     {
                         watchoption = CDPWatcher.FileWatcherOptions.ExceptRenameWatchAll;
-                        tempdrives.Add(Path.GetPathRoot(path).ToUpperInvariant());
+                        tempdrives.Add(GetCDPDriveOf(path));
                     }
                 }
                 catch
@@ -1659,7 +1669,7 @@ namespace BrimeRel
                 if (CDPFolderList.Count > 40)
                 {
                     HashSet<string> drives = new HashSet<string>();
-                    CDPFolderList.ForEach(item => drives.Add(Path.GetPathRoot(item)));
+                    CDPFolderList.ForEach(item => drives.Add(GetCDPDriveOf(item)));
                     if (drives.Count > 0 && drives.Count < 40)
                     {
                         CDPFolderList = drives.ToList<string>();

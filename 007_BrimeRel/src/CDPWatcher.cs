@@ -197,8 +197,8 @@ namespace BrimeRel
                                 // A rename produces two list entries: the old path tagged OldName,
                                 // then the new path tagged NewName.
                                 RenamedEventArgs re = e as RenamedEventArgs;
-                                string strOldFullPath = re.OldFullPath;// Old File Name
-                                string strNewFullPath = re.FullPath;
+                                string strOldFullPath = Util.ConvertToWinPath(re.OldFullPath);// Old File Name
+                                string strNewFullPath = Util.ConvertToWinPath(re.FullPath);
                                 #region New Condition to check exceptions
                                 //To check null exception
                                 if (String.IsNullOrEmpty(re.Name) || String.IsNullOrEmpty(re.OldName))

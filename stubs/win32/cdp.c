@@ -1,17 +1,42 @@
-/* kernel32 drive queries of continuous data protection (007 CDPUtil.GetCDPDrives, FileSystemNotification): the one fixed
-   drive of this machine is the root "/". GetLogicalDriveStrings fills the buffer (one byte a char, as Mono marshals the
-   char[]) with "/", a NUL and the closing NUL, and answers the length without the closing NUL; GetDriveType answers
-   DRIVE_FIXED (3) for a folder that exists, DRIVE_NO_ROOT_DIR (1) otherwise. */
+/* kernel32 drive queries of continuous data protection (007 CDPUtil.GetCDPDrives, FileSystemNotification): this machine's
+   one fixed drive is a folder a watcher can watch (not "/", whose /proc a recursive watcher cannot read): the folder named
+   by WIN32STUB_DRIVE, else the data root named (UTF-16) in IBLocalAppPath.txt of the working folder, else "/".
+   GetLogicalDriveStrings fills the buffer (one byte a char, as Mono marshals the char[]) with it, a NUL and the closing
+   NUL, and answers the length without the closing NUL; GetDriveType answers DRIVE_FIXED (3) for a folder that exists,
+   DRIVE_NO_ROOT_DIR (1) otherwise. */
 #include <stdint.h>
+#include <stdio.h>
+#include <stdlib.h>
 #include <string.h>
 #include <sys/stat.h>
 
+static void fixed_drive(char *drive, size_t size)
+{
+    const char *env = getenv("WIN32STUB_DRIVE");
+    FILE *f;
+    size_t n = 0;
+    int lo, hi;
+    strcpy(drive, "/");
+    if (env && *env) { snprintf(drive, size, "%s", env); return; }
+    if (!(f = fopen("IBLocalAppPath.txt", "rb"))) return;
+    while (n + 1 < size && (lo = fgetc(f)) != EOF && (hi = fgetc(f)) != EOF && lo != '\r' && lo != '\n' && (lo || hi))
+        if (!(lo == 0xFF && hi == 0xFE))
+            drive[n++] = lo == '\\' ? '/' : lo;
+    fclose(f);
+    if (n > 0) drive[n] = 0;
+}
+
 uint32_t GetLogicalDriveStrings(uint32_t size, char *buffer)
 {
-    if (size < 3)
-        return 3;
-    memcpy(buffer, "/\0", 3);
-    return 2;
+    char drive[1024];
+    size_t n;
+    fixed_drive(drive, sizeof drive);
+    n = strlen(drive);
+    if (size < n + 2)
+        return n + 2;
+    memcpy(buffer, drive, n);
+    buffer[n] = buffer[n + 1] = 0;
+    return n + 1;
 }
 uint32_t GetLogicalDriveStringsA(uint32_t size, char *buffer) { return GetLogicalDriveStrings(size, buffer); }
 

@@ -83,6 +83,45 @@ namespace Tests
         }
 
         [Fact]
+        public void Cdp_RenameInASetFolder_IsListedAndTheDriveWatcherStarts()
+        {
+            string root = NewRoot("rename", "CDPCHECKED=1\nCDPFREQ=Real-time\n");
+            Directory.CreateDirectory(root + "docs");
+            File.WriteAllText(root + "docs/old.txt", "a");
+            File.WriteAllText(root + "IBCOMMON/u/Default BackupSet_" + Profile + ".txt", Win(root + "docs/") + "\r\n", Encoding.Unicode);
+            // The stand-in's one fixed drive: the data root, as a run from bin/ has it.
+            Environment.SetEnvironmentVariable("WIN32STUB_DRIVE", root);
+            AppDomain domain = AppDomain.CreateDomain("rename", null, Bin, null, false);
+            try
+            {
+                domain.DoCallBack(StartCDP);
+                Thread.Sleep(2000);
+                File.Move(root + "docs/old.txt", root + "docs/new.txt");
+                Assert.True(WaitFor(() => Read(root + "IBCOMMON/u/CDPList.txt").Contains(Win(root + "docs/new.txt")), 60));
+                Assert.Contains("Added drive for CDP: " + root, Read(root + "IBCOMMON/Trace.txt"));
+                Assert.DoesNotContain("ERROR WatcherFileFolder", Read(root + "IBCOMMON/Trace.txt"));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+                Environment.SetEnvironmentVariable("WIN32STUB_DRIVE", null);
+            }
+        }
+
+        [Fact]
+        public void CdpWatcher_Rename_ListsOldAndNewNameInWindowsForm()
+        {
+            // Mono's watcher reports a rename as Deleted and Created, so the Renamed event is raised here as Windows raises it.
+            string root = NewRoot("renamed", "");
+            Directory.CreateDirectory(root + "docs");
+            File.WriteAllText(root + "docs/new.txt", "a");
+            CDPWatcher watcher = new CDPWatcher(root, Bin);
+            typeof(CDPWatcher).GetMethod("OnChanged", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(watcher, new object[] { null, new RenamedEventArgs(WatcherChangeTypes.Renamed, root + "docs", "new.txt", "old.txt") });
+            Assert.Contains(Win(root + "docs/old.txt") + ">>" + (int)CDPChangeType.OldName, Global.listbackup);
+            Assert.Contains(Win(root + "docs/new.txt") + ">>" + (int)CDPChangeType.NewName, Global.listbackup);
+        }
+
+        [Fact]
         public void IsBackupsetItem_MatchesFolderContentAndListedFiles_NotOthers()
         {
             string root = NewRoot("match", "");
@@ -130,6 +169,25 @@ namespace Tests
                 new Util(root, Bin).ReadUserProfile(root + "IBCOMMON\\", "IBWINIDRIVE.INI", "ELMERAIDRIVE", "VersionCheckDate", ref date);
                 Assert.Equal(new Util(root, Bin).FormatDate(), date);
                 Assert.Contains("Update Software:No backup/Restore running and application is closed", Read(root + "IBCOMMON/Trace.txt"));
+            }
+            finally
+            {
+                web.Kill();
+                web.WaitForExit();
+            }
+        }
+
+        [Fact]
+        public void AutoUpdate_TurnedOffFromTheConsole_ChecksNoVersion()
+        {
+            string root = NewRoot("updateoff", "");
+            object settings = Activator.CreateInstance(typeof(CDPUtil).Assembly.GetType("BrimeRel.RemoteManage.SettingsReadWrite"), root, Bin);
+            settings.GetType().GetMethod("WritetoINI").Invoke(settings, new object[] { "<item chk_update=\"0\"/>", "u", Profile, true, false });
+            Process web = StartWebServer("BriveDor 999.0.0.0 BriveDorSetup.exe", root + "web.log");
+            try
+            {
+                Tick(root);
+                Assert.DoesNotContain("getAppVersionAndSetup", Read(root + "web.log"));
             }
             finally
             {

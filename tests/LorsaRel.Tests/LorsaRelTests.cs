@@ -127,9 +127,9 @@ namespace Tests
         public void SchedulerControl_TogglesDisableAllAndPauseInTheIniAndTheMenu()
         {
             var helper = TrayViewModelService.Instance.SchedulerHelper;
-            string before = Ini("IBACKUPIDRIVE", "DisableAllSchdulers");
+            string before = Ini("ELMERAIDRIVE", "DisableAllSchdulers");
             helper.EnableDisableScheduledJob(null);
-            string after = Ini("IBACKUPIDRIVE", "DisableAllSchdulers");
+            string after = Ini("ELMERAIDRIVE", "DisableAllSchdulers");
             Assert.Equal(before == "1" ? "0" : "1", after);
             Assert.Equal(after == "1", TrayViewModelService.Instance.UpdateDisableAllSchIsVisible);
             // The tooltip names the disabled state only while all jobs are disabled.
@@ -138,12 +138,12 @@ namespace Tests
             TrayViewModelService.Instance.UpdateScheduledPauseVisible = true;
             TrayViewModelService.Instance.UpdateSchPauseEnable = true;
             helper.PauseResumeScheduledJobs();
-            Assert.Equal("1", Ini("IBACKUPIDRIVE", "PAUSEBACKUP_SCH"));
+            Assert.Equal("1", Ini("ELMERAIDRIVE", "PAUSEBACKUP_SCH"));
             Assert.True(TrayViewModelService.Instance.UpdateSchResumeEnable);
             Assert.False(TrayViewModelService.Instance.UpdateScheduledPauseVisible);
 
             helper.PauseResumeScheduledJobs();
-            Assert.Equal("0", Ini("IBACKUPIDRIVE", "PAUSEBACKUP_SCH"));
+            Assert.Equal("0", Ini("ELMERAIDRIVE", "PAUSEBACKUP_SCH"));
             Assert.True(TrayViewModelService.Instance.UpdateScheduledPauseVisible);
         }
 

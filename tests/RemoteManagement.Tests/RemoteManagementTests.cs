@@ -84,18 +84,18 @@ namespace Tests
             object settings = New("SettingsReadWrite", root, root);
             Call(settings, "WriteJsontoINI", new Dictionary<string, string> { { "chk_cdp", "1" }, { "slide_throttle", "40" }, { "chk_optcpu", "1" } }, "alice", "prof", false, false, false);
             string value = string.Empty;
-            util.ReadUserProfile(root + "IBCOMMON\\", "IBWINIDRIVE.INI", "IBACKUPIDRIVE", "CDPCHECKED", ref value);
+            util.ReadUserProfile(root + "IBCOMMON\\", "IBWINIDRIVE.INI", "ELMERAIDRIVE", "CDPCHECKED", ref value);
             Assert.Equal("1", value);
-            util.ReadUserProfile(root + "IBCOMMON\\", "IBWINIDRIVE.INI", "IBACKUPIDRIVE", "BANDWIDTH", ref value);
+            util.ReadUserProfile(root + "IBCOMMON\\", "IBWINIDRIVE.INI", "ELMERAIDRIVE", "BANDWIDTH", ref value);
             Assert.Equal("40", value);
-            util.ReadUserProfile(root + "IBCOMMON\\alice\\", "IBWINSERVER.INI", "IBACKUPIDRIVE", "DEDUPCHECKED", ref value);
+            util.ReadUserProfile(root + "IBCOMMON\\alice\\", "IBWINSERVER.INI", "ELMERAIDRIVE", "DEDUPCHECKED", ref value);
             Assert.Equal("0", value);
             Assert.Equal("1", (string)((Newtonsoft.Json.Linq.JObject)Call(settings, "ConvertAllINIvalueToJson", "alice", "prof"))["chk_cdp"]);
 
             // bit 0 (chk_cdp) locked by the console: the key is left as it is
             util.WriteFile(root + "IBCOMMON\\alice\\", "adminall", "1", Encoding.UTF8);
             Call(settings, "WriteJsontoINI", new Dictionary<string, string> { { "chk_cdp", "0" } }, "alice", "prof", false, false, false);
-            util.ReadUserProfile(root + "IBCOMMON\\", "IBWINIDRIVE.INI", "IBACKUPIDRIVE", "CDPCHECKED", ref value);
+            util.ReadUserProfile(root + "IBCOMMON\\", "IBWINIDRIVE.INI", "ELMERAIDRIVE", "CDPCHECKED", ref value);
             Assert.Equal("1", value);
         }
 

@@ -228,7 +228,7 @@ namespace UserControls.Tests
                 Assert.True(File.Exists(root + "IBCOMMON/Session/Notes.txt"));
                 Assert.Single(Find<ListViewControl>(viewer).m_ListViewControl.Items.Cast<ListViewItem>());
                 string loaded = null;
-                new Util(root, root).ReadUserProfile(root + "IBCOMMON\\", "IBWINIDRIVE.INI", "IBACKUPIDRIVE", "OldLogLoaded", ref loaded);
+                new Util(root, root).ReadUserProfile(root + "IBCOMMON\\", "IBWINIDRIVE.INI", "ELMERAIDRIVE", "OldLogLoaded", ref loaded);
                 Assert.Equal("1", loaded);
             }
         }

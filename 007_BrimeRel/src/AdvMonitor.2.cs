@@ -699,7 +699,7 @@ namespace BrimeRel
             {
                 objUtil.Write_Trace("Entered into AdvMonitor.GetDiskInformation(): ");
 
-                var disk = new System.Management.ManagementObjectSearcher("SELECT Name, DeviceId, Size, Index, Model, MediaType FROM Win32_DiskDrive");
+                var disk = new ManagementObjectSearcher("SELECT Name, DeviceId, Size, Index, Model, MediaType FROM Win32_DiskDrive");
 
                 foreach (ManagementBaseObject o in disk.Get())
                 {
@@ -813,7 +813,7 @@ namespace BrimeRel
                     objUtil.Write_Trace("error in isbootFromdisk: invalid disk index " + diskIndex);
                     return temp;
                 }
-                var diskBootTrue = new System.Management.ManagementObjectSearcher("Root\\Microsoft\\Windows\\Storage", "SELECT * FROM MSFT_Disk WHERE BootFromDisk = TRUE and Number = " + diskNumberValue.ToString());
+                var diskBootTrue = new ManagementObjectSearcher("Root\\Microsoft\\Windows\\Storage", "SELECT * FROM MSFT_Disk WHERE BootFromDisk = TRUE and Number = " + diskNumberValue.ToString());
                 
                 foreach (ManagementObject g in diskBootTrue.Get())
                 {
@@ -890,7 +890,7 @@ namespace BrimeRel
             {
                 objUtil.Write_Trace("entered GetDiskInformation to get the internal disks list ");
 
-                var disk = new System.Management.ManagementObjectSearcher("Select * FROM Win32_DiskDrive");
+                var disk = new ManagementObjectSearcher("Select * FROM Win32_DiskDrive");
 
                 foreach (ManagementBaseObject o in disk.Get())
                 {

@@ -28,14 +28,19 @@ namespace IDComponent.TCP
             TCPIP.Instance.SendMessage(new UpdateNickName(userName ?? string.Empty, name) { ProfileName = profileName, IsProfileSpecific = true });
         }
 
-        /// <summary>Runs the disk-image exe (beside the service) with the prepared command; true when it ends with code 0.</summary>
+        /// <summary>
+        /// Runs the disk-image exe with the prepared command (lines: operation, quoted exe path, arguments, source, image, size);
+        /// true when it ends with code 0.
+        /// </summary>
         public bool StartDiskImageBackup(string sCommand, bool bSystemImage, string sDiskSize, string sUser, string sSession)
         {
             Util objUtil = new Util(Util.GetLocalPath(), AppDomain.CurrentDomain.BaseDirectory);
             try
             {
-                string exe = AppDomain.CurrentDomain.BaseDirectory + ResourceDictionary.Resources.GetResource("IBID_DISKIMAGEEXE");
-                using (Process p = Process.Start(new ProcessStartInfo(exe, sCommand) { UseShellExecute = false, CreateNoWindow = true }))
+                string[] lines = sCommand.Split(new[] { "\r\n" }, StringSplitOptions.None);
+                // Paths in this system's form: Mono's argument parsing takes a backslash as an escape.
+                string exe = lines[1].Trim('"').Replace('\\', System.IO.Path.DirectorySeparatorChar);
+                using (Process p = Process.Start(new ProcessStartInfo(exe, lines[2].Replace('\\', System.IO.Path.DirectorySeparatorChar)) { UseShellExecute = false, CreateNoWindow = true }))
                 {
                     p.WaitForExit();
                     objUtil.Write_Trace("StartDiskImageBackup " + sCommand + " exit " + p.ExitCode);

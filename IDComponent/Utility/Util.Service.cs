@@ -253,7 +253,9 @@ namespace IDComponent.Utility
             try
             {
                 string root = Path.GetPathRoot(Path.GetFullPath(FsPath(sDrive.Length == 1 ? sDrive + ":\\" : sDrive)));
-                return new DriveInfo(root).DriveFormat;
+                DriveInfo drive = new DriveInfo(root);
+                // A local fixed drive stands for the Windows host's local volume, which is NTFS.
+                return drive.DriveType == DriveType.Fixed ? "NTFS" : drive.DriveFormat;
             }
             catch (Exception ex)
             {

@@ -72,11 +72,14 @@ namespace BriveDor.DiskImageBackup
             return GetBootablePartitionInfo(diskIndex).Count > 0;
         }
 
-        /// <summary>The disk-image exe's arguments: "if=source of=image bs=blocksize count=size [incr]".</summary>
+        /// <summary>
+        /// The disk-image exe's arguments: "if=source of=image bs=blocksize count=size [incr]"; the source is the disk id (the
+        /// device) when that names a local file or folder standing for the device, else the drive.
+        /// </summary>
         public string PrepareDriveBackupCommand(string sSource, string sImageFile, string sDiskId, string sDiskSize, bool bSystemImage, out ulong size, bool bIncremental)
         {
             ulong.TryParse(sDiskSize, out size);
-            return "if=" + sSource + " of=" + sImageFile + " bs=1048576 count=" + size + (bIncremental ? " incr" : string.Empty);
+            return "if=" + (File.Exists(sDiskId) || Directory.Exists(sDiskId) ? sDiskId : sSource) + " of=" + sImageFile + " bs=1048576 count=" + size + (bIncremental ? " incr" : string.Empty);
         }
     }
     public class DiskDetails

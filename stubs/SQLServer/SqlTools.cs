@@ -4,6 +4,7 @@
 //   1 "server" "user" "pwd" "<out folder>" <out> <err> <trace>                   databases: "name<TAB>size KB"
 //   3 "server" "user" "pwd" "<dmp file>" "<out folder>" <out> <err>              dump: database, data file, log file, restore data/log file
 //   2|5 "server" "db" "user" "pwd" "<dmp folder>" "<out folder>" <out> <err> <status> <trace> "new name" "data folder" "log folder"
+//   4 "server" "user" "pwd" "<dmp folder>" "<out folder>" <err> "db" ["db" ...]   backup: one dump "<dmp folder>\[db].dmp" a database
 // A dump file is text: "SQLDUMP", "Database=", "DataFile=", "LogFile=", a blank line, then the data file's content.
 using System;
 using System.Collections.Generic;
@@ -98,6 +99,8 @@ namespace SqlTools
                     case "2":
                     case "5":
                         return Restore(a);
+                    case "4":
+                        return Backup(a);
                 }
                 Console.Error.WriteLine("usage: see the head of SqlTools.cs");
                 return 2;
@@ -120,6 +123,28 @@ namespace SqlTools
                 d[lines[i].Substring(0, lines[i].IndexOf('='))] = lines[i].Substring(lines[i].IndexOf('=') + 1);
             d["Content"] = string.Join("\n", lines.Skip(i + 1));
             return d;
+        }
+
+        /// <summary>Writes a dump of each named database (its description and data file) into the dump folder, as the restore reads it.</summary>
+        static int Backup(string[] a)
+        {
+            string server = a[1];
+            string error = Login(server, a[2], a[3]);
+            foreach (string db in a.Skip(7))
+            {
+                if (error != null) break;
+                string section = "Database " + server + "/" + db, data = Read(section, "DataFile");
+                if (data == "" || !File.Exists(Fs(data)))
+                    error = "Database '" + db + "' does not exist on " + server + ".";
+                else
+                {
+                    Directory.CreateDirectory(Fs(a[4]));
+                    File.WriteAllText(Path.Combine(Fs(a[4]), "[" + db + "].dmp"), "SQLDUMP\nDatabase=" + db + "\nDataFile=" + data
+                        + "\nLogFile=" + Read(section, "LogFile") + "\n\n" + File.ReadAllText(Fs(data)));
+                }
+            }
+            if (error != null) { Write(a[5], a[6], error); return 1; }
+            return 0;
         }
 
         /// <summary>Writes the dump's data over the database's files (mode 5: under a new name, into the given folders) and registers it.</summary>

@@ -153,12 +153,14 @@ namespace Tests
         }
 
         [Fact]
-        public void SqlRequest_RunsItsExe_AndWritesStatus1()
+        public void SqlRequest_RunsItsExe_AndWritesStatus1_AndTheDumps()
         {
             string root = NewRoot("sql");
-            File.Copy(root + "IDSystemStateBackup.exe", root + "IDSQLBackup.exe");
-            Assert.Equal("1", Dispatch(root, "sql", root + "dest " + BIN + "ResourceDictionary.xml", "term.txt", "SQL Server"));
-            Assert.True(File.Exists(root + "dest/ResourceDictionary.xml"));
+            File.Copy(BIN + "IDSQLBackup.exe", root + "IDSQLBackup.exe");
+            Process.Start("cp", "-r " + BIN + "../stubs/SQLServer " + root + "sql").WaitForExit();
+            Environment.SetEnvironmentVariable("STUB_SQLSERVER_HOST", root + "sql/SqlServerHost.ini");
+            Assert.Equal("1", Dispatch(root, "sql", "4 \"SQL01\" \"sa\" \"Secret1\" \"" + root + "dest\" \"" + root + "IBCOMMON\" SQLError.txt \"Sales\"", "term.txt", "SQL Server"));
+            Assert.EndsWith(File.ReadAllText(root + "sql/drives/C/SQLData/Sales.mdf"), File.ReadAllText(root + "dest/[Sales].dmp"));
         }
 
         [Fact]

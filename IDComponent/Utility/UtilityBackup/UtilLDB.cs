@@ -98,7 +98,8 @@ namespace IDComponent.Utility.RSyncLDB
                     long size;
                     long.TryParse(f.Length > 1 ? f[1] : "0", out size);
                     insert.BindParameter(1, f[0], typeof(string));
-                    insert.BindParameter(2, size, typeof(long));
+                    // SqliteWrapper binds no Int64; a whole double lands in the INTEGER column as an integer.
+                    insert.BindParameter(2, size, typeof(double));
                     insert.BindParameter(3, f.Length > 2 ? f[2] : string.Empty, typeof(string));
                     db.ExecuteNonQuery(insert);
                     nCount++;

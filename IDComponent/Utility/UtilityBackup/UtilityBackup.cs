@@ -81,7 +81,8 @@ namespace IDComponent.Utility.UtilityBackup
                 Util.CreateDirStructure(dest.Replace('\\', Path.DirectorySeparatorChar));
                 try
                 {
-                    ProcessStartInfo psi = new ProcessStartInfo(sExePath + "ThumbnailsGen.exe", "\"" + list + "\" \"" + dest + "\" " + sAppId)
+                    // The exe folder may be in Windows form (GetModuleFileName); the child is started by a path of this system.
+                    ProcessStartInfo psi = new ProcessStartInfo(sExePath.Replace('\\', Path.DirectorySeparatorChar) + "ThumbnailsGen.exe", "\"" + list + "\" \"" + dest + "\" " + sAppId)
                     { UseShellExecute = false, CreateNoWindow = true };
                     using (Process p = Process.Start(psi))
                         p.WaitForExit();

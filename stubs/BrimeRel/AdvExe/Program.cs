@@ -1,8 +1,10 @@
 // Stand-in for the advanced-backup executables the service starts (system state, disk image, SQL, VMware, SystemBackUp.exe,
-// NtfsReaderSync.exe): copies its sources into the destination, writing IBCOMMON\SystemProgress ("name|bytes|files") per file.
+// NtfsReaderSync.exe): copies its sources into the destination, writing IBCOMMON\SystemProgress ("name|bytes|files") per file;
+// an image (of=) gets BackupStatus=success in the Backup.ini beside it.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Threading;
 
@@ -95,6 +97,16 @@ namespace AdvBackupStandIn
                         File.WriteAllText(Path.Combine(common, "SystemProgress"), Path.GetFileName(file) + "|" + bytes + "|" + count);
                         Thread.Sleep(1000);
                     }
+                if (image != null)
+                {
+                    // The disk-image exe records its result in Backup.ini beside the image, where the service reads it.
+                    string ini = Path.Combine(dest, "Backup.ini");
+                    List<string> lines = File.Exists(ini) ? File.ReadAllLines(ini).Where(l => !l.StartsWith("BackupStatus=")).ToList() : new List<string>();
+                    if (!lines.Contains("[DiskBackup]"))
+                        lines.Insert(0, "[DiskBackup]");
+                    lines.Insert(lines.IndexOf("[DiskBackup]") + 1, "BackupStatus=success");
+                    File.WriteAllLines(ini, lines);
+                }
                 Console.WriteLine("backed up " + count + " files to " + (image ?? dest));
                 return 0;
             }

@@ -93,10 +93,12 @@ namespace IDComponent.Utility.UtilityBackup
                     continue;
                 }
                 bool bAllSent = true;
-                foreach (string file in Directory.GetFiles(dest.Replace('\\', Path.DirectorySeparatorChar)))
+                // ThumbnailsGen keeps the folders of the target names (pics/a.jpg_THTIN); each file goes with that relative name.
+                string folder = dest.Replace('\\', Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+                foreach (string file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories))
                 {
                     string data = "username=" + HttpUtility.UrlEncode(user) + "&appid=" + sAppId + "&source=" + sSource
-                        + "&file=" + HttpUtility.UrlEncode(Path.GetFileName(file)) + "&content=" + HttpUtility.UrlEncode(Convert.ToBase64String(File.ReadAllBytes(file)));
+                        + "&file=" + HttpUtility.UrlEncode(file.Substring(folder.Length)) + "&content=" + HttpUtility.UrlEncode(Convert.ToBase64String(File.ReadAllBytes(file)));
                     if (Post(sAppPath, sExePath, "/thumbupload", data))
                         File.Delete(file);
                     else

@@ -1,7 +1,9 @@
 // Service (007) upload endpoints of the stand-in server: session logs (/logupload) and thumbnails (/thumbupload), each
-// written as it arrives to <STUB_UPLOAD_DIR, else ./uploads>/<username>/<Backup|Restore|Thumbnails>/<file>.
+// written as it arrives to <STUB_UPLOAD_DIR, else ./uploads>/<username>/<Backup|Restore|Thumbnails>/<file> (a thumbnail's file
+// name keeps its folders).
 using System;
 using System.IO;
+using System.Linq;
 
 namespace WebServer
 {
@@ -17,7 +19,10 @@ namespace WebServer
             }
             string folder = Path.Combine(Environment.GetEnvironmentVariable("STUB_UPLOAD_DIR") ?? "uploads", Path.GetFileName(user), Path.GetFileName(kind));
             Directory.CreateDirectory(folder);
-            File.WriteAllBytes(Path.Combine(folder, Path.GetFileName(file)), content);
+            // A thumbnail's name keeps its folders (pics/a.jpg_THTIN); nothing may climb out of the upload folder.
+            string path = Path.Combine(folder, string.Join("/", file.Split('/', '\\').Where(p => p != "" && p != "." && p != "..")));
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllBytes(path, content);
             return "SUCCESS";
         }
 

@@ -157,10 +157,83 @@ namespace Tests
         {
             string root = NewRoot("sql");
             File.Copy(BIN + "IDSQLBackup.exe", root + "IDSQLBackup.exe");
+            File.Copy(BIN + "libwin32stub.so", root + "libwin32stub.so");
             Process.Start("cp", "-r " + BIN + "../stubs/SQLServer " + root + "sql").WaitForExit();
             Environment.SetEnvironmentVariable("STUB_SQLSERVER_HOST", root + "sql/SqlServerHost.ini");
             Assert.Equal("1", Dispatch(root, "sql", "4 \"SQL01\" \"sa\" \"Secret1\" \"" + root + "dest\" \"" + root + "IBCOMMON\" SQLError.txt \"Sales\"", "term.txt", "SQL Server"));
             Assert.EndsWith(File.ReadAllText(root + "sql/drives/C/SQLData/Sales.mdf"), File.ReadAllText(root + "dest/[Sales].dmp"));
+        }
+
+        [Fact]
+        public void DiskImageRequest_ImagesTheDiskDevice_IntoItsFolder_AndRecordsSuccess()
+        {
+            string root = NewRoot("diskimg");
+            File.Copy(BIN + "IDDiskImageBackup.exe", root + "IDDiskImageBackup.exe");
+            Directory.CreateDirectory(root + "disk0");
+            File.WriteAllText(root + "disk0/a.txt", "disk content");
+            // target \b disk \b device (a folder standing for it) \b size
+            Assert.Equal("1", Dispatch(root, "x", root + "img/\bDisk0\b" + root + "disk0\b1048576", "term.txt", "DiskImage"));
+            string folder = root + "img/IDSystemImage/" + Environment.MachineName + "/Disk0/";
+            Assert.Contains("disk content", File.ReadAllText(Directory.GetFiles(folder, "DiskImage_*.img").Single()));
+            Assert.Contains("BackupStatus=success", File.ReadAllText(folder + "Backup.ini"));
+        }
+
+        [Fact]
+        public void Microsoft365Request_BacksUpEachMailbox_IntoItsOflFile()
+        {
+            string root = NewRoot("o365");
+            File.Copy(BIN + "Microsoft.Identity.Client.dll", root + "Microsoft.Identity.Client.dll");
+            foreach (string box in new[] { "alice", "bob" })
+            {
+                Directory.CreateDirectory(root + "O365Mailboxes/" + box + "@contoso.example");
+                File.WriteAllText(root + "O365Mailboxes/" + box + "@contoso.example/1.eml", "Subject: to " + box);
+            }
+            // The mailbox stand-in's root (resource O365MailboxRoot) is relative to the working folder.
+            string cwd = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = root;
+            try
+            {
+                string args = string.Join("\b", root, "admin@contoso.example", "tenant=contoso.example", root + "o365", "false", "Local", "");
+                Assert.Equal("1", Dispatch(root, "x", args + "||alice@contoso.example\bbob@contoso.example", "term.txt", "Office 365"));
+            }
+            finally
+            {
+                Environment.CurrentDirectory = cwd;
+            }
+            foreach (string box in new[] { "alice", "bob" })
+                Assert.Contains("Subject: to " + box, File.ReadAllText(root + "o365/contoso.example/" + box + "/" + box + ".ofl"));
+        }
+
+        [Fact]
+        public void LogAndThumbnailUpload_PostTheNewLogs_AndTheThumbnailsThatThumbnailsGenMade()
+        {
+            string root = NewRoot("upload");
+            Directory.CreateDirectory(root + "IBCOMMON/alice/Session/Backup");
+            File.WriteAllText(root + "IBCOMMON/alice/IBWINSERVER.INI", "[ELMERAIDRIVE]\r\n");
+            File.WriteAllText(root + "IBCOMMON/alice/Session/Backup/run1.xml", "log of run 1");
+            using (System.Drawing.Bitmap image = new System.Drawing.Bitmap(300, 200))
+                image.Save(root + "a.png", System.Drawing.Imaging.ImageFormat.Png);
+            File.WriteAllText(root + "IBCOMMON/alice/ThumbnailList.txt", root + "a.png<<pics/a.png\n", Encoding.Unicode);
+            ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + BIN + "WebServer.exe\" 18089 --log " + root + "web.log") { UseShellExecute = false };
+            info.EnvironmentVariables["STUB_UPLOAD_DIR"] = root + "uploads";
+            Process web = Process.Start(info);
+            try
+            {
+                Assert.True(WaitFor(() => { try { new System.Net.Sockets.TcpClient("127.0.0.1", 18089).Close(); return true; } catch (System.Net.Sockets.SocketException) { return false; } }));
+                IDComponent.Utility.UtilityBackup.UtilityBackup backup = new IDComponent.Utility.UtilityBackup.UtilityBackup(root, BIN);
+                backup.AutoLogUpload(root, BIN, "Service", "1");
+                // The exe folder as the service has it from GetModuleFileName: Windows form after the root.
+                backup.AutoThumbNailUpload(root, "/" + BIN.Substring(1).Replace('/', '\\'), "1", "Service");
+                Assert.Equal("log of run 1", File.ReadAllText(root + "uploads/alice/Backup/run1.xml"));
+                foreach (string kind in new[] { "_THTIN", "_THSML", "_THINT" })
+                    Assert.True(File.Exists(root + "uploads/alice/Thumbnails/pics/a.png" + kind));
+                Assert.False(File.Exists(root + "IBCOMMON/alice/ThumbnailList.txt"));
+            }
+            finally
+            {
+                web.Kill();
+                web.WaitForExit();
+            }
         }
 
         [Fact]
@@ -211,7 +284,9 @@ namespace Tests
             merge.CloseDatabase();
             new IDComponent.Utility.UtilityBackup.UtilityBackup(root, root).AutoLDBMerge(root, root, "1", "Service");
             SqliteWrapper.DBInterface db = UtilLDB.Open(UtilLDB.LDBPath(root, "alice"));
-            Assert.Equal(3, ((System.Data.DataTable)db.ExecuteQuery("SELECT path FROM files").Data).Rows.Count);
+            System.Data.DataTable files = (System.Data.DataTable)db.ExecuteQuery("SELECT path, size FROM files").Data;
+            Assert.Equal(3, files.Rows.Count);
+            Assert.Equal("2", files.Rows.Cast<System.Data.DataRow>().Single(r => (string)r[0] == "/b")[1].ToString());
             db.CloseDatabase();
             Assert.False(File.Exists(root + "IBCOMMON/alice/LDB/run1.ldb"));
         }

@@ -1,12 +1,13 @@
 // Stand-in for the advanced-backup executables the service starts (system state, disk image, SQL, VMware, SystemBackUp.exe,
 // NtfsReaderSync.exe): copies its sources into the destination, writing IBCOMMON\SystemProgress ("name|bytes|files") per file;
-// an image (of=) gets BackupStatus=success in the Backup.ini beside it.
+// an image (of=) gets BackupStatus=success in the Backup.ini beside it; SystemBackUp.exe's /statefile= run makes the snapshots.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
+using System.Xml.Linq;
 
 namespace AdvBackupStandIn
 {
@@ -52,6 +53,24 @@ namespace AdvBackupStandIn
                     foreach (string file in backedUp)
                         File.Copy(file, Path.Combine(staged, Path.GetFileName(file)), true);
                     File.WriteAllText(status, "6");
+                    return 0;
+                }
+                // SystemBackUp.exe: /statefile="<state.xml>" [switches] <volumes, '#'-separated>: one shadow copy a volume, named like
+                // Windows shadow-copy devices, listed in the state file and in globalpath.txt beside the exe ("<shadow copy>#<drive>").
+                string state = args.FirstOrDefault(a => a.StartsWith("/statefile="));
+                if (state != null)
+                {
+                    XElement copyState = new XElement("BriveDorCopyState");
+                    List<string> shadows = new List<string>();
+                    foreach (string volume in args[args.Length - 1].Split(new[] { '#' }, StringSplitOptions.RemoveEmptyEntries))
+                    {
+                        string shadow = @"\\?\GLOBALROOT\Device\HarddiskVolumeShadowCopy" + (shadows.Count + 1);
+                        copyState.Add(new XElement("Volume", new XAttribute("Name", volume), new XAttribute("SnapshotPath", shadow)));
+                        shadows.Add(shadow + "#" + volume.TrimEnd('\\', ':'));
+                    }
+                    new XDocument(copyState).Save(Fs(state.Substring("/statefile=".Length).Trim('"')));
+                    File.WriteAllLines(Path.Combine(exeDir, "globalpath.txt"), shadows);
+                    Console.WriteLine("snapshots of " + shadows.Count + " volumes");
                     return 0;
                 }
                 foreach (string a in args)

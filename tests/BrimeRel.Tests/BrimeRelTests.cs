@@ -179,6 +179,21 @@ namespace Tests
         }
 
         [Fact]
+        public void EntireMachineRequest_SnapshotsTheVolumes_AndWritesTheStateFileWithOsAndDisks()
+        {
+            string root = NewRoot("emb");
+            File.Copy(BIN + "SystemBackUp.exe", root + "SystemBackUp.exe");
+            // What a Windows host always has.
+            Environment.SetEnvironmentVariable("SystemDrive", "/");
+            // set type \b destination \b work folder (SystemBackUp.exe's) \b account
+            Assert.Equal("1", Dispatch(root, "x", "IDMachineBkset[Local]\b-\b" + root + "\balice", "term.txt", "MachineBackup"));
+            XElement state = XDocument.Load(root + "IBCOMMON/state.xml").Root;
+            Assert.Equal("10.0.19045", (string)state.Element("OsInfo").Attribute("Version"));
+            Assert.Contains(state.Element("disk").Elements("partition"), p => (string)p.Attribute("name") == "/");
+            Assert.StartsWith(@"\\?\GLOBALROOT\Device\HarddiskVolumeShadowCopy1#", File.ReadAllText(root + "globalpath.txt"));
+        }
+
+        [Fact]
         public void Microsoft365Request_BacksUpEachMailbox_IntoItsOflFile()
         {
             string root = NewRoot("o365");

@@ -158,7 +158,7 @@ namespace Tests
             string root = NewRoot("sql");
             File.Copy(BIN + "IDSQLBackup.exe", root + "IDSQLBackup.exe");
             File.Copy(BIN + "libwin32stub.so", root + "libwin32stub.so");
-            Process.Start("cp", "-r " + BIN + "../stubs/SQLServer " + root + "sql").WaitForExit();
+            Process.Start("cp", "-r " + BIN + "../stubs/SQLServer " + root + "sql").WaitForExit(60000);
             Environment.SetEnvironmentVariable("STUB_SQLSERVER_HOST", root + "sql/SqlServerHost.ini");
             Assert.Equal("1", Dispatch(root, "sql", "4 \"SQL01\" \"sa\" \"Secret1\" \"" + root + "dest\" \"" + root + "IBCOMMON\" SQLError.txt \"Sales\"", "term.txt", "SQL Server"));
             Assert.EndsWith(File.ReadAllText(root + "sql/drives/C/SQLData/Sales.mdf"), File.ReadAllText(root + "dest/[Sales].dmp"));
@@ -257,7 +257,7 @@ namespace Tests
             string root = NewRoot("hyperv");
             foreach (string f in Directory.GetFiles(BIN).Where(f => !File.Exists(root + Path.GetFileName(f))))
                 File.Copy(f, root + Path.GetFileName(f));
-            Process.Start("cp", "-r " + BIN + "../stubs/HyperV/host " + root + "host").WaitForExit();
+            Process.Start("cp", "-r " + BIN + "../stubs/HyperV/host " + root + "host").WaitForExit(60000);
             Environment.SetEnvironmentVariable("STUB_HYPERV_HOST", root + "host/HyperVHost.ini");
             string id = "5C1F3A8E-2B7D-4E61-9A0C-7D2E8F4B1A63";
             Assert.Equal("1", Dispatch(root, root + "HyperVBackup.exe\bbackup " + root + "bk web01 " + id, "-", "term.txt", "Hyper-V"));

@@ -41,8 +41,9 @@ namespace Tests
             info.EnvironmentVariables["STUB_EXCHANGE_HOST"] = Path.Combine(root, "ExchangeHost.ini");
             using (Process p = Process.Start(info))
             {
-                p.StandardOutput.ReadToEnd();
-                Assert.True(p.WaitForExit(120000), exe + " " + args + " did not end");
+                p.BeginOutputReadLine();
+                try { Assert.True(p.WaitForExit(120000), exe + " " + args + " did not end"); }
+                finally { if (!p.HasExited) p.Kill(); }
             }
         }
 

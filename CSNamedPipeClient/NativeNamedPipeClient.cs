@@ -25,7 +25,10 @@ namespace CSNamedPipeClient
         {
             string name = pipeName ?? string.Empty;
             int idx = name.LastIndexOf(@"\pipe\", StringComparison.OrdinalIgnoreCase);
-            return idx >= 0 ? name.Substring(idx + 6) : name;
+            name = idx >= 0 ? name.Substring(idx + 6) : name;
+            // Windows pipe names are per machine; here they are per data root (its socket file), so two installs do not share one.
+            string root = IDComponent.Utility.Util.GetLocalPath();
+            return root.Length > 0 ? (root + name).Replace('\\', '/') : name;
         }
 
         /// <summary>

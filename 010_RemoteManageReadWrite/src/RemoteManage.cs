@@ -755,7 +755,7 @@ namespace RemoteManageReadWrite
                 }
 
                 bProxyStatus = objUtil.GetProxyStatus();
-                // On success the text after "SUCCESS:" is appended to the success link; a failed
+                // On success the text after "SUCCESS:" and the language fill the success link; a failed
                 // post opens the plain upgrade link instead.
                 if (new IDComponent.Connect.HttpConnect(localPath, applicationPath).ExecutePost(strDefaultServer, strPostParam, "", bProxyStatus, "POST", out strData, "application/x-www-form-urlencoded"))
                 {
@@ -773,7 +773,7 @@ namespace RemoteManageReadWrite
                                 }
                                 else if (APPID == "1")
                                 {
-                                    Process.Start(IDComponent.AppResource.ResourceDictionary.Resources.GetResource("SuccessLink") + strData);
+                                    Process.Start(string.Format(IDComponent.AppResource.ResourceDictionary.Resources.GetResource("SuccessLink"), strData, LocalizationResourceManager.Instance.UserChosenLanguage.Split(new char[] { '-' }, StringSplitOptions.RemoveEmptyEntries)[0]));
                                 }
                             }
                         }

@@ -1,6 +1,6 @@
-// Stand-in for the sync engine id_sync.exe that the tray starts as "id_sync.exe <user>". It listens on the pipe
-// SyncReceiver<user>2 for the tray's commands (TBIPC101 pause, 102 resume, 103 sync folder changed, 104 exit,
-// 105 hello) and writes status codes to the tray's pipe SyncReceiver<user>: "1011||n" for the n files found in the
+// Stand-in for the sync engine id_sync.exe that the tray starts as "id_sync.exe <account>". It listens on the pipe
+// SyncReceiver<profile>2 for the tray's commands (TBIPC101 pause, 102 resume, 103 sync folder changed, 104 exit,
+// 105 hello) and writes status codes to the tray's pipe SyncReceiver<profile>: "1011||n" for the n files found in the
 // sync folder of the user's sync config, then "1014" (up to date). Every command received is printed.
 using System;
 using System.IO;
@@ -25,8 +25,10 @@ namespace IdSyncStandIn
                 return 1;
             }
             user = args[0];
-            toTray = new NativeNamedPipeClient { PipeName = @"\\.\pipe\SyncReceiver" + user };
-            NamedPipe commands = new NamedPipe { PipeName = @"\\.\pipe\SyncReceiver" + user + "2" };
+            // The pipes are the profile's, named as the trays name them (the account can change under a running tray).
+            string profile = IDComponent.Utility.Util.CurrentUser(IDComponent.Utility.Util.GetLocalPath());
+            toTray = new NativeNamedPipeClient { PipeName = @"\\.\pipe\SyncReceiver" + profile };
+            NamedPipe commands = new NamedPipe { PipeName = @"\\.\pipe\SyncReceiver" + profile + "2" };
             commands.DataReceived += OnCommand;
             commands.Start();
             ReportFolder();

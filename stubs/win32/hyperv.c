@@ -19,11 +19,22 @@ struct timespec;
 struct timeval;
 struct utimbuf;
 
+/* Mono's Process.Start(url) runs the URL itself as a program (its xdg-open fallback is never reached): a path holding
+   "scheme://" is xdg-open here, and execve hands it the URL, as the Windows shell opens a URL in the browser. */
+#define XDG_OPEN "/usr/bin/xdg-open"
+static const char *url_in(const char *path)
+{
+    const char *u = path ? strstr(path, "://") : NULL;
+    while (u && u > path && ((u[-1] >= 'a' && u[-1] <= 'z') || (u[-1] >= 'A' && u[-1] <= 'Z'))) u--;
+    return u;
+}
+
 /* A copy of path with '/' for '\' (into buf, or malloc'd when longer), or path itself when it has none. */
 static const char *fs(const char *path, char *buf, size_t size)
 {
     size_t n, i;
     char *p;
+    if (url_in(path)) return strcpy(buf, XDG_OPEN);
     if (path == NULL || strchr(path, '\\') == NULL) return path;
     n = strlen(path);
     p = n < size ? buf : malloc(n + 1);
@@ -44,8 +55,10 @@ static const char *fs(const char *path, char *buf, size_t size)
 
 static int open_mode(int flags, va_list ap) { return (flags & 0100) || (flags & 020000000) ? va_arg(ap, int) : 0; } /* O_CREAT, O_TMPFILE */
 
+int tray_mountinfo(const char *p);                   /* tray.c: the mapped drives as mounts */
+int tray_statfs(const char *p, struct statfs *st);
 int open(const char *p, int flags, ...)
-{ va_list ap; va_start(ap, flags); int mode = open_mode(flags, ap); va_end(ap);
+{ va_list ap; va_start(ap, flags); int mode = open_mode(flags, ap); va_end(ap); int t = tray_mountinfo(p); if (t >= 0) return t;
   REAL(int, open, const char *, int, int); MAP(p); int r = real(m_p, flags, mode); DONE(p); return r; }
 int open64(const char *p, int flags, ...)
 { va_list ap; va_start(ap, flags); int mode = open_mode(flags, ap); va_end(ap);
@@ -71,8 +84,10 @@ WRAP1(int, chmod, unsigned int, mode)
 WRAP1(int, truncate, long, len)
 WRAP1(int, truncate64, long, len)
 WRAP1(char *, realpath, char *, resolved)
-WRAP1(int, statfs, struct statfs *, st)
-WRAP1(int, statfs64, struct statfs *, st)
+int statfs(const char *p, struct statfs *st)
+{ if (tray_statfs(p, st)) return 0; REAL(int, statfs, const char *, struct statfs *); MAP(p); int r = real(m_p, st); DONE(p); return r; }
+int statfs64(const char *p, struct statfs *st)
+{ if (tray_statfs(p, st)) return 0; REAL(int, statfs64, const char *, struct statfs *); MAP(p); int r = real(m_p, st); DONE(p); return r; }
 WRAP1(int, statvfs, struct statvfs *, st)
 WRAP1(int, statvfs64, struct statvfs *, st)
 WRAP1(int, utime, const struct utimbuf *, t)
@@ -122,4 +137,6 @@ int renameat2(int d, const char *p, int e, const char *q, unsigned int flags)
 long readlink(const char *p, char *buf, size_t size)
 { REAL(long, readlink, const char *, char *, size_t); MAP(p); long r = real(m_p, buf, size); DONE(p); return r; }
 int execve(const char *p, char *const argv[], char *const envp[])
-{ REAL(int, execve, const char *, char *const *, char *const *); MAP(p); int r = real(m_p, argv, envp); DONE(p); return r; }
+{ REAL(int, execve, const char *, char *const *, char *const *); char *const a[] = { "xdg-open", (char *)url_in(p), NULL };
+  if (a[1]) return real(XDG_OPEN, a, envp);
+  MAP(p); int r = real(m_p, argv, envp); DONE(p); return r; }

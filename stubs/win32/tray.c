@@ -1,10 +1,15 @@
 /* Stand-in for the Windows entry points the tray (009 BackupTray) calls beyond user32.c/kernel32.c: window calls answer
    "no window" (weak, so another helper's definition wins), the locale calls answer for the one en-US locale, and
-   mpr WNetGetConnection answers from the mapped-drive list file named by WIN32STUB_MAPPED_DRIVES ("X: \\server\share" lines). */
+   mpr WNetGetConnection answers from the mapped-drive list file named by WIN32STUB_MAPPED_DRIVES ("X: \\server\share" lines);
+   the same drives are the network drives of Mono's DriveInfo.GetDrives (mountinfo and statfs, called from hyperv.c). */
+#define _GNU_SOURCE
 #include <stdint.h>
 #include <stdio.h>
 #include <string.h>
 #include <stdlib.h>
+#include <unistd.h>
+#include <sys/mman.h>
+#include <sys/vfs.h>
 
 #define WEAK __attribute__((weak))
 
@@ -95,6 +100,36 @@ WEAK int WNetGetConnectionW(const uint16_t *local, uint16_t *remote, int *len)
     return 0;
 }
 WEAK int WNetGetConnection(const char *local, char *remote, int *len) { return WNetGetConnectionA(local, remote, len); }
+
+/* Mono reads /proc/self/mountinfo for the drive list: the real one, then an NFS mount at "X:\" (octal \134) a mapped drive. */
+int tray_mountinfo(const char *p)
+{
+    const char *file = getenv("WIN32STUB_MAPPED_DRIVES");
+    char line[1024];
+    size_t n;
+    int fd, i = 0;
+    FILE *f, *m;
+    if (p == NULL || strcmp(p, "/proc/self/mountinfo") != 0 || file == NULL || (f = fopen(file, "r")) == NULL) return -1;
+    fd = memfd_create("mountinfo", 0);
+    if ((m = fopen(p, "r")) != NULL) {
+        while ((n = fread(line, 1, sizeof line, m)) > 0) write(fd, line, n);
+        fclose(m);
+    }
+    while (fgets(line, sizeof line, f))
+        if (line[0] && line[1] == ':') dprintf(fd, "%d 1 0:%d / %c:\\134 rw - nfs stub rw\n", 90000 + i, 900 + i, line[0]), i++;
+    fclose(f);
+    lseek(fd, 0, SEEK_SET);
+    return fd;
+}
+/* statfs of a mapped drive's root ("X:\"): an NFS file system, which Mono counts as DriveType.Network. */
+int tray_statfs(const char *p, struct statfs *st)
+{
+    char r[1024];
+    if (p == NULL || !p[0] || p[1] != ':' || (p[2] && (p[2] != '\\' || p[3])) || !tray_lookup_drive(p, r, sizeof r)) return 0;
+    memset(st, 0, sizeof *st);
+    st->f_type = 0x6969; /* NFS_SUPER_MAGIC */
+    return 1;
+}
 
 /* GetWindowRect: there are no Windows windows, so no rectangle. */
 WEAK int GetWindowRect(intptr_t hWnd, int *rect) { (void)hWnd; (void)rect; return 0; }

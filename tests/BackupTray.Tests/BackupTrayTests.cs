@@ -120,27 +120,31 @@ namespace Tests
         }
 
         [Fact]
-        public void MappedDrive_CredentialEdit_IsSavedWithEncryptedPassword()
+        public void MappedDrives_OfTheStandIn_AreListed_AndAnEditSurvivesARestart()
         {
-            Preferences tray = NewTray();
-            Type details = typeof(Preferences).GetNestedType("MapDetails");
-            object drive = Activator.CreateInstance(details);
-            details.GetField("driveletter").SetValue(drive, "Z:");
-            details.GetField("sharepath").SetValue(drive, @"\\nas\share");
-            details.GetField("authenticate").SetValue(drive, 1);
-            object list = typeof(Preferences).GetField("arrMapDetails", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(tray);
-            list.GetType().GetMethod("Add").Invoke(list, new[] { drive });
-            ComboBox drives = Get<ComboBox>(tray, "cmbMapDriveList");
-            drives.Items.Add("Z:");
-            drives.SelectedIndex = 0;
-            Get<TextBox>(tray, "txtMapUsername").Text = "bob";
-            Get<TextBox>(tray, "txtMapPassword").Text = "secret";
+            string drives = TestPaths.NewFolder("drives") + "/mapped.txt";
+            File.WriteAllText(drives, "Z: \\\\nas\\share\nY: \\\\srv\\docs\n");
+            Environment.SetEnvironmentVariable("WIN32STUB_MAPPED_DRIVES", drives);
+            try
+            {
+                Preferences tray = NewTray();
+                Call(tray, "LoadMapDriveDetails");
+                ComboBox list = Get<ComboBox>(tray, "cmbMapDriveList");
+                Assert.Equal(new object[] { "Z:", "Y:" }, list.Items.Cast<object>().ToArray());
+                list.SelectedIndex = 0;
+                Get<TextBox>(tray, "txtMapUsername").Text = "bob";
+                Get<TextBox>(tray, "txtMapPassword").Text = "secret";
+                string saved = File.ReadAllText(common + "IDMappedDrives.txt", Encoding.Unicode);
+                Assert.Contains("drive=\"Z:\" unc=\"\\\\nas\\share\"", saved);
+                Assert.Contains("password=\"" + Util.EncryptPwd("secret") + "\"", saved);
+                Assert.DoesNotContain("secret", saved);
 
-            string saved = File.ReadAllText(common + "IDMappedDrives.txt", Encoding.Unicode);
-            Assert.Contains("drive=\"Z:\" unc=\"\\\\nas\\share\"", saved);
-            Assert.Contains("username=\"bob\"", saved);
-            Assert.DoesNotContain("secret", saved);
-            Assert.Contains("password=\"" + Util.EncryptPwd("secret") + "\"", saved);
+                Preferences again = new Preferences("min", new Mutex());
+                Call(again, "LoadMapDriveDetails");
+                Get<ComboBox>(again, "cmbMapDriveList").SelectedIndex = 0;
+                Assert.Equal("bob", Get<TextBox>(again, "txtMapUsername").Text);
+            }
+            finally { Environment.SetEnvironmentVariable("WIN32STUB_MAPPED_DRIVES", null); }
         }
 
         [Fact]
@@ -266,13 +270,19 @@ namespace Tests
                 SendErrorReport report = new SendErrorReport("");
                 Assert.True((bool)Call(report, "SendReport", "support@backupservice.example", "me@mail.example", "Tray report", "trace text"));
                 File.WriteAllText(common + "testuser/testuser.txt", Util.EncryptPwd("pw1"));
+                File.WriteAllText(common + "testuser/IBWINSERVER.INI", "[ELMERAIDRIVE]\r\nACCTYPE=IBSYNC\r\n");
+                string opened = root + "browser.txt";
+                Environment.SetEnvironmentVariable("BROWSER", Path.Combine(Bin, "..", "..", "stubs", "Browser", "browser.sh"));
+                Environment.SetEnvironmentVariable("STUB_BROWSER_LOG", opened);
                 Call(tray, "CallBriveDorWebLinks", "home", "testuser");
                 string requests = File.ReadAllText(log);
                 Assert.Contains("POST /cgi-bin/Notify_unicode", requests);
                 Assert.Contains("CONTENT=trace+text", requests);
                 Assert.Contains("GET /tray/weblink?username=testuser&pwd=pw1&op_type=home", requests);
+                for (int i = 0; i < 40 && !File.Exists(opened); i++) Thread.Sleep(250);
+                Assert.Matches(@"^http://127\.0\.0\.1:18089/account/home\?token=[0-9a-f]{32}&lang=en\n$", File.ReadAllText(opened));
             }
-            finally { if (!web.HasExited) web.Kill(); }
+            finally { if (!web.HasExited) web.Kill(); Environment.SetEnvironmentVariable("BROWSER", null); }
         }
 
         [Fact]
@@ -290,7 +300,7 @@ namespace Tests
         public void SyncEngine_StatusArrivesOverThePipe_AndPauseIsSent()
         {
             Preferences tray = NewTray();
-            Process sync = StartProgram("id_sync.exe", Util.CurrentUser(root));
+            Process sync = StartProgram("id_sync.exe", "testuser");
             try
             {
                 string upToDate = UserControls.Utility.LocalizationUtility.GetLocalizedMessage("MSG_SYNC_FILES_ARE_UPTODATE");

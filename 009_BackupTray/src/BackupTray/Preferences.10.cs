@@ -222,7 +222,12 @@ namespace BackupTray
                 // If a framework build has no such private field or method, this throws and the
                 // catch below logs it. The tooltip then keeps its previous text.
                 t.GetField("text", hidden).SetValue(notifyIconTray, text);
-                if ((bool)t.GetField("added", hidden).GetValue(notifyIconTray))
+                // Mono's NotifyIcon has no "added" flag nor UpdateIcon: its Recalculate pushes the text to the icon.
+                if (t.GetField("added", hidden) == null)
+                {
+                    t.GetMethod("Recalculate", hidden).Invoke(notifyIconTray, null);
+                }
+                else if ((bool)t.GetField("added", hidden).GetValue(notifyIconTray))
                 {
                     // UpdateIcon(true) pushes the new text to the shell icon. Without this call
                     // the new field value is not shown until the icon is next refreshed for

@@ -162,7 +162,10 @@ namespace BackupTray
         private void Preferences_Shown(object sender, EventArgs e)
         {
             // Preferences_Load opens the General or Network tab; the tab options keep their tab.
-            if (m_Options.Trim().ToLower() == "proxytab")
+            // Mono shows the form after Preferences_Load hid it: the hidden options (min, mini, mininstall, senderr) hide it here.
+            if (this.MinimumSize.Width == 0)
+                this.Hide();
+            else if (m_Options.Trim().ToLower() == "proxytab")
                 tab_PrefTabCntrl.SelectedIndex = 3;
             else if (m_Options.Trim().ToLower() == "excltab")
                 tab_PrefTabCntrl.SelectedIndex = 1;

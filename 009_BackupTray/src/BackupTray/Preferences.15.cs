@@ -162,9 +162,12 @@ namespace BackupTray
         private void Preferences_Shown(object sender, EventArgs e)
         {
             // Preferences_Load opens the General or Network tab; the tab options keep their tab.
-            // Mono shows the form after Preferences_Load hid it: the hidden options (min, mini, mininstall, senderr) hide it here.
-            if (this.MinimumSize.Width == 0)
-                this.Hide();
+            // Preferences_Load gives the hidden starts a zero size; Mono shows the minimized senderr start at its full size.
+            if (this.MinimumSize.Width == 0 && this.WindowState == FormWindowState.Minimized)
+            {
+                this.WindowState = FormWindowState.Normal;
+                this.Size = new Size(0, 0);
+            }
             else if (m_Options.Trim().ToLower() == "proxytab")
                 tab_PrefTabCntrl.SelectedIndex = 3;
             else if (m_Options.Trim().ToLower() == "excltab")

@@ -21,16 +21,6 @@ namespace CSNamedPipeClient
         {
         }
 
-        public static string ShortName(string pipeName)
-        {
-            string name = pipeName ?? string.Empty;
-            int idx = name.LastIndexOf(@"\pipe\", StringComparison.OrdinalIgnoreCase);
-            name = idx >= 0 ? name.Substring(idx + 6) : name;
-            // Windows pipe names are per machine; here they are per data root (its socket file), so two installs do not share one.
-            string root = IDComponent.Utility.Util.GetLocalPath();
-            return root.Length > 0 ? (root + name).Replace('\\', '/') : name;
-        }
-
         /// <summary>
         /// Sends one message; false when no server is listening.
         /// </summary>
@@ -38,7 +28,7 @@ namespace CSNamedPipeClient
         {
             try
             {
-                using (NamedPipeClientStream client = new NamedPipeClientStream(".", ShortName(PipeName), PipeDirection.Out))
+                using (NamedPipeClientStream client = new NamedPipeClientStream(".", IDComponent.NamedPipes.NamedPipe.ShortName(PipeName), PipeDirection.Out))
                 {
                     client.Connect(ConnectTimeout);
                     byte[] data = Encoding.Unicode.GetBytes(message);

@@ -36,9 +36,10 @@ namespace IDComponent.NamedPipes
             running = false;
         }
 
-        private string ShortName()
+        /// <summary>The name a pipe \\.\pipe\&lt;name&gt; has here, for the server and for CSNamedPipeClient.</summary>
+        public static string ShortName(string pipeName)
         {
-            string name = PipeName ?? string.Empty;
+            string name = pipeName ?? string.Empty;
             int idx = name.LastIndexOf(@"\pipe\", StringComparison.OrdinalIgnoreCase);
             name = idx >= 0 ? name.Substring(idx + 6) : name;
             // Windows pipe names are per machine; here they are per data root (its socket file), so two installs do not share one.
@@ -52,7 +53,7 @@ namespace IDComponent.NamedPipes
             {
                 try
                 {
-                    NamedPipeServerStream server = new NamedPipeServerStream(ShortName(), PipeDirection.In, NamedPipeServerStream.MaxAllowedServerInstances);
+                    NamedPipeServerStream server = new NamedPipeServerStream(ShortName(PipeName), PipeDirection.In, NamedPipeServerStream.MaxAllowedServerInstances);
                     server.WaitForConnection();
                     // The message is read apart, so the next sender finds a listening instance at once.
                     ThreadPool.QueueUserWorkItem(delegate { Read(server); });

@@ -268,14 +268,21 @@ namespace Tests
             Assert.Contains("Hyper-V", shown[0]);
         }
 
-        [Fact]
-        public void ExchangeBackupSet_SavesCheckedDatabasesForLocalDestination()
+        /// <summary>The Exchange screen for a host of the version, set to back up to a local folder (the data root).</summary>
+        ExchangeServerControl ExchangeScreen(long version)
         {
             ExchangeServerControl exchange = new ExchangeServerControl { ApplicationDetails = app };
-            typeof(ExchangeServerControl).GetField("sExchangeVersion", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(exchange, 2010L);
+            typeof(ExchangeServerControl).GetField("sExchangeVersion", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(exchange, version);
             typeof(ExchangeServerControl).GetField("util", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(exchange, new Util(root, Bin));
             Field<RadioButton>(exchange, "rbLocalBackup").Checked = true;
             Field<TextBox>(exchange, "txtTempLocation").Text = root;
+            return exchange;
+        }
+
+        [Fact]
+        public void ExchangeBackupSet_SavesCheckedDatabasesForLocalDestination()
+        {
+            ExchangeServerControl exchange = ExchangeScreen(2010L);
             ListView list = Field<UserControls.ListViewControl>(exchange, "lvwExchBackup").m_ListViewControl;
             list.CheckBoxes = true;
             list.Items.Add("Mailbox Database 01").Checked = true;
@@ -293,11 +300,7 @@ namespace Tests
         [Fact]
         public void ExchangeBackupSet2007_SingleDatabasesBackedUpByTheHelper()
         {
-            ExchangeServerControl exchange = new ExchangeServerControl { ApplicationDetails = app };
-            typeof(ExchangeServerControl).GetField("sExchangeVersion", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(exchange, 2007L);
-            typeof(ExchangeServerControl).GetField("util", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(exchange, new Util(root, Bin));
-            Field<RadioButton>(exchange, "rbLocalBackup").Checked = true;
-            Field<TextBox>(exchange, "txtTempLocation").Text = root;
+            ExchangeServerControl exchange = ExchangeScreen(2007L);
             Hashtable groups = new Hashtable { { "EXCHAnnotName", "Microsoft Information Store" }, { "EXCH01", "First Storage Group#" }, { "First Storage Group", "Mailbox Database 01#Public Folder Database 01#Recovery DB#" } };
             Call(exchange, "FillExchangeBackupTreeView", "EXCH01", groups);
             TreeNode group = Field<TreeView>(exchange, "tvExchange").Nodes[0].Nodes[0].Nodes[0];

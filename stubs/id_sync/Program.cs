@@ -1,9 +1,11 @@
 // Stand-in for the sync engine id_sync.exe that the tray starts as "id_sync.exe <account>". It listens on the pipe
 // SyncReceiver<profile>2 for the tray's commands (TBIPC101 pause, 102 resume, 103 sync folder changed, 104 exit,
 // 105 hello) and writes status codes to the tray's pipe SyncReceiver<profile>: "1011||n" for the n files found in the
-// sync folder of the user's sync config, then "1014" (up to date). Every command received is printed.
+// sync folder of the user's sync config, then "1014" (up to date); the files reported are the tray's recent files
+// (RecentList in the account's SyncRecentList_<Windows user>.config). Every command received is printed.
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using CSNamedPipeClient;
 using IDComponent.NamedPipes;
@@ -61,7 +63,7 @@ namespace IdSyncStandIn
         }
 
         /// <summary>
-        /// Counts the files of the sync folder and tells the tray.
+        /// Counts the files of the sync folder and tells the tray; they become the recent files, synced up.
         /// </summary>
         static void ReportFolder()
         {
@@ -75,11 +77,16 @@ namespace IdSyncStandIn
             {
                 Console.Error.WriteLine("no sync config: " + ex.Message);
             }
-            int count = 0;
+            string[] files = new string[0];
             if (!string.IsNullOrEmpty(folder) && Directory.Exists(folder))
-                count = Directory.GetFiles(folder, "*", SearchOption.AllDirectories).Length;
-            if (count > 0)
-                Send("1011||" + count);
+                files = Directory.GetFiles(folder, "*", SearchOption.AllDirectories);
+            if (files.Length > 0)
+            {
+                // As the tray reads them: "\docs\a.txt|1" (path in the sync folder, 1 synced up), joined by "/".
+                string recent = string.Join("/", files.Select(f => f.Substring(folder.TrimEnd('/', '\\').Length).Replace('/', '\\') + "|1"));
+                Sync.UserSettingsReaderWriter.SetConfigurationValue(Sync.PathEngine.GetSyncRecentListFullFilePath(user), Sync.ConfigurationKey.RecentList, recent);
+                Send("1011||" + files.Length);
+            }
             Send("1014");
         }
 

@@ -1,10 +1,11 @@
-// Tests of 009 LorsaRel (WPF tray) view-model logic that runs without windows: TCP commands, quota, progress lines, scheduler control and its tooltip text, the error report address; the tray menu's bindings, its text keys and the sync engine's place.
+// Tests of 009 LorsaRel (WPF tray) view-model logic that runs without windows: TCP commands, quota, progress lines, scheduler control and its tooltip text, the error report address; the tray menu's bindings and text keys; the sync engine's status and the recent files.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -212,18 +213,48 @@ namespace Tests
             Assert.Empty(keys.Where(k => LocalizationResourceManager.GetLocalizedMessage(k) == string.Empty));
         }
 
-        // EnableSync and StartOrStopSync start <exe dir>\Sync\id_sync.exe: the build puts the engine stand-in there, and it runs from there.
-        [Fact]
-        public void SyncEngine_StartsFromTheSyncFolderBesideTheTray()
+        // Application.StartupPath is the folder of the first command-line argument under Mono.
+        [DllImport("__Internal")]
+        static extern int mono_runtime_set_main_args(int argc, string[] argv);
+
+        // The account's sync config naming a new sync folder with the files (the engine reads SyncFolderPath, LorsaRel SyncFolder).
+        static string SyncFolder(params string[] files)
+        {
+            string folder = TestPaths.NewFolder("syncfolder");
+            foreach (string file in files)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(folder, file)));
+                File.WriteAllText(Path.Combine(folder, file), file);
+            }
+            string config = Root + Common + "alice\\Sync_" + Environment.UserName + ".config";
+            Sync.UserSettingsReaderWriter.SetConfigurationValue(config, Sync.ConfigurationKey.SyncFolderPath, folder);
+            Sync.UserSettingsReaderWriter.SetConfigurationValue(config, Sync.ConfigurationKey.SyncFolder, folder);
+            return folder;
+        }
+
+        // EnableSync and StartOrStopSync start <exe dir>\Sync\id_sync.exe: a copy of the build's bin/Sync whose IBLocalAppPath.txt names the
+        // tray's data root. Returns when the engine has sent its last status ("1014").
+        static void RunEngine()
         {
             Assert.True(File.Exists(Path.Combine(Repo, "bin", "LorsaRel.exe")));
-            Process engine = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(Repo, "bin", "Sync", "id_sync.exe") + "\" lorsa" + Process.GetCurrentProcess().Id)
+            string sync = Path.Combine(TestPaths.NewFolder("lorsabin"), "Sync");
+            Directory.CreateDirectory(sync);
+            foreach (string file in Directory.GetFiles(Path.Combine(Repo, "bin", "Sync")))
+            {
+                File.Copy(file, Path.Combine(sync, Path.GetFileName(file)), true);
+            }
+            File.WriteAllText(Path.Combine(sync, "IBLocalAppPath.txt"), Root, Encoding.Unicode);
+            Process engine = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(sync, "id_sync.exe") + "\" alice")
                 { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
             try
             {
-                Task<string> line = engine.StandardOutput.ReadLineAsync();
-                Assert.True(line.Wait(30000), "no status from the engine");
-                Assert.EndsWith("1014", line.Result);
+                string line = string.Empty;
+                while (!line.EndsWith("1014"))
+                {
+                    Task<string> next = engine.StandardOutput.ReadLineAsync();
+                    Assert.True(next.Wait(30000) && next.Result != null, "no status from the engine");
+                    line = next.Result;
+                }
             }
             finally
             {
@@ -232,6 +263,57 @@ namespace Tests
                     engine.Kill();
                 }
                 engine.WaitForExit(5000);
+            }
+        }
+
+        // The engine started from the Sync folder beside the tray finds the tray's data root, so its status reaches the tray's pipe:
+        // "1011||2" shows the balloon of the two files added, "1014" the up-to-date tooltip.
+        [Fact]
+        public void SyncEngine_StartsFromTheSyncFolderBesideTheTray()
+        {
+            SyncFolder("a.txt", "b.txt");
+            TrayViewModelService.Instance.SyncHelper.InitializeSync("alice", ObjUtil);
+            RunEngine();
+            string upToDate = LorsaRel.LocalizationUtility.GetLocalizedMessage("MSG_SYNC_FILES_ARE_UPTODATE");
+            for (int i = 0; i < 100 && TrayViewModelService.Instance.SyncToolTip != upToDate; i++)
+            {
+                Thread.Sleep(100);
+            }
+            Assert.Equal(upToDate, TrayViewModelService.Instance.SyncToolTip);
+            Assert.Equal(string.Format(LorsaRel.LocalizationUtility.GetLocalizedMessage("MSG_SYNC_FILES_ADDED"), "2"), TrayViewModelService.Instance.BalloonToolTip[1]);
+        }
+
+        // After the engine has run over a sync folder with two files, the tray's recent files (read as the menu opens) are both,
+        // synced up; choosing one starts Explorer (stubs/Explorer on PATH) on that file. The tray's sync paths come from the
+        // IBLocalAppPath.txt beside the tray's exe.
+        [Fact]
+        public void RecentFiles_AreTheFilesTheEngineSynced_ChoosingOneShowsItInExplorer()
+        {
+            string folder = SyncFolder("docs/a.txt", "docs/b.txt");
+            RunEngine();
+            string[] args = Environment.GetCommandLineArgs();
+            string path = Environment.GetEnvironmentVariable("PATH");
+            string log = Path.Combine(TestPaths.NewFolder("explorer"), "starts.txt");
+            mono_runtime_set_main_args(1, new[] { Path.Combine(Path.GetDirectoryName(typeof(Util).Assembly.Location), "LorsaRel.exe") });
+            Environment.SetEnvironmentVariable("PATH", Path.Combine(Repo, "stubs", "Explorer") + ":" + path);
+            Environment.SetEnvironmentVariable("STUB_EXPLORER_LOG", log);
+            try
+            {
+                TrayViewModelService.Instance.SyncHelper.ShowHideSyncMenuItem("alice");
+                Assert.Equal(new Dictionary<string, int> { { "\\docs\\a.txt", 1 }, { "\\docs\\b.txt", 1 } }, TrayViewModelService.Instance.SyncHelper.GetSyncRecentFiles());
+                RecentFileViewModel item = new RecentFileViewModel("\\docs\\b.txt", "b.txt", 1);
+                item.OpenFileCommand.Execute(item.FullPath);
+                for (int i = 0; i < 100 && !File.Exists(log); i++)
+                {
+                    Thread.Sleep(100);
+                }
+                Assert.Equal("/select, " + folder + "/docs/b.txt", File.ReadAllText(log).Trim());
+            }
+            finally
+            {
+                mono_runtime_set_main_args(args.Length, args);
+                Environment.SetEnvironmentVariable("PATH", path);
+                Environment.SetEnvironmentVariable("STUB_EXPLORER_LOG", null);
             }
         }
     }

@@ -1604,7 +1604,7 @@ namespace LorsaRel.ViewModels
                     string result = string.Empty;
                     //WHEN USER CLICK ON YES BUTTON IN MSGBOX  WE NEED TO SEND LOGOUT CMD TO OPERATIONS
                     //OPERATIONS SHOULD INFORM SERVER THAT USER PERFORMED LOGOUT SO THAT SERVER CAN CANCEL LOGUT
-                    ObjUtil.WriteUserProfile(AppPath + IBCOMMON + "\\" + strUserName + "\\", IBWINSERVERINI, IBACKUPIDRIVE, "RemoteLogout", result);
+                    ObjUtil.ReadUserProfile(AppPath + IBCOMMON + "\\" + strUserName + "\\", IBWINSERVERINI, IBACKUPIDRIVE, "RemoteLogout", ref result);
                     if (result == "1")
                     {
                         BriveDorMessageBoxForm.Show(LocalizationUtility.GetLocalizedMessage("MSG_REMOTEMANAGE_LOGIN")

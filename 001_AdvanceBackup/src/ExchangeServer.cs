@@ -1204,7 +1204,9 @@ namespace AdvanceBackup
             try
             {
                 Util objutil = new Util(IBLocalpath, Application.StartupPath);
-                ilocPathsrc1 = IDComponent.Utility.Util.GetShortPath(System.Windows.Forms.Application.StartupPath + "\\");
+                // The folder ends in the system's separator: Mono reads a trailing backslash in the helper's
+                // arguments as an unfinished escape and does not start it.
+                ilocPathsrc1 = IDComponent.Utility.Util.GetShortPath(System.Windows.Forms.Application.StartupPath + Path.DirectorySeparatorChar);
                 // The old status file is removed first, so a Status left by an earlier run cannot
                 // pass as this run's result.
                 Util.Delete(false, IBLocalpath + @"\IBCOMMON\ExRestStatus.ini");  

@@ -273,13 +273,15 @@ int FreeExchangeDllRest(void) { return 1; }
 int SetPrivilegeRst(void) { return 1; }
 int ReleasePrivilegeRst(void) { return 1; }
 
-/* Puts every database of the backup set's ExchBackupINI.ini back in its place, with its logs. */
+/* Puts the databases of the backup set's ExchBackupINI.ini back in their place, with their logs: those the restore
+   information 001 writes (IBCOMMON/ExchRestoreINI.ini, "<db>->BKP PATH" under "RST OF-><group>") names, else all. */
 int Restore(char *tempRestorePath, char *backupIniPath, int64_t version)
 {
     char ini[PATH_MAX], dir[PATH_MAX], *slash, n[32], k[64], group[256], section[300], db[256], key[300], edb[PATH_MAX];
-    char logs[PATH_MAX], src[PATH_MAX], dst[PATH_MAX];
-    int g, j, groups, count, ok = 1;
+    char logs[PATH_MAX], src[PATH_MAX], dst[PATH_MAX], rst[PATH_MAX], picked[PATH_MAX], rkey[300];
+    int g, j, groups, count, ok = 1, restored = 0;
     (void)tempRestorePath; (void)version;
+    local_path("ExchRestoreINI.ini", rst);
     snprintf(ini, sizeof ini, "%s", backupIniPath); slashes(ini);
     if (is_dir(ini)) strcat(ini, "/ExchBackupINI.ini");
     if (!is_file(ini)) return 0;
@@ -296,6 +298,9 @@ int Restore(char *tempRestorePath, char *backupIniPath, int64_t version)
         for (j = 1; j <= count; j++) {
             snprintf(k, sizeof k, "DB%d", j);
             GetPrivateProfileString(section, k, "", db, sizeof db, ini);
+            snprintf(key, sizeof key, "RST OF->%s", group);
+            snprintf(rkey, sizeof rkey, "%s->BKP PATH", db);
+            if (is_file(rst) && !GetPrivateProfileString(key, rkey, "", picked, sizeof picked, rst)) continue;
             snprintf(key, sizeof key, "%s->Database File Path", db);
             GetPrivateProfileString(db, key, "", edb, sizeof edb, ini);
             snprintf(key, sizeof key, "%s->Database LogFolder Path", db);
@@ -306,9 +311,10 @@ int Restore(char *tempRestorePath, char *backupIniPath, int64_t version)
             snprintf(src, sizeof src, "%s/%s/%s/Logs", dir, group, db);
             host_path(logs, dst);
             copy_files(src, "", dst);
+            restored++;
         }
     }
-    return ok && groups > 0;
+    return ok && restored > 0;
 }
 
 /* ---- ExchangeAPI64 / ExchangeRestore64: the 2010/2013 VSS job's file copies ---- */

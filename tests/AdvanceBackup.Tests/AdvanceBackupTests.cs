@@ -7,6 +7,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
 using System.Collections.Generic;
@@ -296,23 +297,35 @@ namespace Tests
             Assert.Contains("APIEXCHANGE_LOCAL=" + root, File.ReadAllText(Path.Combine(root, "IBCOMMON", "IBWINIDRIVE.INI")));
         }
 
-        /// <summary>A 2007 set of two single databases (of a group of three) saved on the screen is backed up by ExchBkp64.exe (003).</summary>
-        [Fact]
-        public void ExchangeBackupSet2007_SingleDatabasesBackedUpByTheHelper()
+        /// <summary>The 2007 host description (a copy of stubs/Exchange) and a folder holding ExchBkp64.exe (003) with this data root.</summary>
+        string Host2007(out string helper)
         {
-            ExchangeServerControl exchange = ExchangeScreen(2007L);
-            Hashtable groups = new Hashtable { { "EXCHAnnotName", "Microsoft Information Store" }, { "EXCH01", "First Storage Group#" }, { "First Storage Group", "Mailbox Database 01#Public Folder Database 01#Recovery DB#" } };
-            Call(exchange, "FillExchangeBackupTreeView", "EXCH01", groups);
-            TreeNode group = Field<TreeView>(exchange, "tvExchange").Nodes[0].Nodes[0].Nodes[0];
-            group.Nodes[0].Checked = group.Nodes[1].Checked = true;
-            Assert.True((bool)Call(exchange, "SaveBackupSet"));
-
-            string host = Copy("Exchange"), helper = Path.Combine(root, "app"), dest = Path.Combine(root, "dest");
+            string host = Copy("Exchange");
+            helper = Path.Combine(root, "app");
             File.WriteAllText(Path.Combine(host, "ExchangeHost.ini"), File.ReadAllText(Path.Combine(host, "ExchangeHost.ini")).Replace("Version=2010", "Version=2007"));
             Directory.CreateDirectory(Path.Combine(helper, "IBCOMMON"));
             foreach (string f in new[] { "ExchBkp64.exe", "libwin32stub.so" })
                 File.Copy(Path.Combine(Repo, "bin", f), Path.Combine(helper, f));
             File.WriteAllText(Path.Combine(helper, "IBLocalAppPath.txt"), root + "/", Encoding.Unicode);
+            return host;
+        }
+
+        /// <summary>A 2007 set of two single databases (of a group of three) saved on the screen comes back ticked on a
+        /// reopened screen and is backed up by ExchBkp64.exe (003).</summary>
+        [Fact]
+        public void ExchangeBackupSet2007_SingleDatabasesTickedOnReopenAndBackedUpByTheHelper()
+        {
+            ExchangeServerControl exchange = ExchangeScreen(2007L), reopened = ExchangeScreen(2007L);
+            Hashtable groups = new Hashtable { { "EXCHAnnotName", "Microsoft Information Store" }, { "EXCH01", "First Storage Group#" }, { "First Storage Group", "Mailbox Database 01#Public Folder Database 01#Recovery DB#" } };
+            Call(exchange, "FillExchangeBackupTreeView", "EXCH01", groups);
+            TreeNode group = Field<TreeView>(exchange, "tvExchange").Nodes[0].Nodes[0].Nodes[0];
+            group.Nodes[0].Checked = group.Nodes[1].Checked = true;
+            Assert.True((bool)Call(exchange, "SaveBackupSet"));
+            Call(reopened, "FillExchangeBackupTreeView", "EXCH01", groups);
+            Call(reopened, "SetStoredValues");
+            Assert.Equal(new[] { true, true, false }, Field<TreeView>(reopened, "tvExchange").Nodes[0].Nodes[0].Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Checked));
+
+            string helper, host = Host2007(out helper), dest = Path.Combine(root, "dest");
             ProcessStartInfo info = new ProcessStartInfo("mono", "ExchBkp64.exe \"" + dest + "\"") { UseShellExecute = false, WorkingDirectory = helper };
             info.EnvironmentVariables["STUB_EXCHANGE_HOST"] = Path.Combine(host, "ExchangeHost.ini");
             Process p = Process.Start(info);
@@ -328,6 +341,71 @@ namespace Tests
             string set = Path.Combine(dest, "BriveDorExchBackupset", "First Storage Group");
             Assert.True(File.Exists(Path.Combine(set, "Mailbox Database 01", "MDB01.edb")));
             Assert.True(File.Exists(Path.Combine(set, "Public Folder Database 01", "PF01.edb")));
+        }
+
+        [DllImport("__Internal")]
+        static extern int mono_runtime_set_main_args(int argc, string[] argv);
+
+        /// <summary>Two databases of a 2007 backup set ticked on the restore screen are both put back by ExchBkp64.exe, which
+        /// the screen starts from the program folder (Application.StartupPath) in the working folder.</summary>
+        [Fact]
+        public void ExchangeRestore2007_TwoDatabasesTickedOnTheScreen_BothRestored()
+        {
+            string helper, host = Host2007(out helper), set = Path.Combine(root, "ELMERAIDRIVEEXCHBACKUPSET");
+            string ini = "[Microsoft Exchange Server]\nSNAME=EXCH01\n[BACKEDUP STORAGE GROUPS]\nNOSG=1\nSG1=First Storage Group\n[BKP INFO OF->First Storage Group]\nNODB=2\nDB1=Mailbox Database 01\nDB2=Public Folder Database 01\n";
+            string[][] dbs = { new[] { "Mailbox Database 01", "MDB01" }, new[] { "Public Folder Database 01", "PF01" } };
+            foreach (string[] db in dbs)
+            {
+                Directory.CreateDirectory(Path.Combine(set, "First Storage Group", db[0], "Logs"));
+                File.WriteAllText(Path.Combine(set, "First Storage Group", db[0], db[1] + ".edb"), "restored " + db[1]);
+                ini += "[" + db[0] + "]\n" + db[0] + "->Database File Path=E:\\ExchDB\\" + db[1] + "\\" + db[1] + ".edb\n" + db[0] + "->Database LogFolder Path=E:\\ExchDB\\" + db[1] + "\\Logs\n";
+            }
+            File.WriteAllText(Path.Combine(set, "ExchBackupINI.ini"), ini);
+            Environment.SetEnvironmentVariable("STUB_EXCHANGE_HOST", Path.Combine(host, "ExchangeHost.ini"));
+
+            ExchangeServerControl exchange = ExchangeScreen(2007L);
+            Field<TextBox>(exchange, "txtExchBkpDir").Text = set;
+            Field<TextBox>(exchange, "txtExchTmpLoc").Text = root;
+            object[] read = { set + "\\ExchBackupINI.ini", "", "", new Hashtable() };
+            typeof(AdvancedBackup).Assembly.GetType("AdvanceBackup.ExchangeServer").GetMethod("ReadExchnageBackupIni").Invoke(Field<object>(exchange, "objExchangeServer"), read);
+            Call(exchange, "FillExchangeRestoreTreeView", read[1], read[3]);
+            foreach (TreeNode db in Field<TreeView>(exchange, "tvExchRestore").Nodes[0].Nodes[0].Nodes[0].Nodes)
+                db.Checked = true;
+
+            string[] args = Environment.GetCommandLineArgs();
+            string cwd = Environment.CurrentDirectory, shown = null;
+            mono_runtime_set_main_args(1, new[] { Path.Combine(helper, "host.exe") });
+            Environment.CurrentDirectory = helper;
+            try
+            {
+                using (Timer timer = new Timer { Interval = 200 })
+                {
+                    timer.Tick += (s, e) =>
+                    {
+                        foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                            if (f is ExchangeRestoreSteps)
+                                f.DialogResult = DialogResult.OK;
+                            else if (f is UserControls.MessageBoxForm)
+                            {
+                                shown = Texts(f);
+                                f.Close();
+                            }
+                    };
+                    timer.Start();
+                    Call(exchange, "btnExchRestore_Click", null, EventArgs.Empty);
+                    for (Stopwatch wait = Stopwatch.StartNew(); shown == null && wait.Elapsed.TotalSeconds < 120; System.Threading.Thread.Sleep(50))
+                        Application.DoEvents();
+                }
+            }
+            finally
+            {
+                Environment.CurrentDirectory = cwd;
+                mono_runtime_set_main_args(args.Length, args);
+            }
+
+            Assert.Contains("restore is complete", shown);
+            foreach (string[] db in dbs)
+                Assert.Equal("restored " + db[1], File.ReadAllText(Path.Combine(host, "drives", "E", "ExchDB", db[1], db[1] + ".edb")));
         }
 
         /// <summary>The restore reads the backup folder's ExchBackupINI.ini: the server and the databases backed up.</summary>

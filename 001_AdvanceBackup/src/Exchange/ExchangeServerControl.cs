@@ -676,7 +676,7 @@ namespace AdvanceBackup.Exchange
                 {
                     selectednodes = GetCheckedNodes(tvExchange.Nodes, true);
 
-                    string[] nodes = selectednodes.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
+                    string[] nodes = selectednodes.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
 
                     // Stored format is one line per checked node, each ending in a backslash
                     // before the CRLF, e.g. "D_SRV\ANN\SG1\" and "F_SRV\ANN\SG1\DB1\".
@@ -962,7 +962,7 @@ namespace AdvanceBackup.Exchange
                     if (sExchangeVersion == 2000 || sExchangeVersion == 2003 || sExchangeVersion == 2007)
                     {
                         string chkNodes = GetCheckedChildren(tvExchRestore.Nodes);
-                        string[] strArgNodes = chkNodes.Trim().Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
+                        string[] strArgNodes = chkNodes.Trim().Split(new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
 
                         // Argument layout is [backup folder, temp location, string[] of
                         // "group\database"]. bgRestore_DoWork reads args[2] only for versions

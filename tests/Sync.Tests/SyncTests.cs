@@ -128,16 +128,33 @@ namespace Tests
         }
 
         [Fact]
-        public void IdleTracker_WritesTheIdleBandwidth()
+        public void IdleTracker_WritesTheIdleBandwidth_ThenTheInUseOneWhileKeysAreTyped()
         {
             Set(host.Config, ConfigurationKey.BandWidthForSystemIdle, "900");
             Set(host.Config, ConfigurationKey.BandWidthForSystemInUse, "100");
             string bw = PathEngine.GetBackupBandWidthFilePath(host.Config);
             IdleTimeTracker tracker = new IdleTimeTracker();
             tracker.Start(SyncHost.User);
-            WaitFor(() => File.Exists(bw));
-            tracker.Stop();
-            Assert.Equal("900", File.ReadAllText(bw));
+            // 2 s without input on this run's display (DISPLAY) count as idle here, for the tracker's 2 minutes.
+            object timer = typeof(IdleTimeTracker).GetField("idleTimeTracking", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(tracker);
+            timer.GetType().GetProperty("MaxIdleTime").SetValue(timer, 2u);
+            try
+            {
+                WaitFor(() => File.Exists(bw));
+                Thread.Sleep(500);
+                Assert.Equal("900", File.ReadAllText(bw));
+                // Keys typed for 3 s; the tracker looks once a second.
+                for (int i = 0; i < 15; i++)
+                {
+                    System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("xdotool", "key shift") { UseShellExecute = false }).WaitForExit(5000);
+                    Thread.Sleep(200);
+                }
+            }
+            finally
+            {
+                tracker.Stop();
+            }
+            Assert.Equal("100", File.ReadAllText(bw));
         }
 
         [Fact]

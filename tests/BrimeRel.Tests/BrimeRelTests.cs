@@ -165,17 +165,20 @@ namespace Tests
         }
 
         [Fact]
-        public void DiskImageRequest_ImagesTheDiskDevice_IntoItsFolder_AndRecordsSuccess()
+        public void DiskImageRequest_ImagesTheDiskDevice_IntoItsFolder_AndRecordsSuccess_NotForAMissingDevice()
         {
             string root = NewRoot("diskimg");
             File.Copy(BIN + "IDDiskImageBackup.exe", root + "IDDiskImageBackup.exe");
             Directory.CreateDirectory(root + "disk0");
             File.WriteAllText(root + "disk0/a.txt", "disk content");
-            // target \b disk \b device (a folder standing for it) \b size
-            Assert.Equal("1", Dispatch(root, "x", root + "img/\bDisk0\b" + root + "disk0\b1048576", "term.txt", "DiskImage"));
+            // target \b disk \b device (a folder standing for it) \b size; disk 1's device does not exist
+            Assert.Equal("1", Dispatch(root, "x", root + "img/\bDisk0\b" + root + "disk0\b1048576||" + root + "img/\bDisk1\b" + root + "disk1\b1048576", "term.txt", "DiskImage"));
             string folder = root + "img/IDSystemImage/" + Environment.MachineName + "/Disk0/";
             Assert.Contains("disk content", File.ReadAllText(Directory.GetFiles(folder, "DiskImage_*.img").Single()));
             Assert.Contains("BackupStatus=success", File.ReadAllText(folder + "Backup.ini"));
+            string missing = root + "img/IDSystemImage/" + Environment.MachineName + "/Disk1/";
+            Assert.Empty(Directory.GetFiles(missing, "*.img"));
+            Assert.DoesNotContain("BackupStatus=success", File.ReadAllText(missing + "Backup.ini"));
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 // Stand-in for the advanced-backup executables the service starts (system state, disk image, SQL, VMware, SystemBackUp.exe,
 // NtfsReaderSync.exe): copies its sources into the destination, writing IBCOMMON\SystemProgress ("name|bytes|files") per file;
-// an image (of=) gets BackupStatus=success in the Backup.ini beside it; SystemBackUp.exe's /statefile= run makes the snapshots.
+// an image (of=) gets BackupStatus=success in the Backup.ini beside it; an if= source that does not exist fails the run (exit 1);
+// SystemBackUp.exe's /statefile= run makes the snapshots.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -78,7 +79,12 @@ namespace AdvBackupStandIn
                     if (a.StartsWith("of="))
                         image = Fs(a.Substring(3));
                     else if (a.StartsWith("if="))
+                    {
                         sources = new List<string> { Fs(a.Substring(3)) };
+                        // As an imaging tool, a source that does not exist fails the run: no image, no success.
+                        if (!File.Exists(sources[0]) && !Directory.Exists(sources[0]))
+                            throw new FileNotFoundException("no such source: " + sources[0]);
+                    }
                 }
                 if (dest == null && image == null && args.Length > 0 && (args[0].Contains("/") || args[0].Contains("\\")))
                 {

@@ -721,10 +721,12 @@ namespace BrimeRel
 
                                         // A path that was missing when the watchers started gets
                                         // its watcher once a rename creates it. It is then removed
-                                        // from the missed list so it is added only once.
+                                        // from the missed list so it is added only once. A folder's new
+                                        // name ends in "\" as its set item does, so both sides are compared
+                                        // without it.
                                         if (lstItemsMissedforCDP.Count > 0 && objTmpString.Action == CDPChangeType.NewName)
                                         {
-                                            int itemFoundIndex = lstItemsMissedforCDP.FindIndex(path => path.TrimEnd(new char[] { '\\' }) == objTmpString.FileName);
+                                            int itemFoundIndex = lstItemsMissedforCDP.FindIndex(path => path.TrimEnd(new char[] { '\\' }) == objTmpString.FileName.TrimEnd(new char[] { '\\' }));
                                             if (itemFoundIndex >= 0)
                                             {
                                                 AddFoldersforCDP(lstItemsMissedforCDP[itemFoundIndex], new HashSet<string>());

@@ -109,6 +109,30 @@ namespace Tests
         }
 
         [Fact]
+        public void Cdp_SetFolderMissingAtStart_CreatedByARename_GetsItsWatcher()
+        {
+            string root = NewRoot("latefolder", "CDPCHECKED=1\nCDPFREQ=Real-time\n");
+            Directory.CreateDirectory(root + "staging");
+            File.WriteAllText(root + "IBCOMMON/u/Default BackupSet_" + Profile + ".txt", Win(root + "docs/") + "\r\n", Encoding.Unicode);
+            Environment.SetEnvironmentVariable("WIN32STUB_DRIVE", root);
+            AppDomain domain = AppDomain.CreateDomain("latefolder", null, Bin, null, false);
+            try
+            {
+                domain.DoCallBack(StartCDP);
+                Thread.Sleep(2000);
+                Directory.Move(root + "staging", root + "docs");
+                Assert.True(WaitFor(() => Read(root + "IBCOMMON/Trace.txt").Contains("CDP started for: " + Win(root + "docs")), 60));
+                File.WriteAllText(root + "docs/a.txt", "new");
+                Assert.True(WaitFor(() => Read(root + "IBCOMMON/u/CDPList.txt").Contains(Win(root + "docs/a.txt")), 60));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+                Environment.SetEnvironmentVariable("WIN32STUB_DRIVE", null);
+            }
+        }
+
+        [Fact]
         public void CdpWatcher_Rename_ListsOldAndNewNameInWindowsForm()
         {
             // Mono's watcher reports a rename as Deleted and Created, so the Renamed event is raised here as Windows raises it.

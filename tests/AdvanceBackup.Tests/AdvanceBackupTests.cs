@@ -7,7 +7,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
 using System.Collections.Generic;
@@ -343,9 +342,6 @@ namespace Tests
             Assert.True(File.Exists(Path.Combine(set, "Public Folder Database 01", "PF01.edb")));
         }
 
-        [DllImport("__Internal")]
-        static extern int mono_runtime_set_main_args(int argc, string[] argv);
-
         /// <summary>Two databases of a 2007 backup set ticked on the restore screen are both put back by ExchBkp64.exe, which
         /// the screen starts from the program folder (Application.StartupPath) in the working folder.</summary>
         [Fact]
@@ -372,9 +368,8 @@ namespace Tests
             foreach (TreeNode db in Field<TreeView>(exchange, "tvExchRestore").Nodes[0].Nodes[0].Nodes[0].Nodes)
                 db.Checked = true;
 
-            string[] args = Environment.GetCommandLineArgs();
             string cwd = Environment.CurrentDirectory, shown = null;
-            mono_runtime_set_main_args(1, new[] { Path.Combine(helper, "host.exe") });
+            StartupPath startup = new StartupPath(Path.Combine(helper, "host.exe"));
             Environment.CurrentDirectory = helper;
             try
             {
@@ -400,7 +395,7 @@ namespace Tests
             finally
             {
                 Environment.CurrentDirectory = cwd;
-                mono_runtime_set_main_args(args.Length, args);
+                startup.Dispose();
             }
 
             Assert.Contains("restore is complete", shown);

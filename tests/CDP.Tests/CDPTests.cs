@@ -57,6 +57,25 @@ namespace Tests
             new Thread(() => cdp.StartCDPBackup("brimerel", new SchBackup(root, Bin))) { IsBackground = true }.Start();
         }
 
+        /// <summary>Runs the steps while the service's CDP runs in its own domain; drive, when given, is the stand-in's one fixed drive.</summary>
+        static void WhileCdpRuns(string name, string drive, Action steps)
+        {
+            if (drive != null)
+                Environment.SetEnvironmentVariable("WIN32STUB_DRIVE", drive);
+            AppDomain domain = AppDomain.CreateDomain(name, null, Bin, null, false);
+            try
+            {
+                domain.DoCallBack(StartCDP);
+                Thread.Sleep(2000);
+                steps();
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+                Environment.SetEnvironmentVariable("WIN32STUB_DRIVE", null);
+            }
+        }
+
         [Fact]
         public void Cdp_ChangeInASetFolder_IsListedAndStartsTheCdpBackup()
         {
@@ -64,22 +83,15 @@ namespace Tests
             Directory.CreateDirectory(root + "docs");
             Directory.CreateDirectory(root + "other");
             File.WriteAllText(root + "IBCOMMON/u/Default BackupSet_" + Profile + ".txt", Win(root + "docs/") + "\r\n", Encoding.Unicode);
-            AppDomain domain = AppDomain.CreateDomain("cdp", null, Bin, null, false);
-            try
+            WhileCdpRuns("cdp", null, () =>
             {
-                domain.DoCallBack(StartCDP);
-                Thread.Sleep(2000);
                 File.WriteAllText(root + "docs/a.txt", "changed");
                 File.WriteAllText(root + "other/b.txt", "not in the set");
                 Assert.True(WaitFor(() => Read(root + "IBCOMMON/u/CDPList.txt").Contains(Win(root + "docs/a.txt")), 60));
                 Assert.DoesNotContain("b.txt", Read(root + "IBCOMMON/u/CDPList.txt"));
                 Assert.Contains("[CDP] Service starts the CDP backup", Read(root + "IBCOMMON/Trace.txt"));
                 Assert.True(WaitFor(() => Read(root + "IBCOMMON/u/TempCDPList.txt").Trim('\uFEFF', '\0') == "", 20));
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            });
         }
 
         [Fact]
@@ -90,22 +102,13 @@ namespace Tests
             File.WriteAllText(root + "docs/old.txt", "a");
             File.WriteAllText(root + "IBCOMMON/u/Default BackupSet_" + Profile + ".txt", Win(root + "docs/") + "\r\n", Encoding.Unicode);
             // The stand-in's one fixed drive: the data root, as a run from bin/ has it.
-            Environment.SetEnvironmentVariable("WIN32STUB_DRIVE", root);
-            AppDomain domain = AppDomain.CreateDomain("rename", null, Bin, null, false);
-            try
+            WhileCdpRuns("rename", root, () =>
             {
-                domain.DoCallBack(StartCDP);
-                Thread.Sleep(2000);
                 File.Move(root + "docs/old.txt", root + "docs/new.txt");
                 Assert.True(WaitFor(() => Read(root + "IBCOMMON/u/CDPList.txt").Contains(Win(root + "docs/new.txt")), 60));
                 Assert.Contains("Added drive for CDP: " + root, Read(root + "IBCOMMON/Trace.txt"));
                 Assert.DoesNotContain("ERROR WatcherFileFolder", Read(root + "IBCOMMON/Trace.txt"));
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-                Environment.SetEnvironmentVariable("WIN32STUB_DRIVE", null);
-            }
+            });
         }
 
         [Fact]
@@ -114,22 +117,13 @@ namespace Tests
             string root = NewRoot("latefolder", "CDPCHECKED=1\nCDPFREQ=Real-time\n");
             Directory.CreateDirectory(root + "staging");
             File.WriteAllText(root + "IBCOMMON/u/Default BackupSet_" + Profile + ".txt", Win(root + "docs/") + "\r\n", Encoding.Unicode);
-            Environment.SetEnvironmentVariable("WIN32STUB_DRIVE", root);
-            AppDomain domain = AppDomain.CreateDomain("latefolder", null, Bin, null, false);
-            try
+            WhileCdpRuns("latefolder", root, () =>
             {
-                domain.DoCallBack(StartCDP);
-                Thread.Sleep(2000);
                 Directory.Move(root + "staging", root + "docs");
                 Assert.True(WaitFor(() => Read(root + "IBCOMMON/Trace.txt").Contains("CDP started for: " + Win(root + "docs")), 60));
                 File.WriteAllText(root + "docs/a.txt", "new");
                 Assert.True(WaitFor(() => Read(root + "IBCOMMON/u/CDPList.txt").Contains(Win(root + "docs/a.txt")), 60));
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-                Environment.SetEnvironmentVariable("WIN32STUB_DRIVE", null);
-            }
+            });
         }
 
         [Fact]

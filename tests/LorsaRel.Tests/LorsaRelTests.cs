@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.InteropServices;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -213,10 +212,6 @@ namespace Tests
             Assert.Empty(keys.Where(k => LocalizationResourceManager.GetLocalizedMessage(k) == string.Empty));
         }
 
-        // Application.StartupPath is the folder of the first command-line argument under Mono.
-        [DllImport("__Internal")]
-        static extern int mono_runtime_set_main_args(int argc, string[] argv);
-
         // The account's sync config naming a new sync folder with the files (the engine reads SyncFolderPath, LorsaRel SyncFolder).
         static string SyncFolder(params string[] files)
         {
@@ -291,10 +286,9 @@ namespace Tests
         {
             string folder = SyncFolder("docs/a.txt", "docs/b.txt");
             RunEngine();
-            string[] args = Environment.GetCommandLineArgs();
             string path = Environment.GetEnvironmentVariable("PATH");
             string log = Path.Combine(TestPaths.NewFolder("explorer"), "starts.txt");
-            mono_runtime_set_main_args(1, new[] { Path.Combine(Path.GetDirectoryName(typeof(Util).Assembly.Location), "LorsaRel.exe") });
+            StartupPath startup = new StartupPath(Path.Combine(Path.GetDirectoryName(typeof(Util).Assembly.Location), "LorsaRel.exe"));
             Environment.SetEnvironmentVariable("PATH", Path.Combine(Repo, "stubs", "Explorer") + ":" + path);
             Environment.SetEnvironmentVariable("STUB_EXPLORER_LOG", log);
             try
@@ -311,7 +305,7 @@ namespace Tests
             }
             finally
             {
-                mono_runtime_set_main_args(args.Length, args);
+                startup.Dispose();
                 Environment.SetEnvironmentVariable("PATH", path);
                 Environment.SetEnvironmentVariable("STUB_EXPLORER_LOG", null);
             }

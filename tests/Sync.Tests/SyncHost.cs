@@ -4,7 +4,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Net.Sockets;
-using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 using Sync;
@@ -15,11 +14,8 @@ namespace Tests
     {
         public const string User = "alice";
         public readonly string Root, App, DataRoot, UserDir, Store, WebLog, Config;
-        readonly string[] savedArgs = Environment.GetCommandLineArgs();
         readonly Process web;
-
-        [DllImport("__Internal")]
-        static extern int mono_runtime_set_main_args(int argc, string[] argv);
+        readonly StartupPath startup;
 
         public SyncHost()
         {
@@ -32,8 +28,7 @@ namespace Tests
             Directory.CreateDirectory(App);
             Directory.CreateDirectory(UserDir);
             Directory.CreateDirectory(Store);
-            // Application.StartupPath is the folder of the first command-line argument under Mono.
-            mono_runtime_set_main_args(1, new[] { Path.Combine(App, "host.exe") });
+            startup = new StartupPath(Path.Combine(App, "host.exe"));
             string repoBin = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(SyncHost).Assembly.Location), "..", "..", "bin"));
             File.Copy(Path.Combine(repoBin, "idevsutil_dedup.exe"), Path.Combine(App, "idevsutil_dedup.exe"));
             File.WriteAllText(Path.Combine(App, "IBLocalAppPath.txt"), DataRoot, Encoding.Unicode);
@@ -58,7 +53,7 @@ namespace Tests
         public void Dispose()
         {
             try { web.Kill(); } catch (Exception) { }
-            mono_runtime_set_main_args(savedArgs.Length, savedArgs);
+            startup.Dispose();
         }
     }
 }

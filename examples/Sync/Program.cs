@@ -61,12 +61,15 @@ namespace SyncExample
             else if (job == "idle")
             {
                 // The tracker writes the limit of the state the system is in (idle or in use) to the backupBW file.
+                // A file left from an earlier run is not this run's result.
+                string bw = PathEngine.GetBackupBandWidthFilePath(config);
+                DateTime before = File.Exists(bw) ? File.GetLastWriteTimeUtc(bw) : DateTime.MinValue;
                 IdleTimeTracker tracker = new IdleTimeTracker();
                 tracker.Start(user);
                 Thread.Sleep(1000 * (arg != null ? int.Parse(arg) : 3));
                 tracker.Stop();
-                string bw = PathEngine.GetBackupBandWidthFilePath(config);
-                Console.WriteLine("backupBW: " + (File.Exists(bw) ? File.ReadAllText(bw) : "not written"));
+                bool written = File.Exists(bw) && File.GetLastWriteTimeUtc(bw) != before;
+                Console.WriteLine("backupBW: " + (written ? File.ReadAllText(bw) : "not written"));
             }
             else
             {

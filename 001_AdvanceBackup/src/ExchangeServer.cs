@@ -181,7 +181,8 @@ namespace AdvanceBackup
         /// <summary>
         /// Records each storage group on the local server in ExchSystemPathRestore.ini, along with
         /// its system path, its databases and their mount status. WriteExchangeProfile later reads
-        /// these keys. It returns false on any failure, and keys written before the failure remain.
+        /// these keys. Each status's number (0 mounted, 1 dismounted) also goes to ExchSystemPath.ini,
+        /// where the backup helper reads it. It returns false on any failure, and keys written before the failure remain.
         /// </summary>
         public bool GetExchangeStatusinfo()
         {
@@ -280,6 +281,7 @@ namespace AdvanceBackup
                         strcnt = objStatus.ToString();
 
                         util.WriteUserProfile(IBLocalpath + "\\IBCOMMON", "ExchSystemPathRestore.ini", "Status " + strSgName, objMailboxStoreDB.Name, strcnt);
+                        util.WriteUserProfile(IBLocalpath + "\\IBCOMMON", "ExchSystemPath.ini", "Status " + strSgName, objMailboxStoreDB.Name, Convert.ToInt32(objStatus).ToString());
                         util.WriteUserProfile(IBLocalpath + "\\IBCOMMON", "ExchSystemPathRestore.ini", "Status " + strSgName, "NODB", dbCnt.ToString());
 
                     }
@@ -309,6 +311,7 @@ namespace AdvanceBackup
                         object objStatus = objPublicStoreDB.Status;
                         strcnt = objStatus.ToString();
                         util.WriteUserProfile(IBLocalpath + "\\IBCOMMON", "ExchSystemPathRestore.ini", "Status " + strSgName, objPublicStoreDB.Name, strcnt);
+                        util.WriteUserProfile(IBLocalpath + "\\IBCOMMON", "ExchSystemPath.ini", "Status " + strSgName, objPublicStoreDB.Name, Convert.ToInt32(objStatus).ToString());
                         util.WriteUserProfile(IBLocalpath + "\\IBCOMMON", "ExchSystemPathRestore.ini", "Status " + strSgName, "NODB", dbCnt.ToString());
 
 

@@ -110,14 +110,16 @@ namespace CDOEXM
         public object PublicStoreDBs { get { return Stores(true); } }
     }
 
-    /// <summary>A store: Status 0 when mounted, 1 when dismounted; no quotas (-1).</summary>
+    public enum CDOEXMStoreDBStatus { cdoexmOnline = 0, cdoexmOffline = 1, cdoexmMounting = 2, cdoexmDismounting = 3 }
+
+    /// <summary>A store: Status cdoexmOnline when mounted, cdoexmOffline when dismounted; no quotas (-1).</summary>
     public class StoreDB
     {
         string name = string.Empty;
         public StoreDB() { DataSource = new DataSource(n => name = n); }
         public DataSource DataSource { get; private set; }
         public string Name { get { return name; } }
-        public object Status { get { return string.Equals(Host.Get("Database " + name, "Mounted"), "True", StringComparison.OrdinalIgnoreCase) ? 0 : 1; } }
+        public object Status { get { return string.Equals(Host.Get("Database " + name, "Mounted"), "True", StringComparison.OrdinalIgnoreCase) ? CDOEXMStoreDBStatus.cdoexmOnline : CDOEXMStoreDBStatus.cdoexmOffline; } }
         public int StoreQuota { get { return -1; } }
         public int OverQuotaLimit { get { return -1; } }
         public int HardLimit { get { return -1; } }

@@ -273,15 +273,21 @@ int FreeExchangeDllRest(void) { return 1; }
 int SetPrivilegeRst(void) { return 1; }
 int ReleasePrivilegeRst(void) { return 1; }
 
-/* Puts the databases of the backup set's ExchBackupINI.ini back in their place, with their logs: those the restore
-   information 001 writes (IBCOMMON/ExchRestoreINI.ini, "<db>->BKP PATH" under "RST OF-><group>") names, else all. */
+void data_root(char *root, size_t size);
+
+/* Puts the databases of the backup set's ExchBackupINI.ini back in their place, with their logs: only those the restore
+   information 001 writes names ("<db>->BKP PATH" under "RST OF-><group>" of ExchRestoreINI.ini, in IBCOMMON/ of the
+   working folder, the program folder, for a database the server lacks, or of the data root, for an offline one). */
 int Restore(char *tempRestorePath, char *backupIniPath, int64_t version)
 {
     char ini[PATH_MAX], dir[PATH_MAX], *slash, n[32], k[64], group[256], section[300], db[256], key[300], edb[PATH_MAX];
-    char logs[PATH_MAX], src[PATH_MAX], dst[PATH_MAX], rst[PATH_MAX], picked[PATH_MAX], rkey[300];
+    char logs[PATH_MAX], src[PATH_MAX], dst[PATH_MAX], rst[PATH_MAX], picked[PATH_MAX], rkey[300], root[PATH_MAX] = "";
+    char rootRst[PATH_MAX];
     int g, j, groups, count, ok = 1, restored = 0;
     (void)tempRestorePath; (void)version;
     local_path("ExchRestoreINI.ini", rst);
+    data_root(root, sizeof root);
+    snprintf(rootRst, sizeof rootRst, "%s/IBCOMMON/ExchRestoreINI.ini", root[0] ? root : ".");
     snprintf(ini, sizeof ini, "%s", backupIniPath); slashes(ini);
     if (is_dir(ini)) strcat(ini, "/ExchBackupINI.ini");
     if (!is_file(ini)) return 0;
@@ -300,7 +306,8 @@ int Restore(char *tempRestorePath, char *backupIniPath, int64_t version)
             GetPrivateProfileString(section, k, "", db, sizeof db, ini);
             snprintf(key, sizeof key, "RST OF->%s", group);
             snprintf(rkey, sizeof rkey, "%s->BKP PATH", db);
-            if (is_file(rst) && !GetPrivateProfileString(key, rkey, "", picked, sizeof picked, rst)) continue;
+            if (!GetPrivateProfileString(key, rkey, "", picked, sizeof picked, rst)
+                && !GetPrivateProfileString(key, rkey, "", picked, sizeof picked, rootRst)) continue;
             snprintf(key, sizeof key, "%s->Database File Path", db);
             GetPrivateProfileString(db, key, "", edb, sizeof edb, ini);
             snprintf(key, sizeof key, "%s->Database LogFolder Path", db);

@@ -10,20 +10,27 @@
 #include <string.h>
 #include <sys/stat.h>
 
-static void fixed_drive(char *drive, size_t size)
+/* The data root named (UTF-16) in IBLocalAppPath.txt of the working folder, with slashes; root is kept when there is none
+   (also read by the Exchange restore stand-in, adv.c). */
+void data_root(char *root, size_t size)
 {
-    const char *env = getenv("WIN32STUB_DRIVE");
     FILE *f;
     size_t n = 0;
     int lo, hi;
-    strcpy(drive, "/");
-    if (env && *env) { snprintf(drive, size, "%s", env); return; }
     if (!(f = fopen("IBLocalAppPath.txt", "rb"))) return;
     while (n + 1 < size && (lo = fgetc(f)) != EOF && (hi = fgetc(f)) != EOF && lo != '\r' && lo != '\n' && (lo || hi))
         if (!(lo == 0xFF && hi == 0xFE))
-            drive[n++] = lo == '\\' ? '/' : lo;
+            root[n++] = lo == '\\' ? '/' : lo;
     fclose(f);
-    if (n > 0) drive[n] = 0;
+    if (n > 0) root[n] = 0;
+}
+
+static void fixed_drive(char *drive, size_t size)
+{
+    const char *env = getenv("WIN32STUB_DRIVE");
+    strcpy(drive, "/");
+    if (env && *env) { snprintf(drive, size, "%s", env); return; }
+    data_root(drive, size);
 }
 
 uint32_t GetLogicalDriveStrings(uint32_t size, char *buffer)

@@ -296,37 +296,38 @@ namespace Tests
             Assert.Contains("APIEXCHANGE_LOCAL=" + root, File.ReadAllText(Path.Combine(root, "IBCOMMON", "IBWINIDRIVE.INI")));
         }
 
-        /// <summary>The 2007 host description (a copy of stubs/Exchange) and a folder holding ExchBkp64.exe (003) with this data root.</summary>
-        string Host2007(out string helper)
+        /// <summary>The host description of the release (a copy of stubs/Exchange) and a folder holding ExchBkp64.exe (003) with
+        /// this data root.</summary>
+        string LegacyHost(string version, out string helper)
         {
             string host = Copy("Exchange");
             helper = Path.Combine(root, "app");
-            File.WriteAllText(Path.Combine(host, "ExchangeHost.ini"), File.ReadAllText(Path.Combine(host, "ExchangeHost.ini")).Replace("Version=2010", "Version=2007"));
+            File.WriteAllText(Path.Combine(host, "ExchangeHost.ini"), File.ReadAllText(Path.Combine(host, "ExchangeHost.ini")).Replace("Version=2010", "Version=" + version));
             Directory.CreateDirectory(Path.Combine(helper, "IBCOMMON"));
             foreach (string f in new[] { "ExchBkp64.exe", "libwin32stub.so" })
                 File.Copy(Path.Combine(Repo, "bin", f), Path.Combine(helper, f));
             File.WriteAllText(Path.Combine(helper, "IBLocalAppPath.txt"), root + "/", Encoding.Unicode);
+            Environment.SetEnvironmentVariable("STUB_EXCHANGE_HOST", Path.Combine(host, "ExchangeHost.ini"));
             return host;
         }
 
-        /// <summary>A 2007 set of two single databases (of a group of three) saved on the screen comes back ticked on a
-        /// reopened screen and is backed up by ExchBkp64.exe (003).</summary>
-        [Fact]
-        public void ExchangeBackupSet2007_SingleDatabasesTickedOnReopenAndBackedUpByTheHelper()
+        /// <summary>The release's screen with single databases (of a group of three) ticked and saved; the screen that reopens it.</summary>
+        ExchangeServerControl SavedLegacySet(long version, params int[] ticked)
         {
-            ExchangeServerControl exchange = ExchangeScreen(2007L), reopened = ExchangeScreen(2007L);
+            ExchangeServerControl exchange = ExchangeScreen(version), reopened = ExchangeScreen(version);
             Hashtable groups = new Hashtable { { "EXCHAnnotName", "Microsoft Information Store" }, { "EXCH01", "First Storage Group#" }, { "First Storage Group", "Mailbox Database 01#Public Folder Database 01#Recovery DB#" } };
             Call(exchange, "FillExchangeBackupTreeView", "EXCH01", groups);
-            TreeNode group = Field<TreeView>(exchange, "tvExchange").Nodes[0].Nodes[0].Nodes[0];
-            group.Nodes[0].Checked = group.Nodes[1].Checked = true;
+            foreach (int i in ticked)
+                Field<TreeView>(exchange, "tvExchange").Nodes[0].Nodes[0].Nodes[0].Nodes[i].Checked = true;
             Assert.True((bool)Call(exchange, "SaveBackupSet"));
             Call(reopened, "FillExchangeBackupTreeView", "EXCH01", groups);
-            Call(reopened, "SetStoredValues");
-            Assert.Equal(new[] { true, true, false }, Field<TreeView>(reopened, "tvExchange").Nodes[0].Nodes[0].Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Checked));
+            return reopened;
+        }
 
-            string helper, host = Host2007(out helper), dest = Path.Combine(root, "dest");
+        /// <summary>ExchBkp64.exe (003) backs the saved set up into dest; the storage group's folder in the backup set.</summary>
+        string BackedUpByTheHelper(string helper, string dest)
+        {
             ProcessStartInfo info = new ProcessStartInfo("mono", "ExchBkp64.exe \"" + dest + "\"") { UseShellExecute = false, WorkingDirectory = helper };
-            info.EnvironmentVariables["STUB_EXCHANGE_HOST"] = Path.Combine(host, "ExchangeHost.ini");
             Process p = Process.Start(info);
             try
             {
@@ -336,30 +337,57 @@ namespace Tests
             {
                 if (!p.HasExited) p.Kill();
             }
+            return Path.Combine(dest, "BriveDorExchBackupset", "First Storage Group");
+        }
 
-            string set = Path.Combine(dest, "BriveDorExchBackupset", "First Storage Group");
+        /// <summary>A 2007 set of two single databases (of a group of three) saved on the screen comes back ticked on a
+        /// reopened screen and is backed up by ExchBkp64.exe (003).</summary>
+        [Fact]
+        public void ExchangeBackupSet2007_SingleDatabasesTickedOnReopenAndBackedUpByTheHelper()
+        {
+            string helper;
+            LegacyHost("2007", out helper);
+            ExchangeServerControl reopened = SavedLegacySet(2007L, 0, 1);
+            Call(reopened, "SetStoredValues");
+            Assert.Equal(new[] { true, true, false }, Field<TreeView>(reopened, "tvExchange").Nodes[0].Nodes[0].Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Checked));
+
+            string set = BackedUpByTheHelper(helper, Path.Combine(root, "dest"));
             Assert.True(File.Exists(Path.Combine(set, "Mailbox Database 01", "MDB01.edb")));
             Assert.True(File.Exists(Path.Combine(set, "Public Folder Database 01", "PF01.edb")));
         }
 
-        /// <summary>Two databases of a 2007 backup set ticked on the restore screen are both put back by ExchBkp64.exe, which
-        /// the screen starts from the program folder (Application.StartupPath) in the working folder.</summary>
+        /// <summary>Saving a 2003 set records each database's mount state for ExchBkp64.exe (003), which backs up the mounted
+        /// database and leaves out the dismounted one.</summary>
         [Fact]
-        public void ExchangeRestore2007_TwoDatabasesTickedOnTheScreen_BothRestored()
+        public void ExchangeBackupSet2003_DismountedDatabaseLeftOutByTheHelper()
         {
-            string helper, host = Host2007(out helper), set = Path.Combine(root, "ELMERAIDRIVEEXCHBACKUPSET");
+            string helper, host = LegacyHost("2003", out helper), ini = Path.Combine(host, "ExchangeHost.ini");
+            File.WriteAllText(ini, File.ReadAllText(ini).Replace("LogFilePrefix=E01\nMounted=True", "LogFilePrefix=E01\nMounted=False"));
+            SavedLegacySet(2003L, 0, 1);
+
+            string set = BackedUpByTheHelper(helper, Path.Combine(root, "dest"));
+            Assert.Equal(File.ReadAllBytes(Path.Combine(host, "drives", "E", "ExchDB", "MDB01", "MDB01.edb")), File.ReadAllBytes(Path.Combine(set, "Mailbox Database 01", "MDB01.edb")));
+            Assert.False(Directory.Exists(Path.Combine(set, "Public Folder Database 01")));
+        }
+
+        static readonly string[][] LegacyDatabases = { new[] { "Mailbox Database 01", "MDB01" }, new[] { "Public Folder Database 01", "PF01" } };
+
+        /// <summary>A backup set of the two databases of the first storage group (files holding "restored &lt;name&gt;"), both
+        /// ticked on the release's restore screen and restored by ExchBkp64.exe, which the screen starts from the program
+        /// folder (Application.StartupPath) in the working folder; the message the screen showed.</summary>
+        string RestoredOnTheScreen(long version, string helper)
+        {
+            string set = Path.Combine(root, "ELMERAIDRIVEEXCHBACKUPSET");
             string ini = "[Microsoft Exchange Server]\nSNAME=EXCH01\n[BACKEDUP STORAGE GROUPS]\nNOSG=1\nSG1=First Storage Group\n[BKP INFO OF->First Storage Group]\nNODB=2\nDB1=Mailbox Database 01\nDB2=Public Folder Database 01\n";
-            string[][] dbs = { new[] { "Mailbox Database 01", "MDB01" }, new[] { "Public Folder Database 01", "PF01" } };
-            foreach (string[] db in dbs)
+            foreach (string[] db in LegacyDatabases)
             {
                 Directory.CreateDirectory(Path.Combine(set, "First Storage Group", db[0], "Logs"));
                 File.WriteAllText(Path.Combine(set, "First Storage Group", db[0], db[1] + ".edb"), "restored " + db[1]);
                 ini += "[" + db[0] + "]\n" + db[0] + "->Database File Path=E:\\ExchDB\\" + db[1] + "\\" + db[1] + ".edb\n" + db[0] + "->Database LogFolder Path=E:\\ExchDB\\" + db[1] + "\\Logs\n";
             }
             File.WriteAllText(Path.Combine(set, "ExchBackupINI.ini"), ini);
-            Environment.SetEnvironmentVariable("STUB_EXCHANGE_HOST", Path.Combine(host, "ExchangeHost.ini"));
 
-            ExchangeServerControl exchange = ExchangeScreen(2007L);
+            ExchangeServerControl exchange = ExchangeScreen(version);
             Field<TextBox>(exchange, "txtExchBkpDir").Text = set;
             Field<TextBox>(exchange, "txtExchTmpLoc").Text = root;
             object[] read = { set + "\\ExchBackupINI.ini", "", "", new Hashtable() };
@@ -397,10 +425,29 @@ namespace Tests
                 Environment.CurrentDirectory = cwd;
                 startup.Dispose();
             }
+            return shown;
+        }
 
-            Assert.Contains("restore is complete", shown);
-            foreach (string[] db in dbs)
+        /// <summary>Two databases of a 2007 backup set ticked on the restore screen are both put back.</summary>
+        [Fact]
+        public void ExchangeRestore2007_TwoDatabasesTickedOnTheScreen_BothRestored()
+        {
+            string helper, host = LegacyHost("2007", out helper);
+            Assert.Contains("restore is complete", RestoredOnTheScreen(2007L, helper));
+            foreach (string[] db in LegacyDatabases)
                 Assert.Equal("restored " + db[1], File.ReadAllText(Path.Combine(host, "drives", "E", "ExchDB", db[1], db[1] + ".edb")));
+        }
+
+        /// <summary>Of two databases of a 2003 backup set ticked on the restore screen, only the dismounted one is put back
+        /// (its restore information under the data root); the mounted one is left as it is.</summary>
+        [Fact]
+        public void ExchangeRestore2003_OnlyTheDismountedDatabaseRestored()
+        {
+            string helper, host = LegacyHost("2003", out helper), ini = Path.Combine(host, "ExchangeHost.ini");
+            File.WriteAllText(ini, File.ReadAllText(ini).Replace("LogFilePrefix=E00\nMounted=True", "LogFilePrefix=E00\nMounted=False"));
+            RestoredOnTheScreen(2003L, helper);
+            Assert.Equal("restored MDB01", File.ReadAllText(Path.Combine(host, "drives", "E", "ExchDB", "MDB01", "MDB01.edb")));
+            Assert.Equal(File.ReadAllText(Path.Combine(Repo, "stubs", "Exchange", "drives", "E", "ExchDB", "PF01", "PF01.edb")), File.ReadAllText(Path.Combine(host, "drives", "E", "ExchDB", "PF01", "PF01.edb")));
         }
 
         /// <summary>The restore reads the backup folder's ExchBackupINI.ini: the server and the databases backed up.</summary>

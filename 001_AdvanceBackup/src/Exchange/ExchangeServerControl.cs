@@ -683,6 +683,9 @@ namespace AdvanceBackup.Exchange
                     // SetStoredValues splits on exactly this "\\\r\n" and strips the two-character
                     // prefix.
                     selectednodes = string.Join("\\\r\n", nodes) + "\\\r\n";
+                    // The backup helper backs up a 2000/2003 database only when it finds it mounted in ExchSystemPath.ini.
+                    if (sExchangeVersion == 2000 || sExchangeVersion == 2003)
+                        objExchangeServer.GetExchangeStatusinfo();
                 }
                 else if (sExchangeVersion == 2010 || sExchangeVersion == 2013)
                 {

@@ -217,6 +217,7 @@ namespace Tests
             File.WriteAllText(Path.Combine(set, "SG", "Mailbox Database 01", "Logs", "E0000000009.log"), "log9");
             File.WriteAllText(Path.Combine(set, "ExchBackupINI.ini"), "[BACKEDUP STORAGE GROUPS]\nNOSG=1\nSG1=SG\n[BKP INFO OF->SG]\nNODB=1\nDB1=Mailbox Database 01\n[Mailbox Database 01]\nMailbox Database 01->Database File Path=E:\\ExchDB\\MDB01\\MDB01.edb\nMailbox Database 01->Database LogFolder Path=E:\\ExchDB\\MDB01\\Logs\n");
             File.WriteAllText(Common("ExRestStatus.ini"), "[EXCHRESTORE]\nRestTempPath=" + root + "\\\\\nBackupINIFilePath=" + set + "\\ExchBackupINI.ini\n");
+            File.WriteAllText(Common("ExchRestoreINI.ini"), "[RST OF->SG]\nMailbox Database 01->BKP PATH=" + set + "\\SG\\Mailbox Database 01\\\n");
 
             Run("ExchBkp64.exe", " 2" + app + "/");
 

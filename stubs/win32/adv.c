@@ -281,13 +281,13 @@ void data_root(char *root, size_t size);
 int Restore(char *tempRestorePath, char *backupIniPath, int64_t version)
 {
     char ini[PATH_MAX], dir[PATH_MAX], *slash, n[32], k[64], group[256], section[300], db[256], key[300], edb[PATH_MAX];
-    char logs[PATH_MAX], src[PATH_MAX], dst[PATH_MAX], rst[PATH_MAX], picked[PATH_MAX], rkey[300], root[PATH_MAX] = "";
+    char logs[PATH_MAX], src[PATH_MAX], dst[PATH_MAX], rst[PATH_MAX], picked[PATH_MAX], rkey[300], root[PATH_MAX] = ".";
     char rootRst[PATH_MAX];
     int g, j, groups, count, ok = 1, restored = 0;
     (void)tempRestorePath; (void)version;
     local_path("ExchRestoreINI.ini", rst);
     data_root(root, sizeof root);
-    snprintf(rootRst, sizeof rootRst, "%s/IBCOMMON/ExchRestoreINI.ini", root[0] ? root : ".");
+    snprintf(rootRst, sizeof rootRst, "%s/IBCOMMON/ExchRestoreINI.ini", root);
     snprintf(ini, sizeof ini, "%s", backupIniPath); slashes(ini);
     if (is_dir(ini)) strcat(ini, "/ExchBackupINI.ini");
     if (!is_file(ini)) return 0;

@@ -311,17 +311,16 @@ namespace Tests
             return host;
         }
 
-        /// <summary>The release's screen with single databases (of a group of three) ticked and saved; the screen that reopens it.</summary>
-        ExchangeServerControl SavedLegacySet(long version, params int[] ticked)
+        static readonly Hashtable LegacyGroups = new Hashtable { { "EXCHAnnotName", "Microsoft Information Store" }, { "EXCH01", "First Storage Group#" }, { "First Storage Group", "Mailbox Database 01#Public Folder Database 01#Recovery DB#" } };
+
+        /// <summary>Single databases of the group of three ticked and saved on the release's screen.</summary>
+        void SaveLegacySet(long version, params int[] ticked)
         {
-            ExchangeServerControl exchange = ExchangeScreen(version), reopened = ExchangeScreen(version);
-            Hashtable groups = new Hashtable { { "EXCHAnnotName", "Microsoft Information Store" }, { "EXCH01", "First Storage Group#" }, { "First Storage Group", "Mailbox Database 01#Public Folder Database 01#Recovery DB#" } };
-            Call(exchange, "FillExchangeBackupTreeView", "EXCH01", groups);
+            ExchangeServerControl exchange = ExchangeScreen(version);
+            Call(exchange, "FillExchangeBackupTreeView", "EXCH01", LegacyGroups);
             foreach (int i in ticked)
                 Field<TreeView>(exchange, "tvExchange").Nodes[0].Nodes[0].Nodes[0].Nodes[i].Checked = true;
             Assert.True((bool)Call(exchange, "SaveBackupSet"));
-            Call(reopened, "FillExchangeBackupTreeView", "EXCH01", groups);
-            return reopened;
         }
 
         /// <summary>ExchBkp64.exe (003) backs the saved set up into dest; the storage group's folder in the backup set.</summary>
@@ -347,7 +346,9 @@ namespace Tests
         {
             string helper;
             LegacyHost("2007", out helper);
-            ExchangeServerControl reopened = SavedLegacySet(2007L, 0, 1);
+            SaveLegacySet(2007L, 0, 1);
+            ExchangeServerControl reopened = ExchangeScreen(2007L);
+            Call(reopened, "FillExchangeBackupTreeView", "EXCH01", LegacyGroups);
             Call(reopened, "SetStoredValues");
             Assert.Equal(new[] { true, true, false }, Field<TreeView>(reopened, "tvExchange").Nodes[0].Nodes[0].Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Checked));
 
@@ -363,7 +364,7 @@ namespace Tests
         {
             string helper, host = LegacyHost("2003", out helper), ini = Path.Combine(host, "ExchangeHost.ini");
             File.WriteAllText(ini, File.ReadAllText(ini).Replace("LogFilePrefix=E01\nMounted=True", "LogFilePrefix=E01\nMounted=False"));
-            SavedLegacySet(2003L, 0, 1);
+            SaveLegacySet(2003L, 0, 1);
 
             string set = BackedUpByTheHelper(helper, Path.Combine(root, "dest"));
             Assert.Equal(File.ReadAllBytes(Path.Combine(host, "drives", "E", "ExchDB", "MDB01", "MDB01.edb")), File.ReadAllBytes(Path.Combine(set, "Mailbox Database 01", "MDB01.edb")));

@@ -430,12 +430,13 @@ namespace AdvanceBackup.Exchange
                 psi.RedirectStandardOutput = true;
                 Process process = Process.Start(psi);
                 StreamReader streamReader = process.StandardOutput;
+                streamReader.ReadToEnd();
                 do
                 {
                     Thread.Sleep(1);
                 } while (!process.HasExited);
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
         }
         #endregion ExecuteShellforSQlExchange
 
@@ -468,7 +469,8 @@ namespace AdvanceBackup.Exchange
                 //Exh_Brick
                 string Execute_1 = string.Empty;
 
-                ExecuteShellforSQlExchange('"' + applicationpath + IBREGEXE + '"', " RegisterRedemption");
+                try { ExecuteShellforSQlExchange('"' + applicationpath + IBREGEXE + '"', " RegisterRedemption"); }
+                catch (Exception) { }
 
                 Util.Delete(false, applicationpath + IBCOMMON + @"\IBExchBrickRestoreStatus.txt");
                 Util.Delete(false, applicationpath + "\\" + IBCOMMON + "\\Session\\restore\\" + ExchBrickControl.BRICKRESTORE);
@@ -513,6 +515,11 @@ namespace AdvanceBackup.Exchange
                 #region WriteExchangeStatus
                 WriteExchangeStatus(ApplicationDetails.AppDataPath + IBCOMMON + "\\" + BRICKSTATUS, "0");
                 #endregion WriteExchangeStatus
+                if (e.Error != null)
+                {
+                    objUtil.Write_Trace("Error in Exchange Server brick level restore. Reason :" + e.Error.ToString());
+                    return;
+                }
                 objUtil.Write_Trace("Completed Exchange Server brick level restore for mailbox");
                 MessageBoxForm.Show(LocalizationUtility.GetLocalizedMessage("MSG_BRICK_RESTORECOMPLETE"));
             }
@@ -536,7 +543,7 @@ namespace AdvanceBackup.Exchange
                     }
                 }
             }
-            catch (Exception) { ; }
+            catch (Exception) { throw; }
         }
         #endregion bgRestore_DoWork
 
@@ -1068,11 +1075,13 @@ namespace AdvanceBackup.Exchange
                     util.ReadUserProfile(string.Format(@"{0}\{1}\{2}", ApplicationDetails.AppDataPath, IBCOMMON, ApplicationDetails.UserName), EXCHBRICKINI, ELMERAIDRIVE, "EXCHBRICK_ONLINE", ref strLocation);
                     if (string.IsNullOrEmpty(strLocation))
                     {
-                        txtExBrickTmpPath.Text = ApplicationDetails.AppDataPath;
+                        if (!IsFromLocalBackup || btnBrowse.Enabled)
+                            txtExBrickTmpPath.Text = ApplicationDetails.AppDataPath;
                     }
                     else
                     {
-                        txtExBrickTmpPath.Text = strLocation;
+                        if (!IsFromLocalBackup || btnBrowse.Enabled)
+                            txtExBrickTmpPath.Text = strLocation;
                         strTempBackupLocation = strLocation;
                     }
 
@@ -1618,10 +1627,10 @@ namespace AdvanceBackup.Exchange
 
                 objUtil.Read_File_ASCII(string.Format(@"{0}\{1}\{2}\", ApplicationDetails.AppDataPath, IBCOMMON, ApplicationDetails.UserName), EXCHBRICKBKSET, ref strFileData);
 
-                string[] strArray = strFileData.Split(new char[] { '\b','\b' }, StringSplitOptions.RemoveEmptyEntries);
-                if (strArray != null && strArray.Length > 10 && !string.IsNullOrEmpty(strArray[9]))
+                string[] strArray = strFileData.Split(new string[] { "\b\b" }, StringSplitOptions.None);
+                if (strArray != null && strArray.Length > 11 && !string.IsNullOrEmpty(strArray[11]))
                 {
-                    string[] strCheckedNodes = strArray[9].Trim().Split(new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries);
+                    string[] strCheckedNodes = strArray[11].Trim().Split(new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries);
                     foreach (var strCheckedPath in strCheckedNodes)
                     {
                         CheckUncheckTree(tvExchBrick.Nodes[0].Nodes, strCheckedPath.Substring(3));

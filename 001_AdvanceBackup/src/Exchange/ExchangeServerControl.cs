@@ -271,7 +271,7 @@ namespace AdvanceBackup.Exchange
                     // The finally block resets this cursor on every exit path, including early
                     // returns.
                     this.Parent.Cursor = Cursors.WaitCursor;
-                    if (sExchangeVersion == 2003)
+                    if (sExchangeVersion == 2000 || sExchangeVersion == 2003)
                     {
                         #region GET EXCHANGE 2003 DATA
 
@@ -1134,13 +1134,14 @@ namespace AdvanceBackup.Exchange
                         string[] selectedNodes = args[2] as string[];
                         if (selectedNodes != null)
                         {
+                            isRestoreSuccess = selectedNodes.Length > 0;
                             foreach (string strDBSG in selectedNodes)
                             {
                                 // Each selected "group\database" is written into the profile and
                                 // restored in turn. flag and ref_fileno are reset so each node
                                 // starts from zero.
                                 objExchangeServer.WriteExchangeProfile(ref dataTable, args[0].ToString() + "\\", strDBSG, (int)sExchangeVersion, ref flag, ref ref_fileno);
-                                isRestoreSuccess = objExchangeServer.ExchSrvrRestore(args[1].ToString(), args[0].ToString() + "\\ExchBackupINI.ini", sExchangeVersion);
+                                isRestoreSuccess &= objExchangeServer.ExchSrvrRestore(args[1].ToString(), args[0].ToString() + "\\ExchBackupINI.ini", sExchangeVersion);
                                 flag = 0;
                                 ref_fileno = 0;
                             }

@@ -539,10 +539,10 @@ namespace AdvanceBackup
 
                                                         dbcount = dbcount + 1;
 
-                                                        // A database that is not on the server is recorded
-                                                        // under the startup folder. An offline one is
-                                                        // recorded under IBLocalpath.
-                                                        if (bkpstatus == "")
+                                                        // For the 2007 format a database is recorded
+                                                        // under the startup folder, beside its log path.
+                                                        // Otherwise it is recorded under IBLocalpath.
+                                                        if (nversion == 2007)
                                                         {
                                                             util.WriteUserProfile(Application.StartupPath + "\\IBCOMMON\\", "\\ExchRestoreINI.ini", "RST OF->" + lststgpath[nstgcnt], "NODB", dbcount.ToString());
                                                             util.WriteUserProfile(Application.StartupPath + "\\IBCOMMON\\", "\\ExchRestoreINI.ini", "RST OF->" + lststgpath[nstgcnt], strvalue[cnt] + "->BKP PATH", m_Folderpath + lststgpath[nstgcnt] + "\\" + strvalue[cnt] + "\\");

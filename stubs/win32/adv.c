@@ -277,7 +277,7 @@ void data_root(char *root, size_t size);
 
 /* Puts the databases of the backup set's ExchBackupINI.ini back in their place, with their logs: only those the restore
    information 001 writes names ("<db>->BKP PATH" under "RST OF-><group>" of ExchRestoreINI.ini, in IBCOMMON/ of the
-   working folder, the program folder, for a database the server lacks, or of the data root, for an offline one). */
+   working folder, the program folder, for Exchange 2007, or of the data root, for the other versions). */
 int Restore(char *tempRestorePath, char *backupIniPath, int64_t version)
 {
     char ini[PATH_MAX], dir[PATH_MAX], *slash, n[32], k[64], group[256], section[300], db[256], key[300], edb[PATH_MAX];

@@ -428,10 +428,17 @@ namespace AdvanceBackup.Oracle
                         lblMessage3.Top = lblMessage2.Bottom + 2;
                         
                     }
-                    // Called with no sender to apply the online label, layout and saved path
-                    // before any radio button change fires.
-                    rbOnlineBackup_CheckedChanged(null, null);
-                    rbLocalOrBothBackup_CheckedChanged(null, null);
+                    // Applies the label, layout and path of the chosen mode before any radio
+                    // button change fires.
+                    if (isBackup && IsFromLocalBackup)
+                    {
+                        rbLocalOrBothBackup_CheckedChanged(rbLocalBackup, null);
+                    }
+                    else
+                    {
+                        rbOnlineBackup_CheckedChanged(null, null);
+                        rbLocalOrBothBackup_CheckedChanged(null, null);
+                    }
                     this.isLoadSuccess = false;
                     this.lvwOracleBackup.m_ListViewControl.Items.Clear();
                     Thread LoadDbThread = new Thread(new ThreadStart(LoadDbListview));

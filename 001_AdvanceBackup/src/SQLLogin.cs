@@ -319,15 +319,22 @@ namespace AdvanceBackup
                 this.Cursor = Cursors.WaitCursor;
                 // Under Windows authentication the user name and password are sent as empty
                 // strings.
-                TCPClientWrapper.Instance.SendMessage(new SQLLoginCommand(txtUserName.Text, txtPassword.Text, cmbServer.Text));
+                if (!TCPClientWrapper.Instance.SendMessage(new SQLLoginCommand(txtUserName.Text, txtPassword.Text, cmbServer.Text)))
+                {
+                    this.Cursor = Cursors.Default;
+                    UserControls.MessageBoxForm.Show(LocalizationUtility.GetLocalizedMessage("MSG_SERVICE_NOT_WORKING"));
+                    return;
+                }
 
                 this.Cursor = Cursors.Default;
                 // Stays disabled until the SQLLogin reply re-enables it, which blocks a second
                 // request while one is pending.
                 BTNLOGINSQL.Enabled = false;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                this.Cursor = Cursors.Default;
+                UserControls.MessageBoxForm.Show(ex.Message);
             }
         }
 

@@ -335,8 +335,15 @@ namespace AdvanceBackup.SharePoint
                 {
                     this.btnViewLog.Left = (this.btnRestore.Left - this.btnViewLog.Width) - 8;
                 }
-                this.rbOnlineBackup_CheckedChanged(null, null);
-                this.rbLocalBackup_CheckedChanged(null, null);
+                if (IsBackup && this.rbLocalBackup.Checked)
+                {
+                    this.rbLocalBackup_CheckedChanged(this.rbLocalBackup, EventArgs.Empty);
+                }
+                else
+                {
+                    this.rbOnlineBackup_CheckedChanged(null, null);
+                    this.rbLocalBackup_CheckedChanged(null, null);
+                }
             }
             catch
             {
@@ -712,6 +719,10 @@ namespace AdvanceBackup.SharePoint
             this.lblRestoreStatus.Hide();
             this.btnRestore.Enabled = true;
             this.IsRestoreInProgress = false;
+            if (e.Error != null)
+            {
+                MessageBoxForm.Show(e.Error.Message);
+            }
             if (File.Exists(this.strLogFilePath))
             {
                 MessageBoxForm.Show(LocalizationUtility.GetLocalizedMessage("MSG_SHP_VIEW_LOG"));
@@ -727,6 +738,7 @@ namespace AdvanceBackup.SharePoint
             }
             catch
             {
+                throw;
             }
         }
 
@@ -1163,10 +1175,16 @@ namespace AdvanceBackup.SharePoint
                 this.list.Clear();
                 this.hshTable.Clear();
                 this.TraverseTreeView(backupsetpath);
-                using (StreamWriter writer = File.CreateText(Application.StartupPath + @"\IBSharepointstatus.txt"))
+                try
                 {
-                    writer.Write("1");
-                    writer.Close();
+                    using (StreamWriter writer = File.CreateText(Application.StartupPath + @"\IBSharepointstatus.txt"))
+                    {
+                        writer.Write("1");
+                        writer.Close();
+                    }
+                }
+                catch
+                {
                 }
                 // The backup location is written last, into the same file the tree traversal just
                 // wrote.

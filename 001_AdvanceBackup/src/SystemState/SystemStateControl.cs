@@ -424,7 +424,7 @@ namespace AdvanceBackup.SystemState
                 objUtil.Write_Trace("Error in SaveBackupSet. Reason : " + ex.ToString());
                 return false;
             }
-            return true;
+            return false;
         }
         /// <summary>
         /// To Execute command
@@ -487,6 +487,7 @@ namespace AdvanceBackup.SystemState
                 // The error log from an earlier run is removed first, so View Log shows only this
                 // run's output, or the "not found" message if the tool wrote none.
                 Util.Delete(false, sSysBkpError);
+                Util.Delete(false, sLocalAppPath + "IBCOMMON\\" + sSysBkpStatusFile);
 
                 string sLaunchStatus = string.Format("{0}\\{1}\\{2}", sLocalAppPath, "IBCOMMON", sSysLaunchStatus);
                 Util.Delete(false, sLaunchStatus);

@@ -287,11 +287,11 @@ namespace SqliteWrapper
                 int colcount = 0;
 
                 DBQuery dbstmt = (DBQuery)GetDBStatement(query, true);
+                // The count is read before ExecuteQuery finalizes the statement.
+                int preparedcount = SqliteDefinitions.sqlite3_column_count(dbstmt.VMPointer);
                 if (ExecuteQuery(dbstmt).IsSuccess)
                 {
-                    // The statement was already finalized by ExecuteQuery, so this count is read
-                    // from a handle that no longer belongs to the query.
-                    colcount = SqliteDefinitions.sqlite3_column_count(dbstmt.VMPointer);
+                    colcount = preparedcount;
                 }
                 return colcount;
             }

@@ -659,15 +659,16 @@ namespace WindowsApplication1
                         sDatabaseName = "";
                     }
 
+                    backupResult = -1;
+
                     if (Microsoft.VisualBasic.Strings.Trim(sDatabaseName) != "")
                     {
                         Opt_WriteInto_TransferLog("Started backup of storage group: '" + groupName + "', Database : '" + Microsoft.VisualBasic.Strings.Left(sDatabaseName, Microsoft.VisualBasic.Strings.Len(sDatabaseName) - 1) + "'.", 0);
                         backupResult = DoExchangeBack(groupName, sDatabaseName, Microsoft.VisualBasic.Strings.Trim(sDestPath), false);
                     }
 
-                    // backupResult is not reset for each group, so a group that calls no backup
-                    // reports the result of the previous group; it starts at 0, so a skipped first
-                    // group is logged as completed.
+                    // backupResult is set to -1 for each group, so a group that calls no backup
+                    // is counted as failed rather than reporting the previous group's result.
                     if (backupResult == 0)
                     {
                         if (string.IsNullOrEmpty(sDatabaseName))

@@ -1315,9 +1315,9 @@ namespace WindowsApplication4
                 System.IO.Directory.CreateDirectory(tempmetadatadirectory);
                 using (StreamWriter textout = new StreamWriter(tempmetadatadirectory + "\\" + "vssdisk.cmd"))
                 {
-                    // The closing quote here comes before "vss_wait.vbs", so the written command
-                    // differs from the restore version, which quotes the whole path.
-                    textout.Write("START /Wait wscript " + "\"" + scrippath + "\"" + "vss_wait.vbs");
+                    // The whole script path is quoted, so the written command matches the
+                    // restore version.
+                    textout.Write("START /Wait wscript " + "\"" + scrippath + "vss_wait.vbs" + "\"");
                     textout.Close();
                 }
                 // The wait script polls scrippath + "VSS_status.txt", so scrippath must end with a
@@ -1732,8 +1732,8 @@ namespace WindowsApplication4
 
                             db_path.Initialize();
                             // This replaces the 256-char buffer just created, so db_path is
-                            // exactly the characters of Backup_path with no terminator added.
-                            db_path = Edbpath.ToCharArray();
+                            // the characters of Backup_path followed by a terminating null.
+                            db_path = (Edbpath + "\0").ToCharArray();
 
 
                             writetrace("Started the backup of database :" + dbname[i], 1);

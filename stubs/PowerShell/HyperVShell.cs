@@ -86,6 +86,9 @@ namespace System.Management.Automation
                 }
             });
         }
+
+        /// <summary>Waits for BeginInvoke; with a caller's output buffer the result is null, as in PowerShell.</summary>
+        public PSDataCollection<PSObject> EndInvoke(IAsyncResult asyncResult) { ((Task)asyncResult).Wait(); return null; }
     }
 }
 

@@ -246,6 +246,7 @@ namespace Hyperv
             catch (Exception ex)
             {
                 writetrace("Error in attach_IDEC_CONTROLLER " + ex.ToString());
+                bRet = false;
             }
             return bRet;
         }
@@ -325,6 +326,7 @@ namespace Hyperv
             catch (Exception ex)
             {
                 writetrace("Error in power_vmrestore " + ex.ToString());
+                bRet = false;
             }
             return bRet;
         }
@@ -334,6 +336,7 @@ namespace Hyperv
             try
             {
                 writetrace("Enetered attachidescscicontroller ");
+                bool attachfailed = false;
                 string attach = readini(inipath, "Attach_controller", "ID", "");
                 if (attach.Length > 0)
                 {
@@ -390,7 +393,8 @@ namespace Hyperv
                                         }
                                     }
 
-                                    bRet = attach_IDE_CONTROLLER(new_vid, split_attach_controller[j], copyfolder + "\\" + temp);
+                                    attachfailed |= !attach_IDE_CONTROLLER(new_vid, split_attach_controller[j], copyfolder + "\\" + temp);
+                                    bRet = !attachfailed;
                                 }
                             }
                         }
@@ -520,6 +524,7 @@ namespace Hyperv
                             writetrace("Waiting for pipeline to finish...");
                             Thread.Sleep(1000);
                         }
+                        powerShellInstance.EndInvoke(async);
                         if (powerShellInstance.Streams.Error.Count > 0)
                         {
                             foreach (var err in powerShellInstance.Streams.Error)
@@ -587,6 +592,7 @@ namespace Hyperv
             bool bnreaplce = false;
             List<string> movefilist = new List<string>();
             Hashtable map_drivetovhd = new Hashtable();
+            bool mergefailed = false;
             
             bool found = false;
  
@@ -648,8 +654,8 @@ namespace Hyperv
                     // get the current Windows Identity
                     WindowsIdentity WI = WindowsIdentity.GetCurrent();
 
-                    // create a new FileSystemAccessRule, allowing Full Control for Everyone
-                    System.Security.AccessControl.FileSystemAccessRule fsAccessRule = new System.Security.AccessControl.FileSystemAccessRule("Everyone",
+                    // create a new FileSystemAccessRule, allowing Full Control for the current user
+                    System.Security.AccessControl.FileSystemAccessRule fsAccessRule = new System.Security.AccessControl.FileSystemAccessRule(WI.User,
                                            System.Security.AccessControl.FileSystemRights.FullControl,
                                            System.Security.AccessControl.InheritanceFlags.ObjectInherit | System.Security.AccessControl.InheritanceFlags.ContainerInherit,
                                            System.Security.AccessControl.PropagationFlags.None,
@@ -741,6 +747,7 @@ namespace Hyperv
                                             {
                                                 writetrace("Entered Merge_vhds failure");
                                                 bnreaplce = false;
+                                                mergefailed = true;
                                             }
                                         }
                                         else
@@ -761,6 +768,7 @@ namespace Hyperv
                                             {
                                                 writetrace("Entered Merge_vhds false :");
                                                 bnreaplce = false;
+                                                mergefailed = true;
                                             }
                                         }
 
@@ -772,7 +780,7 @@ namespace Hyperv
                     }
                 }
 
-                return bnreaplce;
+                return bnreaplce && !mergefailed;
             }
             catch (Exception ex)
             {

@@ -136,7 +136,7 @@ namespace Hyperv
                 bool success = false;
                 ManagementBaseObject outParams = objService.InvokeMethod("ExportSystemDefinition", inParams, null);
                 // Only a return of 0x1000 is checked through ValidateOutput; any other code leaves
-                // success false with nothing written.
+                // success false, which is traced below.
                 if ((uint)outParams["ReturnValue"] == 0x1000)
                 {
                     if (WmiUtilities.ValidateOutput(outParams, scopeForNamespace))
@@ -148,7 +148,11 @@ namespace Hyperv
                         Console.WriteLine("Failed to export VM");
                     }
                 }
-                // Disposal is skipped if anything above throws, since the catch below discards the
+                if (!success)
+                {
+                    writetrace("exportsnapshot_new failed for " + vm_name + ", return value " + outParams["ReturnValue"]);
+                }
+                // Disposal is skipped if anything above throws, since the catch below only traces the
                 // exception.
                 inParams.Dispose();
                 outParams.Dispose();
@@ -156,8 +160,9 @@ namespace Hyperv
                 objService.Dispose();
 
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                writetrace("Error exportsnapshot_new" + e.ToString());
             }
 
 

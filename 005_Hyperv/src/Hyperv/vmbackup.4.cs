@@ -388,6 +388,8 @@ namespace Hyperv
                             key = vhda + ch_6 + key;
                             list_vhds = list_vhds + ch_6.ToString() + vhda;
                             writetrace("New ParamsExe:: "+paramsExe);
+                            if (System.IO.File.Exists(exeloc+"\\hyperop.txt"))
+                                System.IO.File.Delete(exeloc+"\\hyperop.txt");
                             Process process = Process.Start(new ProcessStartInfo(exeloc+"\\hypervdisk.exe", paramsExe)
                             {
                                 UseShellExecute = false,
@@ -1104,9 +1106,9 @@ namespace Hyperv
             try
             {
 
-                // Replaces each % followed by two or three digits with the character of that code,
+                // Replaces each % followed by the code of an encoded character with that character,
                 // for example "%58" becomes ':'. Returns an empty string if parsing fails.
-                return Regex.Replace(vmname, "%(\\d{2,3})",new MatchEvaluator(match => ((char)int.Parse(match.Groups[1].Value)).ToString()));
+                return Regex.Replace(vmname, "%(124|34|42|47|58|60|62|63|92)",new MatchEvaluator(match => ((char)int.Parse(match.Groups[1].Value)).ToString()));
             }
             catch (Exception t)
             {

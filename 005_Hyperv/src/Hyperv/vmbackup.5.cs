@@ -159,7 +159,7 @@ namespace Hyperv
            
                 bool resultexport = false;
                 // A full backup starts from an empty folder. If the delete leaves the folder in
-                // place, the method returns without recording a status.
+                // place, the method returns with a failure status.
                 if (FileToTransfer == "FULLBACKUP")
                 {
                     if (Directory.Exists(backupfolder) == true)
@@ -173,6 +173,8 @@ namespace Hyperv
                     else
                     {
                         writetrace("unable to delete the directory");
+                        error = "unable to delete the directory";
+                        writeini(backupstatus_ini, vmid, "status", "failure");
                         return;
                     }
                     if (printchild == true)
@@ -485,10 +487,12 @@ namespace Hyperv
                                 // process's rights.
                                 add_hyperv.Verb = "runas";
                                 add_hyperv.RedirectStandardOutput = true;
-                                // Output is redirected but never read. If the tool writes more
-                                // than the pipe buffer holds, it can block, and this wait loop
-                                // never ends.
+                                // Output is redirected and read asynchronously, and the text is
+                                // discarded.
+                                File.Delete(vmnamemodified_path + "\\hyperop.txt");
                                 var backupprocess = Process.Start(add_hyperv);
+                                backupprocess.OutputDataReceived += (s, ev) => { };
+                                backupprocess.BeginOutputReadLine();
                                 do
                                 {
                                     breakloop = checkforcancel();
@@ -569,8 +573,8 @@ namespace Hyperv
                                     writeini(backupstatus_ini, vmid, "chk_cancel", "true");
                                     break;
                                 }
-                                // hyperop.txt is not deleted in the full path, so a "success" left
-                                // from an earlier run would be read as this disk's result.
+                                // hyperop.txt is deleted before each copy starts, so only this
+                                // disk's result is read here.
                                 if (File.Exists(vmnamemodified_path + "\\hyperop.txt"))
                                 {
                                     if (File.ReadAllText(vmnamemodified_path + "\\hyperop.txt").ToString().ToLower() == "success")

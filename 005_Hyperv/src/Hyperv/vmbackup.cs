@@ -174,6 +174,7 @@ namespace Hyperv
             catch (Exception ex)
             {
                 writetrace("Error in Copyall_config" + ex.ToString());
+                copysuccess = false;
             }
             return copysuccess;
         }
@@ -264,7 +265,7 @@ namespace Hyperv
 
                 // The state file names come from the config file name with its extension removed.
                 // For example, "X.vmcx" gives "X.VMRS" and "X.vmgs". If the name has no dot, index
-                // is -1, Substring throws, and the outer catch returns the current Status.
+                // is -1, Substring throws, and the outer catch returns false.
                 int index = vmxfilename.LastIndexOf(".");
                 string filename_Lastindex = vmxfilename.Substring(0, index);
                 string vscFile = filename_Lastindex + ".VMRS";
@@ -328,6 +329,7 @@ namespace Hyperv
             catch (Exception ex)
             {
                 writetrace("Error in exportsnapshot" + ex.ToString());
+                Status = false;
             }
             return Status;
         }
@@ -394,10 +396,9 @@ namespace Hyperv
                 if (keyvalue.Length > 0)
                 {
                     bool avail = false;
-                    // The list is split on ch_6, so each element is a single name or id. It will
-                    // never equal the combined "name ch_6 id" string unless ch_6 does not occur in
-                    // the key.
-                    string[] keys = keyvalue.Split(ch_6);
+                    // The list is split on the backspace separator used between entries, so each
+                    // element is a whole "name ch_6 id" entry.
+                    string[] keys = keyvalue.Split('\b');
                     if (keys.Length >= 0)
                     {
                         for (int x = 0; x < keys.Length; x++)
@@ -494,11 +495,14 @@ namespace Hyperv
                 {
                     result = File.ReadAllText(storepath + "\\" + "hyperop.txt");
                 }
-                // The result text is only logged. The return value does not depend on whether
-                // "success" appears.
+                // The return value is false when "success" does not appear in the result text.
                 if(result.ToString().ToLower().Contains("success"))
                 {
                     writetrace("restore is Successfully completed for disk " + source);
+                }
+                else
+                {
+                    Status = false;
                 }
                 bool executestep2 = false;
                 try
@@ -955,11 +959,11 @@ namespace Hyperv
         }
         /// <summary>
         /// Runs Compare-VM and logs when an incompatibility property has the value 33012. The
-        /// result is true in every path, since Networkerror starts as true and is never cleared.
+        /// result is true only when that value is found.
         /// </summary>
         public bool Get_netorkadaptererror(string backupfolder, string vmid, string vmanme, string path, string vhdsource, string vhddestination, string VirtualMachinePath,ref string error)
         {
-           bool  Networkerror = true;
+           bool  Networkerror = false;
 
             try
             {

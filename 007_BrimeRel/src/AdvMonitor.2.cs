@@ -459,6 +459,7 @@ namespace BrimeRel
                     // The select-all branch may have replaced password with a token, so it is
                     // reset to the tenant id before each call.
                     password = tenant;
+                    bsuccess = false;
                     // The backup runs on its own thread so this loop can poll progress and the
                     // cancel flag every 2 s. bsuccess is written by that thread and read only
                     // after the loop.
@@ -745,14 +746,14 @@ namespace BrimeRel
                         string adjustedVersion = osVersion.Substring(0, osVersion.LastIndexOf('.'));
                         try
                         {
-                            currOsVersion = Convert.ToDouble(adjustedVersion);
+                            currOsVersion = Convert.ToDouble(adjustedVersion, System.Globalization.CultureInfo.InvariantCulture);
                         }
                         catch (Exception conv)
                         {
                             objUtil.Write_Trace("error in converting the os version to double\n " + conv.ToString());
                             int secondTempIndex = osVersion.IndexOf('.', osVersion.IndexOf('.') + 1);
                             adjustedVersion = osVersion.Substring(0, secondTempIndex);
-                            currOsVersion = Convert.ToDouble(adjustedVersion);
+                            currOsVersion = Convert.ToDouble(adjustedVersion, System.Globalization.CultureInfo.InvariantCulture);
                         }
                     }
                    // These casts assume every property is present. A null Value on a value-type

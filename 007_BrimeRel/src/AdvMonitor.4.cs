@@ -52,11 +52,12 @@ namespace BrimeRel
 				if (cmdArgs.Length > 1)
 				{
 					sRootBackupSetType = cmdArgs[0];
-					// Indices 2 and 3 are read although only Length > 1 is checked, so a two-field
-					// argument string throws here and lands in the outer catch, which returns
-					// false.
+					// Index 2 is read although only Length > 1 is checked, so a two-field argument
+					// string throws here and lands in the outer catch, which returns false. A
+					// missing account (index 3) is read from the profile below.
 					sWorkDir = cmdArgs[2];
-					sUsername = cmdArgs[3];
+					if (cmdArgs.Length > 3)
+						sUsername = cmdArgs[3];
 					// Only the exact, case-sensitive "IDMachineBkset" marks an online backup; the
 					// "[Local]" variant leaves IsOnlineBackup false.
 					if (cmdArgs[0].Equals("IDMachineBkset"))
@@ -608,7 +609,7 @@ namespace BrimeRel
 			string ntfsProcessErrorExeFlag = EntireMachineBackup.Instance.EnumerationFolderPath + "ntfsReaderProcessError.txt";
 			// Paths are quoted, and the folder arguments end in an escaped backslash followed by a
 			// closing quote.
-			string ntfsCmdArgs = "\"" + DBPath + "\" \"" + ApplicationStartupPath + "\\\" \"" + EntireMachineBackup.Instance.EnumerationFolderPath + "\\\" " + "PROCESSBITMAPERROR";
+			string ntfsCmdArgs = "\"" + DBPath + "\" \"" + ApplicationStartupPath.TrimEnd('\\') + "\\\\\" \"" + EntireMachineBackup.Instance.EnumerationFolderPath + "\\\" " + "PROCESSBITMAPERROR";
 			string NTFS_Started_Flag = EntireMachineBackup.Instance.EnumerationFolderPath + "ntfsLaunched.txt";
 			
 			EntireMachineBackup.Instance.EMBStatusPath = ntfsProcessErrorExeFlag;

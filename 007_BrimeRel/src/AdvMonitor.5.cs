@@ -387,7 +387,7 @@ namespace BrimeRel
                 if (strRet.Trim() == "3")
                 {
                     objUtil.Write_SystemBkpRestrTrace("AdvMonitor.LaunchUSNProcess:Cancelled, Killing USN", Util.Operation.error);
-                    Util.IsExeRunning(exeName, false);
+                    Util.IsExeRunning(exeName, true);
                     objUtil.WriteFile(strLocalPath + IBCOMMON + "\\", strAdmStatus, "3", new System.Text.UnicodeEncoding());
                     status = false;
                     break;

@@ -723,8 +723,11 @@ namespace BrimeRel
                     {
                         foreach (string driveToBackup in tmpList)
                         {
-                            osDrivePresent = true;
-                            break;
+                            if (driveToBackup.Trim().TrimEnd('\\').Equals(osDrive.TrimEnd('\\'), StringComparison.OrdinalIgnoreCase))
+                            {
+                                osDrivePresent = true;
+                                break;
+                            }
                         }
                         objUtil.WriteDiskBackupIniFile(strDestinationPath, "Backup.ini",
                         "DiskBackup", "OSDrive", (osDrivePresent ? osDrive : string.Empty));

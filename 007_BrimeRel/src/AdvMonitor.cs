@@ -45,6 +45,7 @@ namespace BrimeRel
         #endregion
         string strLocalPath = null;
         public int totalMailBox;
+        volatile bool bExchBackupFailed = false;
 
       
         const uint IOCTL_VOLUME_GET_VOLUME_DISK_EXTENTS = 0x00560000;
@@ -345,6 +346,7 @@ namespace BrimeRel
                 // The backup runs on its own thread so this method can keep polling progress and
                 // the termination file; the thread writes Exchange_BackupProgress.txt, which
                 // CalculateExchBackupProgress reads.
+                bExchBackupFailed = false;
                 Thread exchBackupThread = new Thread(() => DoExchangeBackup(objdb, exchBackupFile, backuppath));
                 exchBackupThread.Name = "ExchBackupThread";
                 exchBackupThread.Start();
@@ -386,6 +388,11 @@ namespace BrimeRel
                 // Unicode into the file named by strAdmStatus.
                 if (bUserCancelled)
                     objUtil.WriteFile(strLocalPath + IBCOMMON + @"\", strAdmStatus, "3", System.Text.Encoding.Unicode);
+                else if (bExchBackupFailed)
+                {
+                    objUtil.Write_Log(sSessionFile, "Exchange server Backup: Unable to complete the backup.", 2);
+                    return false;
+                }
                 else
                     objUtil.WriteFile(strLocalPath + IBCOMMON + @"\", strAdmStatus, "1", System.Text.Encoding.Unicode);
 
@@ -522,8 +529,8 @@ namespace BrimeRel
 
         #region DoExchangeBackup
         /// <summary>
-        /// Runs on the worker thread; errors are only traced, so the caller sees just the thread
-        /// ending and cannot tell failure from success.
+        /// Runs on the worker thread; errors are traced and flagged in bExchBackupFailed so the
+        /// caller can tell failure from success.
         /// </summary>
         private void DoExchangeBackup( Exch_db objdb, string exchFile, string tempLocation)
         {
@@ -536,6 +543,7 @@ namespace BrimeRel
             }
             catch (Exception Ex)
             {
+                bExchBackupFailed = true;
                 objUtil.Write_Trace("Error in AdvMonitor.DoExchangeBackup: " + Ex.Message.ToString());
             }
         }

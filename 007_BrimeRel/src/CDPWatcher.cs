@@ -170,9 +170,13 @@ namespace BrimeRel
                         // Each Replace turns one pair of backslashes into one. Applied in this
                         // order, "a\\\\b" (four) becomes "a\\b" after the first step and the
                         // later, longer patterns rarely match anything.
+                        bool blnUncPath = strModifiedFullFileName.StartsWith("\\\\");
                         strModifiedFullFileName = strModifiedFullFileName.Replace("\\\\", "\\");
                         strModifiedFullFileName = strModifiedFullFileName.Replace("\\\\\\", "\\");
                         strModifiedFullFileName = strModifiedFullFileName.Replace("\\\\\\\\", "\\");
+                        // A network share path keeps its leading double backslash.
+                        if (blnUncPath && !strModifiedFullFileName.StartsWith("\\\\"))
+                            strModifiedFullFileName = "\\" + strModifiedFullFileName;
 
                         CDPChangeType changeType = CDPChangeType.Unknown;
 

@@ -23,10 +23,10 @@ namespace BrimeRel
         /// </summary>
         private const int MAX_BUFFER_SIZE = 32 * 1024; // 32 KB
         /// <summary>
-        /// Never assigned, so it stays 0 and any nonzero filter passed to the NotifyFilter setter
+        /// Union of all NotifyFilters bits; any other bit passed to the NotifyFilter setter
         /// throws.
         /// </summary>
-        private static int notifyFiltersValidMask;
+        private static int notifyFiltersValidMask = (int)(NotifyFilters.Attributes | NotifyFilters.CreationTime | NotifyFilters.DirectoryName | NotifyFilters.FileName | NotifyFilters.LastAccess | NotifyFilters.LastWrite | NotifyFilters.Security | NotifyFilters.Size);
         /// <summary>
         /// 4 MB * 125 = 500 MB; the long cast prevents int overflow.
         /// </summary>
@@ -249,7 +249,7 @@ namespace BrimeRel
             }
             set
             {
-                // With the mask at 0, only the value zero passes this check.
+                // Only bits within the valid mask pass this check.
                 if (((int)value & ~FileSystemMonitor.notifyFiltersValidMask) != 0)
                     throw new System.ComponentModel.InvalidEnumArgumentException("value", (int)value, typeof(NotifyFilters));
                 if (this.notifyFilters != value)
@@ -339,6 +339,9 @@ namespace BrimeRel
                     {
                         break;
                     }
+
+                    if (bytesReturned == 0)
+                        continue;
 
                     // Each FILE_NOTIFY_INFORMATION record is NextEntryOffset (0), Action (4),
                     // FileNameLength in bytes (8), then UTF-16 name (12).
@@ -450,7 +453,7 @@ namespace BrimeRel
             try
             {
                 directoryHandle = CreateFile(FilePath,
-                    EFileAccess.FILE_READ_DATA | EFileAccess.FILE_WRITE_DATA,
+                    EFileAccess.FILE_READ_DATA,
                     FileSystemMonitor.EFileShare.Read | EFileShare.Write | EFileShare.Delete,
                     IntPtr.Zero, ECreationDisposition.OpenExisting,
                     EFileAttributes.BackupSemantics, IntPtr.Zero);

@@ -195,10 +195,13 @@ namespace BrimeRel
                     ptr2 = Marshal.AllocHGlobal(Marshal.SizeOf(overlapped64));
                     Marshal.StructureToPtr(overlapped64, ptr2, false);
                 }
-                // An overlapped read returns before data exists, so the buffer may be parsed
-                // before it holds a completed result.
+                // The byte count of each read is taken from the OVERLAPPED block; a read that
+                // returns no bytes leaves nothing in the buffer to parse.
                 while (UtilDeclare.ReadDirectoryChangesW(hDir, pBuf, BUFSIZE, true, FILE_NOTIFY_CHANGE_NAME | FILE_NOTIFY_CHANGE_LAST_WRITE | FILE_NOTIFY_CHANGE_CREATION | FILE_NOTIFY_CHANGE_SECURITY, ref dwBytesReturned, ptr2, IntPtr.Zero))
                 {
+                    dwBytesReturned = (uint)Marshal.ReadIntPtr(ptr2, IntPtr.Size).ToInt64();
+                    if (dwBytesReturned == 0)
+                        continue;
                     IntPtr ptr1 = pBuf;
                     while (ptr1 != IntPtr.Zero)
                     {
@@ -233,10 +236,13 @@ namespace BrimeRel
                             objCDPInfo = _filePath.Dequeue();
                         }
                         // Entries with empty names are dropped; the rest go to Global.listbackup
-                        // through CDPNotificationInfo.ToString, outside Global.syncLock.
+                        // through CDPNotificationInfo.ToString, under Global.syncLock.
                         if (!String.IsNullOrEmpty(objCDPInfo.FileName))
                         {
-                            Global.listbackup.Add(objCDPInfo.ToString());
+                            lock (Global.syncLock)
+                            {
+                                Global.listbackup.Add(objCDPInfo.ToString());
+                            }
                         }
                     }
                 }

@@ -78,7 +78,7 @@ namespace BrimeRel.RemoteManage
                         structParam.deviceId = objUtil.GetDeviceInfo(requestdetails.Username).DeviceID;
                 }
 
-                objUtil = new Util(APPPATH, EXEPATH, structParam.sProfileUser);
+                objUtil = new Util(APPPATH, EXEPATH, requestdetails.ProfileName);
 
                 // If a CDP backup is already running, it is told to stop with value "3" in the
                 // schedule term file, and abort reason 36 is recorded. The new request still goes

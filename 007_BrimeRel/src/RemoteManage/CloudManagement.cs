@@ -179,9 +179,8 @@ namespace BrimeRel.RemoteManage
 
             try
             {
-                // backupsetName is passed the profile name here, and sendtoDB is set, so this path
-                // also builds the persistent-storage copy.
-                this.SendStats(filename, username, profilename, profilename, true);
+                // sendtoDB is set, so this path also builds the persistent-storage copy.
+                this.SendStats(filename, username, backupsetname, profilename, true);
             }
             catch (Exception ex)
             {
@@ -913,10 +912,7 @@ namespace BrimeRel.RemoteManage
                                     RemoteLog.Write_Trace("[AFTER-COMPRESSION] : " + content);
                                     if (!string.IsNullOrEmpty(content) & issuccess)
                                     {
-                                        // The result of this conversion is discarded, and content
-                                        // is cleared before the merge below.
-                                        JObject.FromObject(content);
-                                        content = "";
+                                        // The decompressed text is kept for the merge below.
                                     }
                                     else
                                     {
@@ -3536,17 +3532,20 @@ namespace BrimeRel.RemoteManage
         {
             try
             {
-                if (data.isProgress)
+                lock (this.SendataQueue)
                 {
-                    if (DateTime.Now.Subtract(this.lastprogressTime).TotalSeconds >= 5)
+                    if (data.isProgress)
+                    {
+                        if (DateTime.Now.Subtract(this.lastprogressTime).TotalSeconds >= 5)
+                        {
+                            this.SendataQueue.Enqueue(data);
+                            this.lastprogressTime = DateTime.Now;
+                        }
+                    }
+                    else
                     {
                         this.SendataQueue.Enqueue(data);
-                        this.lastprogressTime = DateTime.Now;
                     }
-                }
-                else
-                {
-                    this.SendataQueue.Enqueue(data);
                 }
 
                 this.SendDataProcessStartSignal.Set();
@@ -3569,7 +3568,11 @@ namespace BrimeRel.RemoteManage
                     {
                         if (this.SendataQueue.Count > 0)
                         {
-                            SendDataDetails data = this.SendataQueue.Dequeue();
+                            SendDataDetails data;
+                            lock (this.SendataQueue)
+                            {
+                                data = this.SendataQueue.Dequeue();
+                            }
                             
                             if(profileChannelList.ContainsKey(data.profilename))
                             {
@@ -3771,12 +3774,17 @@ namespace BrimeRel.RemoteManage
                                 }
                                 if (eachsetting.Count > 0)
                                 {
-                                    webDetails.content = eachsetting;
-                                    // The same webDetails object is reused for every setting, and
-                                    // its content is replaced before earlier tasks may have run.
+                                    WebManageDataDetails settingDetails = new WebManageDataDetails();
+                                    settingDetails.Username = username;
+                                    settingDetails.ProfileName = profilename;
+                                    settingDetails.DataType = ChannelType.Settings;
+                                    settingDetails.IsPropData = IsPropData;
+                                    settingDetails.IsAdoptionData = isAdoptionData;
+                                    settingDetails.content = eachsetting;
+                                    // Each setting gets its own details object for its task.
                                     Task.Factory.StartNew(() =>
                                     {
-                                        connectedchannel_DataReceived(webDetails);
+                                        connectedchannel_DataReceived(settingDetails);
                                     });
                                 }
                             }
@@ -3826,10 +3834,15 @@ namespace BrimeRel.RemoteManage
                             foreach (JObject data in (IEnumerable<JToken>)column.Value)
                             {
                                 RemoteLog.Write_Trace("Transferring config channel: " + data.ToString());
-                                webDetails.content = data;
+                                WebManageDataDetails configDetails = new WebManageDataDetails();
+                                configDetails.Username = username;
+                                configDetails.ProfileName = profilename;
+                                configDetails.DataType = ChannelType.FreqArchive;
+                                configDetails.IsPropData = IsPropData;
+                                configDetails.content = data;
                                 Task.Factory.StartNew(() =>
                                 {
-                                    connectedchannel_DataReceived(webDetails);
+                                    connectedchannel_DataReceived(configDetails);
                                 });
                             }
                         }
@@ -4253,7 +4266,7 @@ namespace BrimeRel.RemoteManage
                                     var vals = (from s in File.ReadAllLines(APPPATH + IBCOMMON + "\\" + username.Trim() + @"\" + files.Value.Replace("xml", "txt"))
                                                 select AppendSizeAndCount(s, items)).ToArray();
 
-                                    desc = "";
+                                    desc = JsonConvert.SerializeObject(vals);
                                     bkpsetresult.Add(files.Key, Util.CompressString(desc));
                                 }
                             }
@@ -4261,7 +4274,7 @@ namespace BrimeRel.RemoteManage
                         if (bkpsetresult.Count < backupsetnames.Count())
                         {
                             bkpsetresult.Clear();
-                            GetBackupsetContents(username, backupsetnames);
+                            bkpsetresult = GetBackupsetContents(username, backupsetnames);
                         }
                     }
                     else

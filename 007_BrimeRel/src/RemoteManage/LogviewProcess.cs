@@ -206,9 +206,8 @@ namespace BrimeRel.RemoteManage
                                         // written.
                                         continue;
                                     }
-                                    // Only the mpc value is escaped for XML. Other values are
-                                    // inserted as they are.
-                                    itemArray[i] = (logColumns[i] == "mpc") ? Util.xmlCharConversion(itemArray[i].ToString()) : itemArray[i];
+                                    // Every value is escaped for XML before it is inserted.
+                                    itemArray[i] = Util.xmlCharConversion(itemArray[i].ToString());
                                     lMesage += logColumns[i] + "=\"" + itemArray[i] + "\" ";                                   
                                 }
                             }

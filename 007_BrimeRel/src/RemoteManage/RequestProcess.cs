@@ -1966,18 +1966,15 @@ namespace BrimeRel.RemoteManage
                         }
                         catch { }
                     }
-                    // This throws when freq_percent is missing, which drops the whole propagated
-                    // request.
-                    data.Properties().Where(iterator => iterator.Name == "freq_percent").First();
                     cleanup = RemoteUtil.ConvertFromJObject(jsonobj);
                 }
                 if (cleanup.Count > 0)
                 {
-                    // Any of the three keys missing, such as when only some were newer, throws
-                    // here, and nothing is written or sent.
-                    var archive_cleanup_checked = cleanup["arch_cleanup_checked"].Trim();
-                    var cleanup_every_days = cleanup["freq_days"].Trim();
-                    var cleanup_at_percentage = cleanup["freq_percent"].Trim();
+                    // A key that is missing, such as when only some were newer, is treated as
+                    // empty and leaves the stored setting as it is.
+                    var archive_cleanup_checked = cleanup.ContainsKey("arch_cleanup_checked") ? cleanup["arch_cleanup_checked"].Trim() : string.Empty;
+                    var cleanup_every_days = cleanup.ContainsKey("freq_days") ? cleanup["freq_days"].Trim() : string.Empty;
+                    var cleanup_at_percentage = cleanup.ContainsKey("freq_percent") ? cleanup["freq_percent"].Trim() : string.Empty;
                     if (!string.IsNullOrEmpty(archive_cleanup_checked))
                     {
                         objUtil.WriteUserProfile(APPPATH + IBCOMMON + "\\" + username + "\\", IBWINSERVERINI, ELMERAIDRIVE, "AUTOSYNC", archive_cleanup_checked);
@@ -2343,10 +2340,10 @@ namespace BrimeRel.RemoteManage
 
                             foreach (var item in (JArray)bkpsetrequestdetails.content)
                             {
-                                // The first name containing "_", which includes any _mac or _linux
-                                // name, stops all remaining items, not just that one.
+                                // An item whose name contains "_", which includes any _mac or
+                                // _linux name, is skipped; the remaining items are still handled.
                                 if (item["bkpsetname"].ToString().Contains("_") || item["bkpsetname"].ToString().ToLowerInvariant().EndsWith("_mac") || item["bkpsetname"].ToString().ToLowerInvariant().EndsWith("_linux"))
-                                    break;
+                                    continue;
                                 JObject jsonobj = JObject.Parse(item["bkpcontent"].ToString());
                                 var existing = string.Empty;
                                 objUtil.ReadUserProfile(APPPATH + IBCOMMON + "\\" + bkpsetrequestdetails.ProfileName + "\\", WEBMANAGEINI, "backupset", item["bkpsetname"].ToString() + "_" + bkpsetrequestdetails.Username, ref existing);

@@ -74,11 +74,10 @@ namespace BrimeRel.RemoteManage
                         #region "Restore and LRestore: Prepare the restore set given by the client and notifies IDPWR with those details for Restore Start"
                         case "restore":
                         case "lrestore":
-                            sChannelContent = "<item cmd=\"ok\"/>";
-
                             var requestCopy = requestdetails;
 
                             ParseRestoresetData(requestCopy, (action.ToLowerInvariant()=="lrestore"), IsWebsock);
+                            sChannelContent = "<item cmd=\"ok\"/>";
 
                             // notifies IDPWR engine for restore start
                             TCPIP.Instance.SendMessage(new RemoteManageRestoreCommand(requestdetails.username, requestdetails.profilename, true, "restorecmd") { ProfileName = requestdetails.profilename, IsProfileSpecific = true });
@@ -179,9 +178,8 @@ namespace BrimeRel.RemoteManage
                     case RemoteManagement.RemoteManageUtil.ChannelType.restore:
                     case RemoteManagement.RemoteManageUtil.ChannelType.lrestore:
                         #region "RESTORE/LRESTORE: Prepare the restore set given by the client and notifies IDPWR with those details for Restore Start"
-                        retObject = "success";
-
                         ParseRestoresetData(requestdetails, (requestdetails.channeltype == RemoteManagement.RemoteManageUtil.ChannelType.lrestore), true);
+                        retObject = "success";
 
                         // notifies IDPWR engine for restore start
                         TCPIP.Instance.SendMessage(new RemoteManageRestoreCommand(requestdetails.username, requestdetails.profilename, true, "restorecmd") { ProfileName = requestdetails.profilename, IsProfileSpecific = true });
@@ -466,7 +464,10 @@ namespace BrimeRel.RemoteManage
                 (new System.Threading.Thread(() => { TCPIP.Instance.ProcessApplicationCommands(requestdetails.profilename, new ApplicationCommand("MAINUI", ApplicationCommands.LAUNCHBACKUP, input, System.Diagnostics.Process.GetCurrentProcess().Id, objStruct.sBksetName)); })).Start();
             }
             catch (Exception ex)
-            { }
+            {
+                RemoteManagement.RemoteManageUtil.RemoteLog.Write_Trace("Restore set error for RM restore: " + ex.Message);
+                throw;
+            }
         }
         #endregion
     }

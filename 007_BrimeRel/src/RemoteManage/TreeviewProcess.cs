@@ -401,7 +401,7 @@ namespace BrimeRel.RemoteManage
         }
 
         /// <summary>
-        /// JSON counterpart of the folder listing. Items carry only the escaped entry name as path,
+        /// JSON counterpart of the folder listing. Items carry only the entry name as path,
         /// and the parent is passed through unchanged.
         /// </summary>
         private static JArray GetJsonLocalFolderContents(string parentpath)
@@ -439,15 +439,15 @@ namespace BrimeRel.RemoteManage
                             {
                                 if ((findData.dwFileAttributes & FileAttributes.Directory) != 0)
                                 {
-                                    // The name is XML-escaped even though it goes into JSON, so a
-                                    // client sees entities such as &amp; in names.
-                                    string str = SecurityElement.Escape(findData.cFileName);
+                                    // The name goes into JSON as is; the serializer handles any
+                                    // special characters.
+                                    string str = findData.cFileName;
                                     lstTvs.Add(new TreeViewStructure { children = true, path = str, parent = parentpath, type = "folder" });
                                     iFiles++;
                                 }
                                 else
                                 {
-                                    string str = SecurityElement.Escape(findData.cFileName);
+                                    string str = findData.cFileName;
                                     lstTvs.Add(new TreeViewStructure { children = false, path = str, parent = parentpath, type = "file" });
                                     iFiles++;
                                 }

@@ -39,7 +39,7 @@ namespace BackupTray
                         if (fAttributes.fDesc == "")
                         {
                             fAttributes.fName = GetAttributeValue("fname=\"", strData);
-                            fAttributes.fSize = GetAttributeValue("size=\"", strData);
+                            fAttributes.fSize = GetAttributeValue(" size=\"", strData);
                             fAttributes.fVersion = GetAttributeValue("file_ver=\"", strData);
                             fAttributes.fCumSize = GetAttributeValue("cumsize=\"", strData);
                             fAttributes.fTotelapse = GetAttributeValue("telapse=\"", strData);
@@ -48,9 +48,9 @@ namespace BackupTray
                             fAttributes.fTottrfrate = GetAttributeValue("totrfsize=\"", strData);
                             fAttributes.fTrfrate = GetAttributeValue("trfrate=\"", strData);
                             fAttributes.fBkupstart = GetAttributeValue("bckstart=\"", strData);
-                            // Since "type=\"" is searched as plain text, it also matches inside
-                            // "restype=\"" or "ftype=\"", whichever occurs first in the line.
-                            fAttributes.fType = GetAttributeValue("type=\"", strData);
+                            // The leading space keeps "type=\"" from matching inside
+                            // "restype=\"" or "ftype=\"".
+                            fAttributes.fType = GetAttributeValue(" type=\"", strData);
                             fAttributes.fUserName = GetAttributeValue("username=\"", strData);
                         } else
                         {

@@ -386,7 +386,8 @@ namespace BackupTray
             }
             catch (Exception ex)
             {
-                this.objUtil.Write_Trace("Error in Preferences.Preferences(): " + ex.Message);
+                if (this.objUtil != null)
+                    this.objUtil.Write_Trace("Error in Preferences.Preferences(): " + ex.Message);
             }
         }
         #endregion
@@ -492,6 +493,11 @@ namespace BackupTray
 
         private void Instance_CloseApp(object sender, EventArgs e)
         {
+            if (this.InvokeRequired)
+            {
+                this.BeginInvoke(new EventHandler<EventArgs>(Instance_CloseApp), sender, e);
+                return;
+            }
             ServiceStopped = true;
             frmProgress.Visible = false;
             frmProgress.Hide();
@@ -499,6 +505,11 @@ namespace BackupTray
         }
         private void Instance_ServerStopped(object sender, EventArgs e)
         {
+            if (this.InvokeRequired)
+            {
+                this.BeginInvoke(new EventHandler<EventArgs>(Instance_ServerStopped), sender, e);
+                return;
+            }
             string strUname = string.Empty;
             try
             {

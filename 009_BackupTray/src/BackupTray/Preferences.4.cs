@@ -328,9 +328,9 @@ namespace BackupTray
                 if (m.Msg == 0x84)
                 {
                     // WM_NCHITTEST packs screen coordinates in LParam: low 16 bits are X, high 16
-                    // bits are Y. The cast drops sign extension, so on monitors left of or above
-                    // the primary screen a negative X is read as a large positive value.
-                    Point pos = new Point(((int)m.LParam & 0xFFFF), ((int)m.LParam >> 16));
+                    // bits are Y. Each part is read as a signed 16-bit value, so monitors left of
+                    // or above the primary screen give negative coordinates.
+                    Point pos = new Point((short)((int)m.LParam & 0xFFFF), (short)((int)m.LParam >> 16));
                     pos = PointToClient(pos);
                     // Corners are tested before edges so that an 8-pixel band where two edges meet
                     // reports the diagonal resize code. With edges first, a corner would only

@@ -363,28 +363,30 @@ namespace BackupTray
                             // unless it carries a real drive path.
                             if (source.ToLower().Trim() == "My Computer".ToLower() &&
                                 !source.Contains(":\\")) continue;
-                            // The add happens inside the loop over existing items. If the list
-                            // starts empty, nothing is added. The ContainsKey check keeps repeated
-                            // passes from adding duplicates.
+                            // An existing entry is only checked. Otherwise the source is added
+                            // once, after the loop, and the new item is checked.
+                            bool bExists = false;
                             foreach (ListViewItem tmpitem in lvwExclFullPath.Items)
                             {
                                 if (source == tmpitem.Text)
                                 {
                                     tmpitem.Checked = true;
-                                    continue;
+                                    bExists = true;
+                                    break;
                                 }
-                                lvwExclFullPath.SmallImageList = imageListFilesDir;
-                                if (!lvwExclFullPath.Items.ContainsKey(source))
-                                    lvwExclFullPath.Items.Add(source, source, File.Exists(source) ? 0 : 1);
-                                // Because of that, this line marks the last item as checked,
-                                // whether or not it was added just now.
+                            }
+                            if (bExists) continue;
+                            lvwExclFullPath.SmallImageList = imageListFilesDir;
+                            if (!lvwExclFullPath.Items.ContainsKey(source))
+                            {
+                                lvwExclFullPath.Items.Add(source, source, File.Exists(source) ? 0 : 1);
                                 lvwExclFullPath.Items[lvwExclFullPath.Items.Count - 1].Checked = true;
                             }
                         }
                     }
-                    // When the list is empty, this call gets index -1. Any resulting exception is
-                    // caught and traced, and SaveExcludes is then skipped.
-                    lvwExclFullPath.EnsureVisible(lvwExclFullPath.Items.Count - 1);
+                    // The last item is scrolled into view only when the list has items.
+                    if (lvwExclFullPath.Items.Count > 0)
+                        lvwExclFullPath.EnsureVisible(lvwExclFullPath.Items.Count - 1);
                 }
                 SaveExcludes();
             }

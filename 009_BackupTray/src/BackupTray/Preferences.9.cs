@@ -352,10 +352,10 @@ namespace BackupTray
                         else
                         {
                             objParser.XMLParser(strData, ref objAttDetails);
-                            // In this path the percentage is used whenever fBkupstart is anything
-                            // other than "0", which is the reverse of the message path. strJobType
+                            // In this path the percentage is used only while fBkupstart is "0",
+                            // as in the message path. strJobType
                             // stays empty here, so the balloon text starts with the status text.
-                            if (!string.IsNullOrEmpty(objAttDetails.fTotpercentage) && !(objAttDetails.fBkupstart == "0"))
+                            if (!string.IsNullOrEmpty(objAttDetails.fTotpercentage) && (objAttDetails.fBkupstart == "0"))
                             {
                                 strBalloonTipText = strJobType + LocalizationUtility.GetLocalizedMessage("MSG_STAT") + objAttDetails.fTotpercentage + "%" + LocalizationUtility.GetLocalizedMessage("MSG_COMPL") + LocalizationUtility.GetLocalizedMessage("MSG_CLICK_DETAILS");
                                 frmProgress.SetResetBkpProgressctl(true);

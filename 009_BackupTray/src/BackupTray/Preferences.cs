@@ -300,7 +300,9 @@ namespace BackupTray
                             // flag.
                             if (messages.Length > 1 && !string.IsNullOrEmpty(messages[1]))
                             {
-                                string strID = messages[1].Trim().Substring(messages[1].IndexOf("\"id\":"), messages[1].IndexOf(",")).Replace("\"id\":", string.Empty);
+                                string sPayload = messages[1].Trim();
+                                int iIdStart = sPayload.IndexOf("\"id\":");
+                                string strID = sPayload.Substring(iIdStart, sPayload.IndexOf(",", iIdStart) - iIdStart).Replace("\"id\":", string.Empty);
                                 switch (strID)
                                 {
                                     case "1201":

@@ -461,10 +461,17 @@ namespace BackupTray
             try
             {
 
-                // This runs on the UI thread whether or not the post succeeded. The form is hidden
-                // rather than closed, so the instance and its field values remain.
+                // This runs on the UI thread whether or not the post succeeded. After a successful
+                // post the form is hidden rather than closed, so the instance and its field values remain.
                 this.Cursor = Cursors.Default;
                 btnSend.Enabled = true;
+
+                if (e.Error != null || !(e.Result is bool) || !(bool)e.Result)
+                {
+                    lblErrorMessage.Text = "Unable to send the report. Please try again.";
+                    lblErrorMessage.Visible = true;
+                    return;
+                }
 
                 this.Hide();
             }
@@ -684,7 +691,7 @@ namespace BackupTray
                 strLogMail = strLogMail + "\n\n\nRelease Date : " + Util.GetReleaseDate();
 
                 strToEmailID = "support@backupservice.example";
-                SendReport(strToEmailID, this.textBox_EmailId.Text.Trim(), strUsrFeedBackSubject, strLogMail);
+                e.Result = SendReport(strToEmailID, this.textBox_EmailId.Text.Trim(), strUsrFeedBackSubject, strLogMail);
             }
 
             catch (Exception ex)

@@ -2326,12 +2326,13 @@ namespace LorsaRel.ViewModels
                                         else if (strFinalErrMsg.ToUpper() == "LOGINFAILED")
                                         {
                                             // The LOGINFAILED and the two EVS_ERR_DEVICEID
-                                            // branches build text but never assign strErrMsg, so
-                                            // the view model keeps its previous message.
+                                            // branches build their text first and then copy it
+                                            // into strErrMsg.
                                             string datatype = string.Empty;
                                             ObjUtil.Read_File_ASCII(AppPath + "\\" + IBCOMMON + "\\",
                                                 "ibwincurjobname_" + Util.StripSpecialChars(Util.GetCurrentProfilename()) + ".txt", ref datatype);
                                             string strLoginError = string.Format(LocalizationUtility.GetLocalizedMessage("MSG_SCHBKP_ERR"), datatype.ToLowerInvariant()) + LocalizationUtility.GetLocalizedMessage("MSG_SCH_LOGIN_FAILED_GENERIC_MSG") + ".";
+                                            strErrMsg = strLoginError;
 
                                         }
                                         else if (strFinalErrMsg.ToUpper() == "EVS_ERR_DEVICEID_NOT_FOUND")
@@ -2340,6 +2341,7 @@ namespace LorsaRel.ViewModels
                                             ObjUtil.Read_File_ASCII(AppPath + "\\" + IBCOMMON + "\\",
                                                 "ibwincurjobname_" + Util.StripSpecialChars(Util.GetCurrentProfilename()) + ".txt", ref datatype);
                                             string strDeviceError = LocalizationUtility.GetLocalizedMessage("MSG_SCHBKP_ERR") + "failed to get the device information";
+                                            strErrMsg = strDeviceError;
 
                                         }
                                         else if (strFinalErrMsg.ToUpper() == "EVS_ERR_DEVICEID_DELETED")
@@ -2347,6 +2349,7 @@ namespace LorsaRel.ViewModels
                                             string datatype = string.Empty;
                                             ObjUtil.Read_File_ASCII(AppPath + "\\" + IBCOMMON + "\\", "ibwincurjobname_" + Util.StripSpecialChars(Util.GetCurrentProfilename()) + ".txt", ref datatype);
                                             string strDeviceError = LocalizationUtility.GetLocalizedMessage("MSG_SCHBKP_ERR") + "Device deleted or removed from account.";
+                                            strErrMsg = strDeviceError;
 
                                         }
                                         else if (strFinalErrMsg.ToUpper() == "SHUTDOWN_INTERRUPTED_BKP")

@@ -208,7 +208,7 @@ namespace LorsaRel.ViewModels.Utility
 
         /// <summary>
         /// Loads sync-related settings into IniParams. A missing SyncEnabled or WebUnlink is stored
-        /// as "0". RestartSync, syncFolderChanged and SyncPasswordReset are added only when
+        /// as "0". RestartSync, SyncFolderChanged and SyncPasswordReset are added only when
         /// present, so an earlier value stays in IniParams if the setting is later removed.
         /// </summary>
         public void LoadIniDetails(string sUserName)
@@ -258,7 +258,7 @@ namespace LorsaRel.ViewModels.Utility
                 objUtil.ReadUserProfile(this.AppPath + IBCOMMON + "\\" + sUserName + "\\", IBWINSERVERINI, "Sync", "syncFolderChanged", ref strSyncFldChange);
                 if (!string.IsNullOrEmpty(strSyncFldChange))
                 {
-                    AddToIniParams("syncFolderChanged", strSyncFldChange);
+                    AddToIniParams("SyncFolderChanged", strSyncFldChange);
                 }
                 objUtil.ReadUserProfile(this.AppPath + IBCOMMON + "\\" + sUserName + "\\", IBWINSERVERINI, "Sync", "SyncPasswordReset", ref strSyncPasswordReset);
                 if (!string.IsNullOrEmpty(strSyncPasswordReset))
@@ -773,8 +773,8 @@ namespace LorsaRel.ViewModels.Utility
                 {
                     
                     string Login_status = string.Empty, Restart_status = string.Empty;
-                    // IniParams is checked for "SyncFolderChanged", but LoadIniDetails stores the
-                    // key as "syncFolderChanged". Which key is present decides the branch below.
+                    // IniParams is checked for "SyncFolderChanged", the key LoadIniDetails stores.
+                    // Its value decides the branch below.
                     if ((IniParams.ContainsKey("RestartSync") && IniParams["RestartSync"] == "1")
                         || (IniParams.ContainsKey("SyncEnabled") && IniParams["SyncEnabled"] == "0") ||
                         (IniParams.ContainsKey("SyncFolderChanged") && IniParams["SyncFolderChanged"] == "1"))
@@ -789,11 +789,11 @@ namespace LorsaRel.ViewModels.Utility
                         // reset is pending. With a folder change, "TBIPC103" (logout) is sent and
                         // bIsSyncFolderChanged is set, so the next call clears the folder-changed
                         // state.
-                        if (IniParams.ContainsKey("SyncFolderChanged") && IniParams["SyncFolderChanged"] != "1")
+                        if (!(IniParams.ContainsKey("SyncFolderChanged") && IniParams["SyncFolderChanged"] == "1"))
                         {
                             try
                             {
-                                if (IniParams.ContainsKey("SyncPasswordReset") && IniParams["SyncPasswordReset"] != "1")
+                                if (!(IniParams.ContainsKey("SyncPasswordReset") && IniParams["SyncPasswordReset"] == "1"))
                                 {
                                     pipeSyncSender.SendMessage("TBIPC104");
                                     UserSettingsReaderWriter.SetConfigurationValue(syncAppDataFilePath, ConfigurationKey.IsSyncInitialized, "False");
@@ -1313,11 +1313,13 @@ namespace LorsaRel.ViewModels.Utility
                         {
 
                             // The message code is cut out of a JSON-like text starting at
-                            // "\"id\":". The Substring length is the index of the first comma,
-                            // measured from the start of the untrimmed string. If "\"id\":" is
+                            // "\"id\":". The Substring runs up to the first comma after the id
+                            // in the trimmed string. If "\"id\":" is
                             // absent, IndexOf gives -1 and Substring throws; the outer catch logs
                             // it and the message is dropped.
-                            string sMessageCode = messages[1].Trim().Substring(messages[1].IndexOf("\"id\":"), messages[1].IndexOf(",")).Replace("\"id\":", string.Empty);
+                            string sIdText = messages[1].Trim();
+                            int nIdStart = sIdText.IndexOf("\"id\":");
+                            string sMessageCode = sIdText.Substring(nIdStart, sIdText.IndexOf(",", nIdStart) - nIdStart).Replace("\"id\":", string.Empty).Trim();
                             switch (sMessageCode)
                             {
                                 case "1204":

@@ -746,10 +746,13 @@ namespace LorsaRel.View_Models
                 string IsAutoPauseOn = string.Empty;
                 ObjUtil.ReadUserProfile(AppPath + IBCOMMON + "\\", IBWINIDRIVEINI, ELMERAIDRIVE, "AUTOPAUSECHECK", ref IsAutoPauseOn);
 
-                // With auto pause on, the slider is left as it is and the auto pause state is
-                // refreshed instead of reading the saved bandwidth.
+                // With auto pause on, the slider is loaded from the saved auto pause bandwidth and
+                // the auto pause state is refreshed.
                 if (IsAutoPauseOn == "1")
                 {
+                    ObjUtil.ReadUserProfile(AppPath + IBCOMMON + "\\", IBWINIDRIVEINI, "AUTOPAUSE", "BANDWIDTHPAUSE", ref ResValue);
+                    if (ResValue != "")
+                        SliderBandwidthValue = Int16.Parse(Util.ConvertToType("int16", ResValue));
                     SliderValueChangedCommandExecute(null);
                 }
                 else
@@ -2102,7 +2105,7 @@ namespace LorsaRel.View_Models
             try
             {
                 string operationName = string.Empty;
-                if (BackupRestoreBkp.ToLowerInvariant().Contains(LocalizationUtility.GetLocalizationString("MSG_OPTIT_REST")))
+                if (optype == 2 || BackupRestoreBkp.ToLowerInvariant().Contains(LocalizationUtility.GetLocalizationString("MSG_OPTIT_REST")))
                 {
                     operationName = LocalizationUtility.GetLocalizationString("MSG_OPTIT_REST");
                 }

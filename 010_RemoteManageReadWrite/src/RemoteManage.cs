@@ -306,6 +306,14 @@ namespace RemoteManageReadWrite
             }
         }
 
+        private static bool IsSameOrUnderPath(string strItem, string strFolder)
+        {
+            if (strItem.Equals(strFolder))
+                return true;
+            string strPrefix = strFolder.EndsWith(Path.DirectorySeparatorChar.ToString()) ? strFolder : strFolder + Path.DirectorySeparatorChar;
+            return strItem.StartsWith(strPrefix, StringComparison.Ordinal);
+        }
+
         bool IsMappedDriveContextMenuItemAdded(string newlyAddedDrivePath)
         {
             if (objUtil.GetUNCPath(newlyAddedDrivePath).StartsWith(@"\\") || objUtil.IsRemovableDrive(newlyAddedDrivePath))
@@ -413,7 +421,7 @@ namespace RemoteManageReadWrite
                             {
                                 if (!string.IsNullOrEmpty(strExistingItem))
                                 {
-                                    if (strExistingItem.Contains(strNewPath))
+                                    if (IsSameOrUnderPath(strExistingItem, strNewPath))
                                     {
                                         if (strExistingItem.Equals(strNewPath))
                                         {
@@ -436,7 +444,7 @@ namespace RemoteManageReadWrite
                                         // adding "C:\\A" removes both and adds "C:\\A".
                                         int toBeRemoveItems = 0;
                                         string nextItem = strExistingItem;
-                                        while (nextItem.Contains(strNewPath))
+                                        while (IsSameOrUnderPath(nextItem, strNewPath))
                                         {
                                             toBeRemoveItems++;
 

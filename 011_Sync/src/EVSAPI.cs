@@ -85,6 +85,7 @@ namespace Sync
                     process.Refresh();
                     Application.DoEvents();
                 }
+                process.WaitForExit();
                 startInfo = null;
 
                 string outputofprocess = tempOutPutReadLine;

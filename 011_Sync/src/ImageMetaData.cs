@@ -72,8 +72,8 @@ namespace Sync
         {
             // Returns decimal degrees from three rationals for degrees, minutes and seconds. Each
             // is a 4-byte numerator followed by a 4-byte denominator. 51/1, 30/1, 36/1 gives 51 +
-            // 30/60 + 36/3600 = 51.51. The result is never negative, and ToString uses the current
-            // culture's decimal separator.
+            // 30/60 + 36/3600 = 51.51. The result is negative for a southern latitude, and ToString
+            // uses the current culture's decimal separator.
             string sretlatitude = "";
             int indexlat;
             int[] propertyIdList = targetImg.PropertyIdList;
@@ -100,6 +100,9 @@ namespace Sync
             if ((num6 != 0) || (num5 != 0.0))
                 num7 += (num5 / ((double)num6)) / 3600.0;
 
+            int indexlatref = Array.IndexOf(propertyIdList, 1);
+            if (indexlatref != -1 && targetImg.PropertyItems[indexlatref].Value.Length > 0 && targetImg.PropertyItems[indexlatref].Value[0] == (byte)'S')
+                num7 = -num7;
             sretlatitude = num7.ToString();
             return sretlatitude.Trim('\0');
         }
@@ -132,6 +135,9 @@ namespace Sync
             if ((num6 != 0) || (num5 != 0.0))
                 num7 += (num5 / ((double)num6)) / 3600.0;
 
+            int indexlonref = Array.IndexOf(propertyIdList, 3);
+            if (indexlonref != -1 && targetImg.PropertyItems[indexlonref].Value.Length > 0 && targetImg.PropertyItems[indexlonref].Value[0] == (byte)'W')
+                num7 = -num7;
             sretlongitude = num7.ToString();
             return sretlongitude.Trim('\0');
         }

@@ -19,9 +19,16 @@ namespace Sync
             cfgfile.ExeConfigFilename = Configurationfilepath;
             Configuration config;
             string ReadValue;
+            int Retrycnt = 0;
 
             while (true)
             {
+                Retrycnt++;
+                if (Retrycnt > 500)
+                {
+                    TraceWriter.Write(TraceWriter.TraceType.CRITICAL, "Config file max retries reached... ");
+                    return ConfigurationKey.NoFileorKey.ToString();
+                }
                 try
                 {
                     config = ConfigurationManager.OpenMappedExeConfiguration(cfgfile, ConfigurationUserLevel.None);
@@ -266,8 +273,15 @@ namespace Sync
             }
             ExeConfigurationFileMap cfgfile = new ExeConfigurationFileMap();
             cfgfile.ExeConfigFilename = Configurationfilepath;
+            int Retrycnt = 0;
             while (true)
             {
+                Retrycnt++;
+                if (Retrycnt > 500)
+                {
+                    TraceWriter.Write(TraceWriter.TraceType.CRITICAL, "Config file max retries reached... ");
+                    return;
+                }
                 try
                 {
                     Configuration config = ConfigurationManager.OpenMappedExeConfiguration(cfgfile, ConfigurationUserLevel.None);
@@ -310,10 +324,13 @@ namespace Sync
                         {
                             LoopCount++;
                             if (LoopCount >= 100)
+                            {
                                 TraceWriter.Write(TraceWriter.TraceType.FAILURE,
                                                "###  Backup file deletion failed for  : " + System.IO.Path.GetFileName(Configurationfilepath)
                                                + " Loop: " + LoopCount + Environment.NewLine + "Exception: " + ex.Message
                                                    + Environment.NewLine + ex.StackTrace);
+                                break;
+                            }
                         }
                     }
                     //* backup file write
@@ -330,10 +347,13 @@ namespace Sync
                         {
                             LoopCount++;
                             if (LoopCount >= 100)
+                            {
                                 TraceWriter.Write(TraceWriter.TraceType.FAILURE,
                                                "###Backup file write failed for : " + System.IO.Path.GetFileName(Configurationfilepath)
                                                + " Loop: " + LoopCount + Environment.NewLine + "Exception: " + ex.Message
                                                    + Environment.NewLine + ex.StackTrace);
+                                break;
+                            }
                         }
                     }
                     return;
@@ -358,10 +378,13 @@ namespace Sync
                                 {
                                     LoopCount++;
                                     if (LoopCount >= 100)
+                                    {
                                         TraceWriter.Write(TraceWriter.TraceType.FAILURE,
                                                        "### Backup file Retrieving failed during Copy  : " + System.IO.Path.GetFileName(Configurationfilepath)
                                                        + " Loop: " + LoopCount + Environment.NewLine + "Exception: " + e.Message
                                                            + Environment.NewLine + e.StackTrace);
+                                        break;
+                                    }
                                 }
                             }
                             Thread.Sleep(10);

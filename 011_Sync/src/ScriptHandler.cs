@@ -16,15 +16,17 @@ namespace Sync
         {
             try
             {
-                // A proxy is installed only in Manual or AutoDetect mode, and only when a password
-                // is required. Otherwise the process-wide default proxy is left as it was.
+                // A proxy is installed in Manual mode, or in AutoDetect mode when a password is
+                // required. Otherwise the process-wide default proxy is left as it was.
                 string proxySettings = UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxySettings);
                 if (proxySettings == ConfigurationValue.Manual.ToString() || proxySettings == ConfigurationValue.AutoDetect.ToString())
                 {
-                    if (UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxyrequiresPassword) == "True")
+                    bool proxyRequiresPassword = UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxyrequiresPassword) == "True";
+                    if (proxyRequiresPassword || proxySettings == ConfigurationValue.Manual.ToString())
                     {
                         WebProxy wbProxy = new WebProxy(UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxyServer) + ":" + UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxyPort));
-                        wbProxy.Credentials = new NetworkCredential(UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.UserIdforProxy), UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.PasswordforProxy));
+                        if (proxyRequiresPassword)
+                            wbProxy.Credentials = new NetworkCredential(UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.UserIdforProxy), UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.PasswordforProxy));
                         // This sets the default proxy for every WebRequest in the process, not
                         // just this one. The setting outlives this call.
                         WebRequest.DefaultWebProxy = wbProxy;

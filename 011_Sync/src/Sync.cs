@@ -108,7 +108,7 @@ namespace Sync
              GetLastInputInfo(ref lii);
              // dwTime is the tick count at the last keyboard or mouse input. For example,
              // TickCount 50000 and dwTime 20000 give 30000 ms idle.
-             return Convert.ToUInt32(Environment.TickCount) - lii.dwTime;
+             return unchecked((uint)Environment.TickCount - lii.dwTime);
          }
      }
 
@@ -268,7 +268,7 @@ namespace Sync
                  return false;
              }
              RetryRequired = true;
-             return true;
+             return false;
          }
 
 
@@ -432,7 +432,7 @@ namespace Sync
                         {
                             try
                             {
-                                if (!fileName.Contains(@"\SelSyncServer.config"))
+                                if (fileName.Contains(@"\SelSyncServer.config"))
                                 {
                                     System.IO.File.Delete(fileName);
                                     TraceWriter.Write(TraceWriter.TraceType.INFORMATION, "### Root element is missing exception in RemoveSingleEntryFromServerXML.Path is : " + fileName);

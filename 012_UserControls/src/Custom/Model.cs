@@ -101,12 +101,15 @@ namespace UserControls.Custom
         public static extern IntPtr FindFirstFile(string lpFileName,
              out WIN32_FIND_DATA lpFindFileData);
 
+        [DllImport("kernel32")]
+        private static extern bool FindClose(IntPtr hFindFile);
+
         private void SetFileSizeDate(string path, out string size, out string date)
         {
 
             WIN32_FIND_DATA data = new WIN32_FIND_DATA();
             string filepath = @"\\?\", hdlStr;
-            // The handle from FindFirstFile is never closed here, and if the call fails, data
+            // The handle from FindFirstFile is closed once it is read, and if the call fails, data
             // stays zeroed, so size and date describe a zero-length file at the FILETIME epoch.
             IntPtr hdl = new IntPtr(-1);
             hdlStr = path + "*.*" + '\0';
@@ -122,6 +125,8 @@ namespace UserControls.Custom
             size = Util.FormatSize(((long)data.nFileSizeHigh << 32) + data.nFileSizeLow);
             date = DateTime.FromFileTime(((long)data.ftLastWriteTime.dwHighDateTime << 32) +
                 data.ftLastWriteTime.dwLowDateTime).ToString();
+            if (hdl != new IntPtr(-1))
+                FindClose(hdl);
         }
 
         /// <summary>
@@ -193,9 +198,8 @@ namespace UserControls.Custom
                 for (int index = 0; index < lstntwkdrives.Count; index++)
                 {
                     diritem = new DirectoryItem(lstntwkdrives[index], lastnode, 4);
-                    // This reuses the exclusion flag of the last local drive checked above, not a
-                    // check of this network path; with no local drives it stays false.
-                    diritem.IsExcluded = isdirexcluded;
+                    // Each network path gets its own exclusion check.
+                    diritem.IsExcluded = CheckIfExcluded(lstntwkdrives[index]);
                     lstlocaldrives.Add(diritem);
                     yield return diritem;
                 }

@@ -280,10 +280,10 @@ namespace UserControls
         /// The collection itself cannot be null, but it can contain elements that are null, if type T is a reference type.</param>
         public void RemoveRange(List<T> collection)
         {
-            // Except returns a set difference: besides removing every copy of each given item, it
-            // collapses duplicates among the remaining items, so [a, a, b] minus [b] becomes [a].
-            // The list is replaced with a new instance.
-            items= items.Except(collection).ToList();
+            // Every copy of each given item is removed; the remaining items keep their order and
+            // duplicates. The list is replaced with a new instance.
+            HashSet<T> toRemove = new HashSet<T>(collection);
+            items= items.Where(i => !toRemove.Contains(i)).ToList();
 
             if (ItemRangeRemoved != null)
             {

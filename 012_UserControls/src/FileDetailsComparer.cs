@@ -38,10 +38,9 @@ namespace UserControls
         /// <returns>returns the result of the comparison</returns>
         public int Compare(FileDetails x, FileDetails y) 
         {
-            // Stays -1 when either value of the chosen column is null or empty, or when the order
-            // is neither Ascending nor Descending, so x is then reported as smaller no matter
-            // which side holds the missing value.
-            int retVal = -1;
+            // Stays 0 when the order is neither Ascending nor Descending; entries whose value in
+            // the chosen column is null or empty sort after the others.
+            int retVal = 0;
 
             // Null entries compare as equal to anything, so they keep no fixed place in the sort.
             if (x == null || y == null)
@@ -69,6 +68,10 @@ namespace UserControls
                             retVal = IDComponent.Utility.Util.GetSizeinBytes(y.Size).CompareTo(IDComponent.Utility.Util.GetSizeinBytes(x.Size));
                         }
                     }
+                    else
+                    {
+                        retVal = string.IsNullOrEmpty(x.Size).CompareTo(string.IsNullOrEmpty(y.Size));
+                    }
 
                     break;
                 case "Date":
@@ -89,6 +92,10 @@ namespace UserControls
                             retVal = Convert.ToDateTime(y.Date).CompareTo(Convert.ToDateTime(x.Date));
                         }
                     }
+                    else
+                    {
+                        retVal = string.IsNullOrEmpty(x.Date).CompareTo(string.IsNullOrEmpty(y.Date));
+                    }
 
                     break;
                 default:
@@ -105,6 +112,10 @@ namespace UserControls
                         {
                             retVal = y.Path.CompareTo(x.Path);
                         }
+                    }
+                    else
+                    {
+                        retVal = string.IsNullOrEmpty(x.Path).CompareTo(string.IsNullOrEmpty(y.Path));
                     }
 
                     break;

@@ -591,9 +591,9 @@ namespace UserControls
         {
             try
             {
-                // The width before the drag is tested. A column already under 50 px cannot be
-                // resized at all, while one at 50 or more can be dragged below 50 once.
-                if (m_ListViewControl.Columns[e.ColumnIndex].Width < 50)
+                // The width requested by the drag is tested, so no column can be dragged
+                // below 50 px, while a narrower column can still be widened.
+                if (e.NewWidth < 50)
                 {
                     e.Cancel = true;
                 }

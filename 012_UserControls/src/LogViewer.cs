@@ -588,8 +588,9 @@ namespace UserControls
 
                 if ((listViewLogs.m_ListViewControl.Items.Count) > 0)
                 {
-                    // Selecting the first row refreshes the tabs. m_PrevIndex is not reset here,
-                    // so if index 0 matches the old index the refresh is skipped.
+                    // Selecting the first row refreshes the tabs. m_PrevIndex is reset here,
+                    // so the refresh is not skipped when index 0 matches the old index.
+                    m_PrevIndex = -1;
                     listViewLogs.m_ListViewControl.Items[0].Selected = true;
                 }
                 else

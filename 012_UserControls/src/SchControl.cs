@@ -719,7 +719,7 @@ namespace UserControls
                     {
                         return;
                     }
-                    if (Sch_list_lv.Visible || ((m_schstruct.BackupsetName.ToLower() == sCurrBksetName.ToLower()) && (CurrentSchUsername().ToLower() == m_schstruct.username)))
+                    if (Sch_list_lv.Visible || ((m_schstruct.BackupsetName.ToLower() == sCurrBksetName.ToLower()) && string.Equals(CurrentSchUsername(), m_schstruct.username, StringComparison.CurrentCultureIgnoreCase)))
                     {
                         sCurrDaysSelected = weekdayDescrcode(GetDayChkBoxCaption());
                         if (chkImmediate_schctrl.Checked == true)
@@ -1940,7 +1940,7 @@ namespace UserControls
                             DTPMonthly.Enabled = true;
                             // Only the day of the month is taken from the stored time, applied to
                             // the current year and month.
-                            DTPMonthly.Value = new DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month, DateTime.ParseExact(schdata.Nexttransfer, "MM-dd-yyyy H:mm:ss", CultureInfo.InvariantCulture).Day);
+                            DTPMonthly.Value = new DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month, Math.Min(DateTime.ParseExact(schdata.Nexttransfer, "MM-dd-yyyy H:mm:ss", CultureInfo.InvariantCulture).Day, DateTime.DaysInMonth(System.DateTime.Now.Year, System.DateTime.Now.Month)));
                         }
                         else if (sCheckTemp.CompareTo("Hourly") == 0)
                         {

@@ -218,8 +218,9 @@ namespace AdvanceBackup.Oracle
                     UserControls.MessageBoxForm.Show(UserControls.Utility.LocalizationUtility.GetLocalizedMessage("MSG_ORC_RESTOREFAILED"));
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                sError = ex.Message;
             }
         }
 

@@ -445,6 +445,7 @@ namespace AdvanceBackup.SystemState
                 // file exists.
                 System.Diagnostics.Process process = System.Diagnostics.Process.Start(procStartInfo);
                 System.IO.StreamReader output = process.StandardOutput;
+                output.ReadToEnd();
 
                 // Polls every millisecond until the tool exits, so the caller only reads the
                 // status file after the tool has finished.

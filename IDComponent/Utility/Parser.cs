@@ -43,7 +43,7 @@ namespace IDComponent.Utility
                     return false;
                 fAttributes.fDesc = GetAttributeValue("desc=\"", strData);
                 fAttributes.fName = GetAttributeValue("fname=\"", strData);
-                fAttributes.fSize = GetAttributeValue("size=\"", strData);
+                fAttributes.fSize = GetAttributeValue(" size=\"", strData);
                 fAttributes.fCumSize = GetAttributeValue("cumsize=\"", strData);
                 fAttributes.fTotelapse = GetAttributeValue("telapse=\"", strData);
                 fAttributes.fTotleft = GetAttributeValue("tleft=\"", strData);

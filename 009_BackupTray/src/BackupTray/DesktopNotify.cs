@@ -105,7 +105,8 @@ namespace BackupTray
 			}
 			catch (Exception e)
 			{
-				objUtil.Write_Trace("Tray - Error in DesktopNotify, Reason: " + e.ToString());
+				if (objUtil != null)
+					objUtil.Write_Trace("Tray - Error in DesktopNotify, Reason: " + e.ToString());
 			}
 		}
 		#endregion

@@ -240,15 +240,13 @@ namespace BackupTray
                             IniParams.ContainsKey("SyncEnabled") && IniParams["SyncEnabled"] == "0" ||
                             IniParams.ContainsKey("SyncFolderChanged") && IniParams["SyncFolderChanged"] == "1")
                         {
-                            // The else branch runs both when SyncFolderChanged is "1" and when the
-                            // key is absent. Only a key present with any other value takes the
-                            // TBIPC104 and SYNCRESTART path.
-                            if (IniParams.ContainsKey("SyncFolderChanged") && IniParams["SyncFolderChanged"] != "1")
+                            // The else branch runs only when SyncFolderChanged is "1"; otherwise
+                            // the TBIPC104 and SYNCRESTART path is taken.
+                            if (!(IniParams.ContainsKey("SyncFolderChanged") && IniParams["SyncFolderChanged"] == "1"))
                             {
-                                // TBIPC104 is sent only when SyncPasswordReset exists and is not
-                                // "1". A missing key suppresses the message, but SYNCRESTART is
-                                // still written.
-                                if (IniParams.ContainsKey("SyncPasswordReset") && IniParams["SyncPasswordReset"] != "1")
+                                // TBIPC104 is sent unless SyncPasswordReset is "1"; SYNCRESTART is
+                                // written either way.
+                                if (!(IniParams.ContainsKey("SyncPasswordReset") && IniParams["SyncPasswordReset"] == "1"))
                                 {
                                     pipeSyncSender.SendMessage("TBIPC104");
                                 }

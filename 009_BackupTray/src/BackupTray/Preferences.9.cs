@@ -124,7 +124,7 @@ namespace BackupTray
                 objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\" + sUserName + @"\", IBWINSERVERINI, "Sync", "syncFolderChanged", ref strSyncFolder);
                 if (!string.IsNullOrEmpty(strSyncFolder))
                 {
-                    AddToIniParams("syncFolderChanged", strSyncFolder);
+                    AddToIniParams("SyncFolderChanged", strSyncFolder);
                 }
 
                 objUtil.ReadUserProfile(LOCALPATH + IBCOMMON + @"\" + sUserName + @"\", IBWINSERVERINI, "Sync", "SyncPasswordReset", ref strSyncResetPassword);

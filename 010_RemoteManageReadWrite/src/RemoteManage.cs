@@ -460,7 +460,7 @@ namespace RemoteManageReadWrite
 
                                         break;
                                     }
-                                    else if (strNewPath.Contains(strExistingItem))
+                                    else if (IsSameOrUnderPath(strNewPath, strExistingItem))
                                     {
                                         // An existing folder that holds the new path already
                                         // covers it, so nothing is added.

@@ -349,8 +349,7 @@ namespace BrimeRel.RemoteManage
                     sDeviceId = IsWebSock ? inputParams["device_id"] : IDComponent.Utility.Util.GetAttributeValue("device_id=\"", request);
                     if (string.IsNullOrEmpty(sDeviceId) || sDeviceId == "null")
                     {
-                        RemoteManagement.RemoteManageUtil.RemoteLog.Write_Trace("Device id error for RM restore");
-                        return;
+                        throw new Exception("Device id error for RM restore");
                     }
                     sDeviceId = "5c0b" + sDeviceId + "4b5z";
                 }

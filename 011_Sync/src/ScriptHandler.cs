@@ -80,10 +80,12 @@ namespace Sync
                 string proxySettings = UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxySettings);
                 if (proxySettings == ConfigurationValue.Manual.ToString() || proxySettings == ConfigurationValue.AutoDetect.ToString())
                 {
-                    if (UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxyrequiresPassword) == "True")
+                    bool proxyRequiresPassword = UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxyrequiresPassword) == "True";
+                    if (proxyRequiresPassword || proxySettings == ConfigurationValue.Manual.ToString())
                     {
                         WebProxy wbProxy = new WebProxy(UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxyServer) + ":" + UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxyPort));
-                        wbProxy.Credentials = new NetworkCredential(UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.UserIdforProxy), UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.PasswordforProxy));
+                        if (proxyRequiresPassword)
+                            wbProxy.Credentials = new NetworkCredential(UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.UserIdforProxy), UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.PasswordforProxy));
                         WebRequest.DefaultWebProxy = wbProxy;
                     }
                 }
@@ -147,10 +149,12 @@ namespace Sync
                 string proxySettings = UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxySettings);
                 if (proxySettings == ConfigurationValue.Manual.ToString() || proxySettings == ConfigurationValue.AutoDetect.ToString())
                 {
-                    if (UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxyrequiresPassword) == "True")
+                    bool proxyRequiresPassword = UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxyrequiresPassword) == "True";
+                    if (proxyRequiresPassword || proxySettings == ConfigurationValue.Manual.ToString())
                     {
                         WebProxy wbProxy = new WebProxy(UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxyServer) + ":" + UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxyPort));
-                        wbProxy.Credentials = new NetworkCredential(UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.UserIdforProxy), UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.PasswordforProxy));
+                        if (proxyRequiresPassword)
+                            wbProxy.Credentials = new NetworkCredential(UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.UserIdforProxy), UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.PasswordforProxy));
                         WebRequest.DefaultWebProxy = wbProxy;
                     }
                 }
@@ -210,10 +214,12 @@ namespace Sync
                 string proxySettings = UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxySettings);
                 if (proxySettings == ConfigurationValue.Manual.ToString() || proxySettings == ConfigurationValue.AutoDetect.ToString())
                 {
-                    if (UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxyrequiresPassword) == "True")
+                    bool proxyRequiresPassword = UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxyrequiresPassword) == "True";
+                    if (proxyRequiresPassword || proxySettings == ConfigurationValue.Manual.ToString())
                     {
                         WebProxy wbProxy = new WebProxy(UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxyServer) + ":" + UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxyPort));
-                        wbProxy.Credentials = new NetworkCredential(UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.UserIdforProxy), UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.PasswordforProxy));
+                        if (proxyRequiresPassword)
+                            wbProxy.Credentials = new NetworkCredential(UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.UserIdforProxy), UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.PasswordforProxy));
                         WebRequest.DefaultWebProxy = wbProxy;
                     }
                 }
@@ -272,10 +278,12 @@ namespace Sync
                 string proxySettings = UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxySettings);
                 if (proxySettings == ConfigurationValue.Manual.ToString() || proxySettings == ConfigurationValue.AutoDetect.ToString())
                 {
-                    if (UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxyrequiresPassword) == "True")
+                    bool proxyRequiresPassword = UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxyrequiresPassword) == "True";
+                    if (proxyRequiresPassword || proxySettings == ConfigurationValue.Manual.ToString())
                     {
                         WebProxy wbProxy = new WebProxy(UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxyServer) + ":" + UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxyPort));
-                        wbProxy.Credentials = new NetworkCredential(UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.UserIdforProxy), UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.PasswordforProxy));
+                        if (proxyRequiresPassword)
+                            wbProxy.Credentials = new NetworkCredential(UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.UserIdforProxy), UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.PasswordforProxy));
                         WebRequest.DefaultWebProxy = wbProxy;
                     }
                 }
@@ -336,10 +344,12 @@ namespace Sync
                 string proxySettings = UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxySettings);
                 if (proxySettings == ConfigurationValue.Manual.ToString() || proxySettings == ConfigurationValue.AutoDetect.ToString())
                 {
-                    if (UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxyrequiresPassword) == "True")
+                    bool proxyRequiresPassword = UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxyrequiresPassword) == "True";
+                    if (proxyRequiresPassword || proxySettings == ConfigurationValue.Manual.ToString())
                     {
                         WebProxy wbProxy = new WebProxy(UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxyServer) + ":" + UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxyPort));
-                        wbProxy.Credentials = new NetworkCredential(UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.UserIdforProxy), UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.PasswordforProxy));
+                        if (proxyRequiresPassword)
+                            wbProxy.Credentials = new NetworkCredential(UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.UserIdforProxy), UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.PasswordforProxy));
                         WebRequest.DefaultWebProxy = wbProxy;
                     }
                 }
@@ -392,10 +402,12 @@ namespace Sync
                 string proxySettings = UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxySettings);
                 if (proxySettings == ConfigurationValue.Manual.ToString() || proxySettings == ConfigurationValue.AutoDetect.ToString())
                 {
-                    if (UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxyrequiresPassword) == "True")
+                    bool proxyRequiresPassword = UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxyrequiresPassword) == "True";
+                    if (proxyRequiresPassword || proxySettings == ConfigurationValue.Manual.ToString())
                     {
                         WebProxy wbProxy = new WebProxy(UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxyServer) + ":" + UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxyPort));
-                        wbProxy.Credentials = new NetworkCredential(UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.UserIdforProxy), UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.PasswordforProxy));
+                        if (proxyRequiresPassword)
+                            wbProxy.Credentials = new NetworkCredential(UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.UserIdforProxy), UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.PasswordforProxy));
                         WebRequest.DefaultWebProxy = wbProxy;
                     }
                 }
@@ -451,10 +463,12 @@ namespace Sync
                 string proxySettings = UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxySettings);
                 if (proxySettings == ConfigurationValue.Manual.ToString() || proxySettings == ConfigurationValue.AutoDetect.ToString())
                 {
-                    if (UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxyrequiresPassword) == "True")
+                    bool proxyRequiresPassword = UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxyrequiresPassword) == "True";
+                    if (proxyRequiresPassword || proxySettings == ConfigurationValue.Manual.ToString())
                     {
                         WebProxy wbProxy = new WebProxy(UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxyServer) + ":" + UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.ProxyPort));
-                        wbProxy.Credentials = new NetworkCredential(UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.UserIdforProxy), UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.PasswordforProxy));
+                        if (proxyRequiresPassword)
+                            wbProxy.Credentials = new NetworkCredential(UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.UserIdforProxy), UserSettingsReaderWriter.GetConfigurationValue(ConfigPath, ConfigurationKey.PasswordforProxy));
                         WebRequest.DefaultWebProxy = wbProxy;
                     }
                 }

@@ -384,10 +384,17 @@ namespace Sync
                 string fileName = XmlPathServerList;
                 ExeConfigurationFileMap fileMap = new ExeConfigurationFileMap();
                 fileMap.ExeConfigFilename = fileName;
-                // Repeats until the open, remove and save all succeed. There is no retry limit,
-                // and every failure path waits 10 ms before the next attempt.
+                // Repeats until the open, remove and save all succeed, at most 500 times, and
+                // every failure path waits 10 ms before the next attempt.
+                int Retrycnt = 0;
                 while (true)
                 {
+                    Retrycnt++;
+                    if (Retrycnt > 500)
+                    {
+                        TraceWriter.Write(TraceWriter.TraceType.CRITICAL, "Config file max retries reached... ");
+                        return;
+                    }
                     Configuration config = null;
                     try
                     {
@@ -470,8 +477,15 @@ namespace Sync
                 string fileName = XmlPathUnSelectedList;
                 ExeConfigurationFileMap fileMap = new ExeConfigurationFileMap();
                 fileMap.ExeConfigFilename = fileName;
+                int Retrycnt = 0;
                 while (true)
                 {
+                    Retrycnt++;
+                    if (Retrycnt > 500)
+                    {
+                        TraceWriter.Write(TraceWriter.TraceType.CRITICAL, "Config file max retries reached... ");
+                        return;
+                    }
                     Configuration config;
                     try
                     {
@@ -611,10 +625,17 @@ namespace Sync
                 ExeConfigurationFileMap fileMap = new ExeConfigurationFileMap();
                 fileMap.ExeConfigFilename = Configurationfilepath;
 
-                // Returns only from inside the try. Any failure waits 10 ms and tries again with
-                // no retry limit, so a failure that never clears keeps this call looping.
+                // Returns from inside the try, or null after 500 attempts. Any failure waits
+                // 10 ms and tries again.
+                int Retrycnt = 0;
                 while (true)
                 {
+                    Retrycnt++;
+                    if (Retrycnt > 500)
+                    {
+                        TraceWriter.Write(TraceWriter.TraceType.CRITICAL, "Config file max retries reached... ");
+                        return null;
+                    }
                     Configuration config;
                     try
                     {

@@ -27,7 +27,7 @@ namespace BrimeRel
                 EMB_Status_Complete_Path = EntireMachineBackup.Instance.EnumerationFolderPath + "ntfsReaderSyncComplete.txt";
                 
                 string usnstatus = EntireMachineBackup.Instance.EnumerationFolderPath + "UsnStatus.txt";
-                string ntfsCmdArgs = "\"" + ntfsDbPath + "\" " + "\"" + ApplicationStartupPath + "\\" + "\" " + "\"" + EntireMachineBackup.Instance.EnumerationFolderPath + "\\" + "\" UPDATE";
+                string ntfsCmdArgs = "\"" + ntfsDbPath + "\" " + "\"" + ApplicationStartupPath.TrimEnd('\\') + "\\\\" + "\" " + "\"" + EntireMachineBackup.Instance.EnumerationFolderPath + "\\" + "\" UPDATE";
                 string ntfsLaunched = EntireMachineBackup.Instance.EnumerationFolderPath + "ntfsLaunched.txt";
 
                 string ntfstmpDbPath = EntireMachineBackup.Instance.EMBdbPath + "_NTFS";
@@ -93,11 +93,11 @@ namespace BrimeRel
                     // otherwise.
                     if (NoBitmapError)
                     {
-                        ntfsCmdArgs = "\"" + ntfsDbPath + "\" " + "\"" + ApplicationStartupPath + "\\" + "\" " + "\"" + EntireMachineBackup.Instance.EnumerationFolderPath + "\\" + "\" UPDATE";
+                        ntfsCmdArgs = "\"" + ntfsDbPath + "\" " + "\"" + ApplicationStartupPath.TrimEnd('\\') + "\\\\" + "\" " + "\"" + EntireMachineBackup.Instance.EnumerationFolderPath + "\\" + "\" UPDATE";
                     }
                     else
                     {
-                        ntfsCmdArgs = "\"" + ntfsDbPath + "\" " + "\"" + ApplicationStartupPath + "\\" + "\" " + "\"" + EntireMachineBackup.Instance.EnumerationFolderPath + "\\" + "\" UPDATENTFS";
+                        ntfsCmdArgs = "\"" + ntfsDbPath + "\" " + "\"" + ApplicationStartupPath.TrimEnd('\\') + "\\\\" + "\" " + "\"" + EntireMachineBackup.Instance.EnumerationFolderPath + "\\" + "\" UPDATENTFS";
                     }
                     Thread thrNtfs = new Thread(delegate ()
                     {
@@ -228,11 +228,11 @@ namespace BrimeRel
                         // otherwise, against the same database.
                         if (NoBitmapError)
                         {
-                            ntfsCmdArgs = "\"" + ntfsDbPath + "\" " + "\"" + ApplicationStartupPath + "\\" + "\" " + "\"" + EntireMachineBackup.Instance.EnumerationFolderPath + "\\" + "\" UPDATEACL";
+                            ntfsCmdArgs = "\"" + ntfsDbPath + "\" " + "\"" + ApplicationStartupPath.TrimEnd('\\') + "\\\\" + "\" " + "\"" + EntireMachineBackup.Instance.EnumerationFolderPath + "\\" + "\" UPDATEACL";
                         }
                         else
                         {
-                            ntfsCmdArgs = "\"" + ntfsDbPath + "\" " + "\"" + ApplicationStartupPath + "\\" + "\" " + "\"" + EntireMachineBackup.Instance.EnumerationFolderPath + "\\" + "\" UPDATEACLNTFS";
+                            ntfsCmdArgs = "\"" + ntfsDbPath + "\" " + "\"" + ApplicationStartupPath.TrimEnd('\\') + "\\\\" + "\" " + "\"" + EntireMachineBackup.Instance.EnumerationFolderPath + "\\" + "\" UPDATEACLNTFS";
                         }
 
 

@@ -228,6 +228,16 @@ namespace Tests
             Assert.True(Directory.Exists(Path.Combine(root, "state")));
         }
 
+        [Fact]
+        public void SystemStateBackupSet_UnwritableSetFileIsNoSave()
+        {
+            SystemStateControl sys = new SystemStateControl { ApplicationDetails = app };
+            Field<TextBox>(sys, "txtTempPathBkp").Text = Path.Combine(root, "state");
+            Directory.CreateDirectory(Path.Combine(root, "IBCOMMON", "alice", "BackupSets.xml"));
+
+            Assert.False((bool)Call(sys, "SaveBackupSet"));
+        }
+
         /// <summary>The release comes from the file version of the backup client named in the registry (esebcli2, 14.x: 2010).</summary>
         [Fact]
         public void ExchangeVersion_DetectedFromBackupClientInRegistry()
@@ -446,7 +456,7 @@ namespace Tests
         {
             string helper, host = LegacyHost("2003", out helper), ini = Path.Combine(host, "ExchangeHost.ini");
             File.WriteAllText(ini, File.ReadAllText(ini).Replace("LogFilePrefix=E00\nMounted=True", "LogFilePrefix=E00\nMounted=False"));
-            RestoredOnTheScreen(2003L, helper);
+            Assert.Contains("restore failed", RestoredOnTheScreen(2003L, helper));
             Assert.Equal("restored MDB01", File.ReadAllText(Path.Combine(host, "drives", "E", "ExchDB", "MDB01", "MDB01.edb")));
             Assert.Equal(File.ReadAllText(Path.Combine(Repo, "stubs", "Exchange", "drives", "E", "ExchDB", "PF01", "PF01.edb")), File.ReadAllText(Path.Combine(host, "drives", "E", "ExchDB", "PF01", "PF01.edb")));
         }

@@ -238,10 +238,11 @@ namespace Tests
         {
             Preferences tray = NewTray();
             Set(tray, "ServiceStopped", false);
-            Call(tray, "ProgressRecieved", new ProgressResponse("", "2::<item fname=\"a.txt\" size=\"10\" totpers=\"42\" bckstart=\"0\" username=\"testuser\"/>", OpType.Restore, "testuser", ""));
+            Call(tray, "ProgressRecieved", new ProgressResponse("", "2::<item fname=\"a.txt\" cumsize=\"1024\" size=\"10\" totpers=\"42\" bckstart=\"0\" username=\"testuser\"/>", OpType.Restore, "testuser", ""));
             frmbkpProgress progress = Get<frmbkpProgress>(tray, "frmProgress");
             Assert.Equal(42, Get<ProgressBar>(progress, "pbProgress").Value);
             Assert.Equal("a.txt", Get<Label>(progress, "lblFile").Text);
+            Assert.StartsWith("42%  10 ", Get<Label>(progress, "lblDetails").Text);
             Assert.Contains("42%", Get<string>(tray, "strBalloonTipText"));
         }
 

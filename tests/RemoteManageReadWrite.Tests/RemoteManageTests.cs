@@ -214,6 +214,19 @@ namespace Tests
         }
 
         [Fact]
+        public void AFolderKeepsSiblingsWhoseNamesStartWithItsName()
+        {
+            string a = Folder("A"), ab = Folder("AB"), abc = Folder("ABC");
+            util.WriteBackupSetContent("Default BackupSet_" + Util.CurrentUser(dataRoot), User, new List<string> { ab });
+            TempSet("ctx", "default backupset", a);
+            Run("15ctx");
+            Assert.Equal(new[] { ab, a }, SetContent("Default BackupSet_" + Util.CurrentUser(dataRoot)));
+            TempSet("ctx", "default backupset", abc);
+            Run("15ctx");
+            Assert.Equal(new[] { a, ab, abc }, SetContent("Default BackupSet_" + Util.CurrentUser(dataRoot)));
+        }
+
+        [Fact]
         public void TheFileNameIsEverythingAfterTheActionDigit()
         {
             string a = Folder("A");

@@ -77,6 +77,62 @@ namespace Tests
         }
 
         [Fact]
+        public void PropagatedArchiveCleanupWritesTheOneNewerValue()
+        {
+            string root = NewRoot();
+            Util util = new Util(root, root);
+            util.WriteUserProfile(root + "IBCOMMON\\prof\\", "remotemanage.ini", "config", "freq_days_alice", "150");
+            util.WriteUserProfile(root + "IBCOMMON\\prof\\", "remotemanage.ini", "config", "freq_percent_alice", "150");
+            object request = New("RequestProcess", root, root, false);
+            Newtonsoft.Json.Linq.JArray content = Newtonsoft.Json.Linq.JArray.Parse("[{\"arch_cleanup_checked\":{\"value\":\"1\",\"time\":\"200\"},\"freq_days\":{\"value\":\"30\",\"time\":\"100\"},\"freq_percent\":{\"value\":\"5\",\"time\":\"100\"}}]");
+            Call(request, "ParseJsonArchivecleanup", "alice", "prof", content, true);
+            string value = string.Empty;
+            util.ReadUserProfile(root + "IBCOMMON\\alice\\", "IBWINSERVER.INI", "ELMERAIDRIVE", "AUTOSYNC", ref value);
+            Assert.Equal("1", value);
+        }
+
+        [Fact]
+        public void PropagatedBackupSetAfterAMacSetIsStillApplied()
+        {
+            string root = NewRoot();
+            object request = New("RequestProcess", root, root, false);
+            Newtonsoft.Json.Linq.JArray content = Newtonsoft.Json.Linq.JArray.Parse("[{\"bkpsetname\":\"Default BackupSet_mac\",\"bkpcontent\":\"{}\"},{\"bkpsetname\":\"Default BackupSet\",\"bkpcontent\":\"{\\\"value\\\":\\\"[{\\\\\\\"path\\\\\\\":\\\\\\\"/data/a/\\\\\\\"}]\\\",\\\"time\\\":\\\"100\\\"}\"}]");
+            Call(request, "ParseJsonBkpsetData", new WebManageDataDetails { Username = "alice", ProfileName = "prof", DataType = ChannelType.Backupset, Data = "Default BackupSet", content = content, IsPropData = true });
+            string value = string.Empty;
+            new Util(root, root).ReadUserProfile(root + "IBCOMMON\\prof\\", "remotemanage.ini", "backupset", "Default BackupSet_alice", ref value);
+            Assert.Equal("100", value);
+        }
+
+        [Fact]
+        public void RestoreRequestWithoutTheSnapshotFlagIsNotReportedAsStarted()
+        {
+            string root = NewRoot();
+            object restore = New("RestoreProcess", root, root);
+            object answer = Call(restore, "ProcessJsonRestoreRequest", new WebsockRequest { username = "alice", profilename = "prof", channeltype = ChannelType.restore, JObjectContent = Newtonsoft.Json.Linq.JObject.Parse("{\"content\":\"/data/a\",\"path\":\"/tmp/r\"}") });
+            Assert.Null(answer);
+        }
+
+        [Fact]
+        public void LatestLogsAreWellFormedXmlForASetNameWithAnAmpersand()
+        {
+            string root = NewRoot();
+            Directory.CreateDirectory(root + "IBCOMMON/prof/Session/LOGXML");
+            File.WriteAllText(root + "IBCOMMON/prof/Session/LOGXML/l.xml", "<records><record><DateTime>" + DateTime.Now.ToString(Util.LOG_DATETIME_FORMAT, System.Globalization.CultureInfo.InvariantCulture) + "</DateTime><optype>Backup</optype><bkpset>Docs &amp; Pics</bkpset><uname>alice</uname><logfile>l1.txt</logfile></record></records>");
+            object logs = New("LogviewProcess", root, root);
+            string items = (string)Call(logs, "ReadLatestLogs", "alice", "prof", 30);
+            Assert.Equal("Docs & Pics", System.Xml.Linq.XElement.Parse("<r>" + items + "</r>").Element("item").Attribute("backupsetname").Value);
+        }
+
+        [Fact]
+        public void TreeNodeNamesGoIntoJsonAsTheyAre()
+        {
+            string dir = TestPaths.NewFolder("tree");
+            Directory.CreateDirectory(dir + "/Docs & Pics");
+            Newtonsoft.Json.Linq.JArray children = (Newtonsoft.Json.Linq.JArray)Service.GetType("BrimeRel.RemoteManage.TreeviewProcess").GetMethod("GetChildren").Invoke(null, new object[] { dir, Environment.UserName });
+            Assert.Equal("Docs & Pics", (string)children[0]["path"]);
+        }
+
+        [Fact]
         public void JsonSettingsMapToTheirIniKeysUnlessLocked()
         {
             string root = NewRoot();

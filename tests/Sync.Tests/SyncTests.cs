@@ -343,6 +343,16 @@ namespace Tests
         }
 
         [Fact]
+        public void Config_BrokenWithoutBackupReadsAsNoFileorKey()
+        {
+            string cfg = host.UserDir + "empty.config";
+            File.WriteAllText(cfg, "");
+            System.Threading.Tasks.Task<string> read = System.Threading.Tasks.Task.Run(() => Get(cfg, ConfigurationKey.Pause));
+            Assert.True(read.Wait(60000));
+            Assert.Equal("NoFileorKey", read.Result);
+        }
+
+        [Fact]
         public void EncryptedKeys_AreStoredEncryptedAndReadBackPlain()
         {
             Set(host.Config, ConfigurationKey.PasswordforProxy, "s3cret");

@@ -908,8 +908,8 @@ namespace Hyperv
                     // get the current Windows Identity
                     WindowsIdentity WI = WindowsIdentity.GetCurrent();
 
-                    // create a new FileSystemAccessRule, allowing Full Control for Everyone
-                    System.Security.AccessControl.FileSystemAccessRule fsAccessRule = new System.Security.AccessControl.FileSystemAccessRule("Everyone",
+                    // create a new FileSystemAccessRule, allowing Full Control for the current user
+                    System.Security.AccessControl.FileSystemAccessRule fsAccessRule = new System.Security.AccessControl.FileSystemAccessRule(WI.User,
                                            System.Security.AccessControl.FileSystemRights.FullControl,
                                            System.Security.AccessControl.InheritanceFlags.ObjectInherit | System.Security.AccessControl.InheritanceFlags.ContainerInherit,
                                            System.Security.AccessControl.PropagationFlags.None,
@@ -972,8 +972,8 @@ namespace Hyperv
                     // get the current Windows Identity
                     WindowsIdentity WI = WindowsIdentity.GetCurrent();
 
-                    // create a new FileSystemAccessRule, allowing Full Control for Everyone
-                    System.Security.AccessControl.FileSystemAccessRule fsAccessRule = new System.Security.AccessControl.FileSystemAccessRule("Everyone",
+                    // create a new FileSystemAccessRule, allowing Full Control for the current user
+                    System.Security.AccessControl.FileSystemAccessRule fsAccessRule = new System.Security.AccessControl.FileSystemAccessRule(WI.User,
                                            System.Security.AccessControl.FileSystemRights.FullControl,
                                            System.Security.AccessControl.InheritanceFlags.ObjectInherit | System.Security.AccessControl.InheritanceFlags.ContainerInherit,
                                            System.Security.AccessControl.PropagationFlags.None,

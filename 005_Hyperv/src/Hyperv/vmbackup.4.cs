@@ -125,6 +125,8 @@ namespace Hyperv
                 else
                 {
                     writetrace("unable to delete the directory");
+                    error = "unable to delete the directory";
+                    writeini(backupPath, vmid, "status", "failure");
                     return;
                 }
                 // Written again because Hypervbackup.ini lives inside backupfolder. The delete
@@ -398,6 +400,7 @@ namespace Hyperv
                                 Verb = "runas",
                                 RedirectStandardOutput = true
                             });
+                            process.BeginOutputReadLine();
 
                             // The loop polls once a second until the copy process exits, killing
                             // it if a cancel arrives.

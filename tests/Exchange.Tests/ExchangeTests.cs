@@ -225,5 +225,20 @@ namespace Tests
             Assert.Equal("restored pages", File.ReadAllText(Drive("MDB01/MDB01.edb")));
             Assert.Equal("log9", File.ReadAllText(Drive("MDB01/Logs/E0000000009.log")));
         }
+
+        [Fact]
+        public void Helper2007_Backup_DismountedGroupIsNotLoggedAsCompleted()
+        {
+            Host2007();
+            File.WriteAllText(Common("TmpExchangeBackupSet.txt"), "F_EXCH01\\Microsoft Information Store\\First Storage Group\\Mailbox Database 01\\\r\n");
+            File.WriteAllText(Common("ExchSystemPath.ini"), "[Status First Storage Group]\r\nMailbox Database 01=1\r\n");
+            string dest = Path.Combine(root, "dest");
+
+            Run("ExchBkp64.exe", "\"" + dest + "\"");
+
+            string session = File.ReadAllText(Path.Combine(root, "session.txt"), Encoding.Unicode);
+            Assert.Contains("Database is Dismounted", session);
+            Assert.DoesNotContain("Successfully completed the backup of storage group", session);
+        }
     }
 }

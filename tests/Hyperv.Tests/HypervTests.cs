@@ -223,5 +223,30 @@ namespace Tests
             Assert.Equal("rct1:2", vmbackup.readini(ini, Id, "/tmpxy.vhdx", ""));
             Assert.Equal("none", vmbackup.readini(ini, Id, "missing", "none"));
         }
+
+        [Fact]
+        public void NameDecode_CodeFollowedByADigit()
+        {
+            Assert.Equal("a:1|2", vb.HyperVMachineNameDecode(vb.HyperVMachineNameEncode("a:1|2")));
+        }
+
+        [Fact]
+        public void NetworkErrorOnlyWhenTheSwitchIsMissing()
+        {
+            Run("backup", backup, "web01", Id);
+            string error = "", config = VmFolder + "/configuration/Virtual Machines/" + Id + ".vmcx";
+            Assert.False(vb.Get_netorkadaptererror(VmFolder, Id, "web01", config, VmFolder, root + "/r/disks", root + "/r", ref error));
+            File.WriteAllText(Path.Combine(host, "HyperVHost.ini"), File.ReadAllText(Path.Combine(host, "HyperVHost.ini")).Replace("Switches=External", "Switches="));
+            Assert.True(vb.Get_netorkadaptererror(VmFolder, Id, "web01", config, VmFolder, root + "/r/disks", root + "/r", ref error));
+        }
+
+        [Fact]
+        public void VmListKeepsOneEntryPerVm()
+        {
+            string ini = root + "/list.ini";
+            vmbackup.writeini(ini, "Backup", "VM", "web01\u0006" + Id);
+            vb.write_vmlist("web01", Id, ini);
+            Assert.Equal("web01\u0006" + Id, vmbackup.readini(ini, "Backup", "VM", ""));
+        }
     }
 }

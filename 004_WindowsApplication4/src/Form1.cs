@@ -188,9 +188,9 @@ namespace WindowsApplication4
                 string databasescriptmbox = "Get-Mailboxdatabase  -status |  Where-Object { $_.mounted -eq $false} | where-Object{ $_.AllowFileRestore -eq $true}";
                 string databasescriptpub = "Get-PublicFolderdatabase -status |  Where-Object { $_.mounted -eq $false} | where-Object{ $_.AllowFileRestore -eq $true}";
                 RunspaceConfiguration config = RunspaceConfiguration.Create();
-                PSSnapInException foo = null;
+                PSSnapInException snapInWarning = null;
 
-                config.AddPSSnapIn("Microsoft.Exchange.Management.PowerShell.E2010", out foo);
+                config.AddPSSnapIn("Microsoft.Exchange.Management.PowerShell.E2010", out snapInWarning);
                 Runspace runspace = RunspaceFactory.CreateRunspace(config);
                 runspace.Open();
 
@@ -732,9 +732,9 @@ namespace WindowsApplication4
                     PowerShellInstance.Invoke();
                 }
                 RunspaceConfiguration config = RunspaceConfiguration.Create();
-                PSSnapInException foo = null;
+                PSSnapInException snapInWarning = null;
 
-                config.AddPSSnapIn("Microsoft.Exchange.Management.PowerShell.SnapIn", out foo);
+                config.AddPSSnapIn("Microsoft.Exchange.Management.PowerShell.SnapIn", out snapInWarning);
                 Runspace runspace = RunspaceFactory.CreateRunspace(config);
                 runspace.Open();
 
@@ -864,9 +864,9 @@ namespace WindowsApplication4
             try
             {
                 RunspaceConfiguration config = RunspaceConfiguration.Create();
-                PSSnapInException foo = null;
+                PSSnapInException snapInWarning = null;
 
-                config.AddPSSnapIn("Microsoft.Exchange.Management.PowerShell.E2010", out foo);
+                config.AddPSSnapIn("Microsoft.Exchange.Management.PowerShell.E2010", out snapInWarning);
                 Runspace runspace = RunspaceFactory.CreateRunspace(config);
                 runspace.Open();
 
@@ -971,9 +971,9 @@ namespace WindowsApplication4
                 try
                 {
                     RunspaceConfiguration config = RunspaceConfiguration.Create();
-                    PSSnapInException foo = null;
+                    PSSnapInException snapInWarning = null;
 
-                    config.AddPSSnapIn("Microsoft.Exchange.Management.PowerShell.E2010", out foo);
+                    config.AddPSSnapIn("Microsoft.Exchange.Management.PowerShell.E2010", out snapInWarning);
                     Runspace runspace = RunspaceFactory.CreateRunspace(config);
                     runspace.Open();
 
@@ -1104,9 +1104,9 @@ namespace WindowsApplication4
                
                 inelmera = Backup_path;
                 RunspaceConfiguration config = RunspaceConfiguration.Create();
-                PSSnapInException foo = null;
+                PSSnapInException snapInWarning = null;
 
-                config.AddPSSnapIn("Microsoft.Exchange.Management.PowerShell.E2010", out foo);
+                config.AddPSSnapIn("Microsoft.Exchange.Management.PowerShell.E2010", out snapInWarning);
                 Runspace runspace = RunspaceFactory.CreateRunspace(config);
                 runspace.Open();
 
@@ -1443,9 +1443,9 @@ namespace WindowsApplication4
             try
             {
                 RunspaceConfiguration config = RunspaceConfiguration.Create();
-                PSSnapInException foo = null;
+                PSSnapInException snapInWarning = null;
 
-                config.AddPSSnapIn("Microsoft.Exchange.Management.PowerShell.E2010", out foo);
+                config.AddPSSnapIn("Microsoft.Exchange.Management.PowerShell.E2010", out snapInWarning);
                 Runspace runspace = RunspaceFactory.CreateRunspace(config);
                 runspace.Open();
                 Pipeline pipelinembox = runspace.CreatePipeline(databasescriptmbox);

@@ -1478,10 +1478,10 @@ namespace AdvanceBackup.SQLServer
                     string DMPFileName = DbCollection[icnt];
                     for (int iObj = 0; iObj < dmpDetailsList.Count; iObj++)
                     {
-                        DMPDetails xyz = dmpDetailsList[iObj];
+                        DMPDetails dmpDetail = dmpDetailsList[iObj];
                         // Dump names are matched case-insensitively here. The other lookups in
                         // this control compare them exactly.
-                        if (DMPFileName.ToLower() == xyz.sDMPName.ToLower())
+                        if (DMPFileName.ToLower() == dmpDetail.sDMPName.ToLower())
                         {
                             int index = DMPFileName.LastIndexOf(Path.DirectorySeparatorChar);
                             sDrive = DMPFileName.Substring(0, index);
@@ -1494,19 +1494,19 @@ namespace AdvanceBackup.SQLServer
                             // Stored restore paths end in a file name or a trailing backslash.
                             // Cutting at the last backslash leaves only the folder. For example,
                             // "D:\Data\" and "D:\Data\x.mdf" both become "D:\Data".
-                            string RestoreLogPath = xyz.sRstLogPath.Substring(0, xyz.sRstLogPath.LastIndexOf('\\'));
-                            string RestoreDataPath = xyz.sRstDataPath.Substring(0, xyz.sRstDataPath.LastIndexOf('\\'));
+                            string RestoreLogPath = dmpDetail.sRstLogPath.Substring(0, dmpDetail.sRstLogPath.LastIndexOf('\\'));
+                            string RestoreDataPath = dmpDetail.sRstDataPath.Substring(0, dmpDetail.sRstDataPath.LastIndexOf('\\'));
 
                             // The paths held in the dump are cut the same way, so the folder
                             // comparison below is folder against folder.
-                            string DMPDataPath = xyz.sDMPDataPath.Substring(0, xyz.sDMPDataPath.LastIndexOf('\\'));
-                            string DMPLogPath = xyz.sDMPLogPath.Substring(0, xyz.sDMPLogPath.LastIndexOf('\\'));
+                            string DMPDataPath = dmpDetail.sDMPDataPath.Substring(0, dmpDetail.sDMPDataPath.LastIndexOf('\\'));
+                            string DMPLogPath = dmpDetail.sDMPLogPath.Substring(0, dmpDetail.sDMPLogPath.LastIndexOf('\\'));
 
                             // Mode 2 is used when the target name and both folders match what the
                             // dump file holds. In that case the last three quoted arguments are
                             // sent empty. Otherwise mode 5 passes the new name and the data and
                             // log folders.
-                            if ((dbname.ToLower() == xyz.sRstDataBaseName.ToLower()) &&
+                            if ((dbname.ToLower() == dmpDetail.sRstDataBaseName.ToLower()) &&
                                (DMPDataPath.ToLower() == RestoreDataPath.ToLower()) &&
                                (DMPLogPath.ToLower() == RestoreLogPath.ToLower()))
                             {
@@ -1514,7 +1514,7 @@ namespace AdvanceBackup.SQLServer
                                 // inside double quotes on the command line. The paths and log
                                 // names are passed as they are.
                                 RestoreParams = "2 " + '"' + EscapeArgument(m_strServerName) + '"' + " " + '"' +
-                                               EscapeArgument(xyz.sRstDataBaseName) + '"' + " " + '"' + EscapeArgument(m_strUserName) + '"' + " " + '"' + EscapeArgument(m_strPassword) + '"' + " " + '"' + sDrive + '"'
+                                               EscapeArgument(dmpDetail.sRstDataBaseName) + '"' + " " + '"' + EscapeArgument(m_strUserName) + '"' + " " + '"' + EscapeArgument(m_strPassword) + '"' + " " + '"' + sDrive + '"'
                                                + " " + '"' + AppPath + '"' + " " + OutputLog + " " + ErrorLog + " " +
                                                AppStatus + " " + TraceFile + " " + '"' + '"' + " " + '"' + '"' + " " + '"' + '"';
                             }
@@ -1535,12 +1535,12 @@ namespace AdvanceBackup.SQLServer
                                 RestoreParams = "5 " + '"' + EscapeArgument(m_strServerName) + '"' + " " + '"' +
                                                EscapeArgument(dbname) + '"' + " " + '"' + EscapeArgument(m_strUserName) + '"' + " " + '"' + EscapeArgument(m_strPassword) + '"' + " "
                                                + '"' + sDrive + '"' + " " + '"' + AppPath + '"' + " " + OutputLog + " " + ErrorLog + " " +
-                                               AppStatus + " " + TraceFile + " " + '"' + EscapeArgument(xyz.sRstDataBaseName) + '"' + " "
+                                               AppStatus + " " + TraceFile + " " + '"' + EscapeArgument(dmpDetail.sRstDataBaseName) + '"' + " "
                                                + '"' + RestoreDataPath + '"' + " " + '"' + RestoreLogPath + '"';
                             }
                             // The per-file error log is cleared before each file is sent.
                             IDComponent.Utility.Util.Delete(false, AppPath + @"\" + ErrorLog);
-                            TCPClientWrapper.Instance.SendMessage(new SQLRestore(xyz.sDMPName, RestoreParams));
+                            TCPClientWrapper.Instance.SendMessage(new SQLRestore(dmpDetail.sDMPName, RestoreParams));
                             // Cleared after the message is sent, so a reply for the previous file
                             // cannot end this wait early.
                             restCompleted = false;

@@ -425,7 +425,7 @@ namespace AdvanceBackup
                     string sFilePath = "";
                     if (nMajorVersion >= 6)
                     {
-                         object objValue = Util.ReadFromRegistry("HKEY_CURRENT_USER", "SYSTEM\\CurrentControlSet\\Control\\BackupRestore\\DllPaths", "esebcli2");
+                         object objValue = Util.ReadFromRegistry("HKEY_LOCAL_MACHINE", "SYSTEM\\CurrentControlSet\\Control\\BackupRestore\\DllPaths", "esebcli2");
                         // If the registry value is missing and ReadFromRegistry returns null,
                         // ToString throws and the whole method is abandoned without writing
                         // anything.

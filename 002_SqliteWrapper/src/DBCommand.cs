@@ -26,12 +26,14 @@ namespace SqliteWrapper
                 }
                 else
                 {
-                    // Type names not listed leave ok at 0, so the call reports success without
-                    // binding anything.
+                    // Type names not listed bind nothing and report a failed bind.
                     switch (type.Name)
                     {
                         case "Int32":
                             ok = SqliteDefinitions.bind_int(VMPointer, paramindex, Convert.ToInt32(value));
+                            break;
+                        case "Int64":
+                            ok = SqliteDefinitions.bind_int64(VMPointer, paramindex, Convert.ToInt64(value));
                             break;
                         case "String":
                             // Text is passed as UTF-8 bytes with an explicit byte length, so no
@@ -57,6 +59,9 @@ namespace SqliteWrapper
                             byte[] xmlbytedata = (byte[])value;
                             int count = xmlbytedata.Length;
                             ok = SqliteDefinitions.bind_blob(VMPointer, paramindex, xmlbytedata, count, new IntPtr(-1));
+                            break;
+                        default:
+                            ok = (int)SqliteResult.MISMATCH;
                             break;
                     }
                 }

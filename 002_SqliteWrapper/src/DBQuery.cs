@@ -64,8 +64,8 @@ namespace SqliteWrapper
         }
 
         /// <summary>
-        /// Same binding rules as DBCommand.BindParameter, but only Int32, String and Double are
-        /// bound; other types report success with nothing bound.
+        /// Same binding rules as DBCommand.BindParameter, but only Int32, Int64, String and Double
+        /// are bound; other types report a failed bind.
         /// </summary>
         public Result BindParameter(int paramindex, object value, Type type)
         {
@@ -84,6 +84,9 @@ namespace SqliteWrapper
                         case "Int32":
                             ok = SqliteDefinitions.bind_int(VMPointer, paramindex, Convert.ToInt32(value));
                             break;
+                        case "Int64":
+                            ok = SqliteDefinitions.bind_int64(VMPointer, paramindex, Convert.ToInt64(value));
+                            break;
                         case "String":
                             byte[] stringdata = Encoding.UTF8.GetBytes(value.ToString());
                             int byteLength = Encoding.UTF8.GetByteCount(value.ToString());
@@ -91,6 +94,9 @@ namespace SqliteWrapper
                             break;
                         case "Double":
                             ok = SqliteDefinitions.bind_double(VMPointer, paramindex, Convert.ToDouble(value));
+                            break;
+                        default:
+                            ok = (int)SqliteResult.MISMATCH;
                             break;
                     }
                 }

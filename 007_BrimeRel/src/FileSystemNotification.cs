@@ -282,7 +282,7 @@ namespace BrimeRel
         /// <summary>
         /// some type for notification
         /// </summary>
-        [StructLayout(LayoutKind.Explicit, Size = 40)]
+        [StructLayout(LayoutKind.Explicit, Size = 32)]
         public struct OVERLAPPED_64
         {
             [FieldOffset(0)]
@@ -291,14 +291,15 @@ namespace BrimeRel
             public uint InternalHigh;
             [FieldOffset(16)]
             public uint Offset;
-            [FieldOffset(24)]
+            [FieldOffset(20)]
             public uint OffsetHigh;
             /// <summary>
-            /// On 64-bit each field takes 8 bytes, so hEvent sits at 32 and the total is 40.
+            /// On 64-bit Internal and InternalHigh take 8 bytes each and Pointer shares bytes 16-23
+            /// with Offset and OffsetHigh, so hEvent sits at 24 and the total is 32.
             /// </summary>
             [FieldOffset(16)]
             public IntPtr Pointer;
-            [FieldOffset(32)]
+            [FieldOffset(24)]
             public IntPtr hEvent;
         }
         #endregion

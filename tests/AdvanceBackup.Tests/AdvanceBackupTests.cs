@@ -188,6 +188,30 @@ namespace Tests
             Assert.Single(Field<UserControls.ListViewControl>(sql, "lvwRstDatabases").m_ListViewControl.Items.Cast<ListViewItem>(), item => item.Text == good);
         }
 
+        [Fact]
+        public void SqlBackup_SecondVisitCountsACheckedDatabaseOnce()
+        {
+            SQLServerControl sql = new SQLServerControl { ApplicationDetails = app };
+            using (Form form = new Form())
+            using (Timer timer = new Timer { Interval = 200 })
+            {
+                form.Controls.Add(sql);
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                        if (f is SQLLogin)
+                            f.DialogResult = DialogResult.OK;
+                };
+                timer.Start();
+                Assert.True(sql.Launch(true, false));
+                Assert.True(sql.Launch(true, false));
+                ListView list = Field<UserControls.ListViewControl>(sql, "lvwBkpDatabases").m_ListViewControl;
+                list.Items.Add("Sales").SubItems.Add("39 KB");
+                list.Items[0].Checked = true;
+                Assert.Equal("39 KB", Field<Label>(sql, "lblBkpSizeValue").Text);
+            }
+        }
+
         /// <summary>The set is named after the server ("\" as "##") and the destination; its settings file holds the checked databases.</summary>
         [Theory]
         [InlineData(null, "IDSQLServerBkset(SQL01##SQLEXPRESS)")]
@@ -239,14 +263,17 @@ namespace Tests
         }
 
         /// <summary>The release comes from the file version of the backup client named in the registry (esebcli2, 14.x: 2010).</summary>
-        [Fact]
-        public void ExchangeVersion_DetectedFromBackupClientInRegistry()
+        [Theory]
+        [InlineData("AdvanceBackup.ExchangeServer")]
+        [InlineData("AdvanceBackup.ExchangeServer2007")]
+        public void ExchangeVersion_DetectedFromBackupClientInRegistry(string type)
         {
             string registry = TestPaths.NewFolder("registry");
             Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", registry);
             Microsoft.Win32.Registry.SetValue(@"HKEY_LOCAL_MACHINE\SYSTEM\CurrentControlSet\Control\BackupRestore\DllPaths", "esebcli2", Path.Combine(Repo, "bin", "esebcli2.dll"));
 
-            object exchange = Activator.CreateInstance(typeof(AdvancedBackup).Assembly.GetType("AdvanceBackup.ExchangeServer"));
+            object exchange = Activator.CreateInstance(typeof(AdvancedBackup).Assembly.GetType(type));
+            exchange.GetType().GetField("IBLocalpath").SetValue(exchange, root);
             exchange.GetType().GetMethod("GetExchangeVersionInfo").Invoke(exchange, null);
 
             Assert.Equal(2010L, exchange.GetType().GetField("sExchangeVersion").GetValue(exchange));

@@ -279,7 +279,7 @@ namespace Tests
                 string requests = File.ReadAllText(log);
                 Assert.Contains("POST /cgi-bin/Notify_unicode", requests);
                 Assert.Contains("CONTENT=trace+text", requests);
-                Assert.Contains("GET /tray/weblink?username=testuser&pwd=pw1&op_type=home", requests);
+                Assert.Contains("POST /tray/weblink\tusername=testuser&pwd=pw1&op_type=home", requests);
                 for (int i = 0; i < 40 && !File.Exists(opened); i++) Thread.Sleep(250);
                 Assert.Matches(@"^http://127\.0\.0\.1:18089/account/home\?token=[0-9a-f]{32}&lang=en\n$", File.ReadAllText(opened));
             }
@@ -317,6 +317,9 @@ namespace Tests
                 string said = sync.StandardOutput.ReadToEnd();
                 Assert.True(exited, said);
                 Assert.Contains("command TBIPC101", said);
+
+                Call(tray, "ParseSyncMessage", "9000");
+                Assert.Equal(UserControls.Utility.LocalizationUtility.GetLocalizedMessage("MSG_SYNC_PC_NOT_LINKED"), Get<NotifyIcon>(tray, "notifyIconTray").BalloonTipText);
             }
             finally { if (!sync.HasExited) sync.Kill(); }
         }

@@ -59,21 +59,22 @@ namespace Tests
         public void PreparedCommandBindsEachTypeAndIsReusable()
         {
             Open();
-            db.ExecuteDML("CREATE TABLE a(i INTEGER, s TEXT, d REAL, n TEXT)");
-            DBCommand cmd = (DBCommand)db.GetDBStatement("INSERT INTO a VALUES (?, ?, ?, ?)", false);
+            db.ExecuteDML("CREATE TABLE a(i INTEGER, s TEXT, d REAL, n TEXT, l INTEGER)");
+            DBCommand cmd = (DBCommand)db.GetDBStatement("INSERT INTO a VALUES (?, ?, ?, ?, ?)", false);
             Assert.True(cmd.BindParameter(1, 7, typeof(int)).IsSuccess);
             Assert.True(cmd.BindParameter(2, "héllo", typeof(string)).IsSuccess);
             Assert.True(cmd.BindParameter(3, 1.5, typeof(double)).IsSuccess);
             Assert.True(cmd.BindParameter(4).IsSuccess);
+            Assert.True(cmd.BindParameter(5, 5000000000L, typeof(long)).IsSuccess);
             Assert.Equal(1, db.ExecuteNonQuery(cmd).UpdateCount);
             cmd.BindParameter(1, 8, typeof(int));
             Assert.Equal(1, db.ExecuteNonQuery(cmd).UpdateCount);
             Assert.True(cmd.Finalize().IsSuccess);
 
-            DBQuery q = (DBQuery)db.GetDBStatement("SELECT i, s, d, n IS NULL FROM a WHERE i = ?", true);
+            DBQuery q = (DBQuery)db.GetDBStatement("SELECT i, s, d, n IS NULL, l FROM a WHERE i = ?", true);
             q.BindParameter(1, 7, typeof(int));
             DataTable t = (DataTable)db.ExecuteQuery(q).Data;
-            Assert.Equal(new object[] { "7", "héllo", "1.5", "1" }, t.Rows[0].ItemArray);
+            Assert.Equal(new object[] { "7", "héllo", "1.5", "1", "5000000000" }, t.Rows[0].ItemArray);
             Assert.Equal("", ((DataTable)db.ExecuteQuery("SELECT s FROM a WHERE i = 8").Data).Rows[0][0]);
         }
 

@@ -377,8 +377,9 @@ namespace AdvanceBackup.SQLServer
                 lvwBkpDatabases.m_ListViewControl.Columns.Clear();
                 lvwBkpDatabases.m_ListViewControl.Columns.Add(LocalizationUtility.GetLocalizationString("LVW_COL_DBNAME"), 417);
                 lvwBkpDatabases.m_ListViewControl.Columns.Add(LocalizationUtility.GetLocalizationString("MAINUI_BCKUPSET_HEADER_SIZE"), 250);
-                // Handlers are added on every launch. If the same control is launched again, each
-                // event fires once per earlier launch.
+                // The handlers are removed before they are added, so a control launched again
+                // still raises each event once.
+                lvwBkpDatabases.m_ListViewControl.ItemCheck -= new ItemCheckEventHandler(m_ListViewControl_ItemCheck);
                 lvwBkpDatabases.m_ListViewControl.ItemCheck += new ItemCheckEventHandler(m_ListViewControl_ItemCheck);
                 #endregion
 
@@ -389,7 +390,9 @@ namespace AdvanceBackup.SQLServer
                 lvwRstDatabases.m_ListViewControl.Columns.Add(LocalizationUtility.GetLocalizationString("MAINUI_BCKUPSET_HEADER_SIZE"), 112);
                 lvwRstDatabases.m_ListViewControl.Columns.Add(LocalizationUtility.GetLocalizationString("LVW_COL_MOD_DATE"), 143);
                 lvwRstDatabases.m_ListViewControl.Columns.Add(LocalizationUtility.GetLocalizationString("LV_STATUS"), 119);                
+                lvwRstDatabases.m_ListViewControl.SelectedIndexChanged -= new EventHandler(m_ListViewControl_SelectedIndexChanged);
                 lvwRstDatabases.m_ListViewControl.SelectedIndexChanged += new EventHandler(m_ListViewControl_SelectedIndexChanged);
+                lvwRstDatabases.m_ListViewControl.KeyDown -= new KeyEventHandler(m_ListViewControl_KeyDown);
                 lvwRstDatabases.m_ListViewControl.KeyDown += new KeyEventHandler(m_ListViewControl_KeyDown);
                 lvwRstDatabases.m_ListViewControl.MultiSelect = false;
 
@@ -1210,10 +1213,14 @@ namespace AdvanceBackup.SQLServer
             string strBackupSetName = string.Empty;
             try
             {
-                // Only local mode adds a suffix here. The online set name has none.
+                // Local and both modes add a suffix here. The online set name has none.
                 if (rbLocalBackup.Checked)
                 {
                     strBackupSetName = "[Local]";
+                }
+                else if (rbBothBackup.Checked)
+                {
+                    strBackupSetName = "[Both]";
                 }
 
                 // Must produce the same name SaveBackupSet uses, or the removal finds no set.
@@ -1317,8 +1324,11 @@ namespace AdvanceBackup.SQLServer
             catch (Exception ex)
             {
                 util.Write_Trace("Error in rbLocalOrBothBackup_CheckedChanged. Reason : " + ex.ToString());
-                backupLocation = backupLocation[0].ToString();
-                txtbox_RestoreDestination.Text = backupLocation + @":\";
+                if (backupLocation.Length > 0)
+                {
+                    backupLocation = backupLocation[0].ToString();
+                    txtbox_RestoreDestination.Text = backupLocation + @":\";
+                }
             }
         }
         private void pictOnlineBkpHelp_Click(object sender, EventArgs e)
@@ -1540,10 +1550,10 @@ namespace AdvanceBackup.SQLServer
                             }
                             // The per-file error log is cleared before each file is sent.
                             IDComponent.Utility.Util.Delete(false, AppPath + @"\" + ErrorLog);
-                            TCPClientWrapper.Instance.SendMessage(new SQLRestore(dmpDetail.sDMPName, RestoreParams));
-                            // Cleared after the message is sent, so a reply for the previous file
-                            // cannot end this wait early.
+                            // Cleared before the message is sent, so a quick reply is not
+                            // overwritten; the previous file's reply has already arrived.
                             restCompleted = false;
+                            TCPClientWrapper.Instance.SendMessage(new SQLRestore(dmpDetail.sDMPName, RestoreParams));
                             // restCompleted is set back to true only by the SQLRestore reply
                             // handled in Instance_MessageReceived. DoEvents and the one-second
                             // sleep keep this loop polling until that reply arrives. If the reply

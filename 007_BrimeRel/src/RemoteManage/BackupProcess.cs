@@ -227,7 +227,9 @@ namespace BrimeRel.RemoteManage
                 }).Start();
             }
             catch (System.Exception ex)
-            { }
+            {
+                RemoteLog.Write_Trace("Error in BackupProcess.StartBackup: " + ex.Message);
+            }
         }
 
         /// <summary>

@@ -202,7 +202,9 @@ namespace BackupTray
                     // << To call web service
                     IDComponent.Connect.HttpConnect objHttpHandler = new IDComponent.Connect.HttpConnect(LOCALPATH, FILEPATHNAME);
 
-                    if (objHttpHandler.ExecutePost(strServerName, strURLParam, "", bProxySetting, "GET",out strResp))
+                    // The account and password go in the POST body, never in the address.
+                    string[] urlParts = strURLParam.Split(new char[] { '?' }, 2);
+                    if (objHttpHandler.ExecutePost(strServerName, urlParts[0], urlParts.Length > 1 ? urlParts[1] : "", bProxySetting, "POST",out strResp))
                     {
 
                             strResp = strResp.Trim(new char[] { '\n', '\r' });

@@ -518,14 +518,15 @@ namespace BackupTray
                             break;
                     }
 
-                    // The balloon text is only replaced when the message carries a second part.
-                    // Otherwise the previous BalloonTipText is shown again with the new title. The
-                    // balloon timeout is 3000 ms.
+                    // The balloon text is only replaced when the message carries a second part, or
+                    // for 9000, whose notice is not taken from the message. Otherwise the previous
+                    // BalloonTipText is shown again with the new title. The balloon timeout is
+                    // 3000 ms.
                     if (!string.IsNullOrEmpty(syncMsgForNotification))
                     {
                         notifyIconTray.Visible = true;
                         notifyIconTray.BalloonTipTitle = syncNotificationHeader;
-                        if (messages.Length > 1 && !string.IsNullOrEmpty(messages[1]))
+                        if (messages[0] == "9000" || (messages.Length > 1 && !string.IsNullOrEmpty(messages[1])))
                             notifyIconTray.BalloonTipText = syncMsgForNotification;
                         notifyIconTray.ShowBalloonTip(3000);
                     }

@@ -9,11 +9,11 @@ namespace WebServer
     {
         static readonly List<string> reports = new List<string>();
 
-        /// <summary>username, pwd and op_type (home, pwd_change, upgrade, ...) give "SUCCESS:&lt;token&gt;" for the web page.</summary>
+        /// <summary>username, pwd and op_type form fields (home, pwd_change, upgrade, ...) give "SUCCESS:&lt;token&gt;" for the web page.</summary>
         [Endpoint("/tray/weblink")]
         public static string WebLink(Request r)
         {
-            if (string.IsNullOrEmpty(r.Query["username"]) || string.IsNullOrEmpty(r.Query["pwd"]) || string.IsNullOrEmpty(r.Query["op_type"]))
+            if (string.IsNullOrEmpty(r.Form["username"]) || string.IsNullOrEmpty(r.Form["pwd"]) || string.IsNullOrEmpty(r.Form["op_type"]))
                 return "FAILURE: username, pwd and op_type are required";
             return "SUCCESS:" + Guid.NewGuid().ToString("N");
         }

@@ -1408,8 +1408,9 @@ namespace LorsaRel.ViewModels
                         IsSettingsCall = false;
                         LaunchBriveDorCommandExecute(null);
                         // Polls once a second until the GUI process runs under this Windows
-                        // profile. There is no timeout, so this blocks until the app appears.
-                        while (!processOwners.Contains(Util.GetCurrentProfilename()))
+                        // profile, for at most a minute, as the launch may have been skipped.
+                        int waited = 0;
+                        while (!processOwners.Contains(Util.GetCurrentProfilename()) && waited++ < 60)
                         {
                             processOwners.Clear();
                             processOwners = Util.GetProcessOwners(BRIVEDOR_GUI_EXE_NAME);
@@ -1433,7 +1434,6 @@ namespace LorsaRel.ViewModels
                         {
                             ShowProgressWindowDialog();
                         }
-                        ShowProgressWindowDialog();
                     }
                 }
             }
@@ -2734,7 +2734,7 @@ namespace LorsaRel.ViewModels
                     IsMsgBoxShown = true;
                     // GetProcessesByName matches the name without the ".exe" extension. Only the
                     // first matching process is killed, and then the GUI is started again.
-                    Process[] localByName = Process.GetProcessesByName(BRIVEDOR_GUI_EXE_NAME);
+                    Process[] localByName = Process.GetProcessesByName(Path.GetFileNameWithoutExtension(BRIVEDOR_GUI_EXE_NAME));
                     if (localByName.Length > 0)
                     {
                         localByName[0].Kill();
@@ -2746,7 +2746,7 @@ namespace LorsaRel.ViewModels
                 }
                 else
                 {
-                    Process[] localByName = Process.GetProcessesByName(BRIVEDOR_GUI_EXE_NAME);
+                    Process[] localByName = Process.GetProcessesByName(Path.GetFileNameWithoutExtension(BRIVEDOR_GUI_EXE_NAME));
                     if (localByName.Length > 0)
                     {
                         localByName[0].Kill();
@@ -3417,9 +3417,11 @@ namespace LorsaRel.ViewModels
                 // Proxy use depends on both ProxyName and ProxyPort being set in the profile.
                 bHasProxy = GetProxyStatus();
 
-                string body = String.Empty;
+                // The account and password go in the POST body, never in the address.
+                string[] urlParts = urlStr.Split(new char[] { '?' }, 2);
+                string body = urlParts.Length > 1 ? urlParts[1] : String.Empty;
 
-               if (new HttpConnect(AppPath, ExePath).ExecutePost(serverName, urlStr, body, bHasProxy, "POST", out strResponsebuffer,"application/x-www-form-urlencoded"))
+               if (new HttpConnect(AppPath, ExePath).ExecutePost(serverName, urlParts[0], body, bHasProxy, "POST", out strResponsebuffer,"application/x-www-form-urlencoded"))
                 {
                     // Only CR and LF are trimmed. A "SUCCESS:" prefix anywhere in the reply is
                     // treated as success and the rest is the token appended to the link.

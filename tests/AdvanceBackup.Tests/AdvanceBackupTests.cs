@@ -54,7 +54,7 @@ namespace Tests
             return o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
         }
 
-        /// <summary>Runs the action, closing each message box it shows; the texts they showed.</summary>
+        /// <summary>Runs the action, closing each message box it shows and accepting each SQL login; the texts the boxes showed.</summary>
         static List<string> Answering(Action action)
         {
             List<string> shown = new List<string>();
@@ -67,6 +67,11 @@ namespace Tests
                         {
                             shown.Add(Texts(f));
                             f.Close();
+                            return;
+                        }
+                        else if (f is SQLLogin)
+                        {
+                            f.DialogResult = DialogResult.OK;
                             return;
                         }
                 };
@@ -193,18 +198,9 @@ namespace Tests
         {
             SQLServerControl sql = new SQLServerControl { ApplicationDetails = app };
             using (Form form = new Form())
-            using (Timer timer = new Timer { Interval = 200 })
             {
                 form.Controls.Add(sql);
-                timer.Tick += (s, e) =>
-                {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-                        if (f is SQLLogin)
-                            f.DialogResult = DialogResult.OK;
-                };
-                timer.Start();
-                Assert.True(sql.Launch(true, false));
-                Assert.True(sql.Launch(true, false));
+                Answering(() => { Assert.True(sql.Launch(true, false)); Assert.True(sql.Launch(true, false)); });
                 ListView list = Field<UserControls.ListViewControl>(sql, "lvwBkpDatabases").m_ListViewControl;
                 list.Items.Add("Sales").SubItems.Add("39 KB");
                 list.Items[0].Checked = true;

@@ -49,17 +49,24 @@ namespace IDComponent.NamedPipes
 
         private void Listen()
         {
+            NamedPipeServerStream server = null;
             while (running)
             {
                 try
                 {
-                    NamedPipeServerStream server = new NamedPipeServerStream(ShortName(PipeName), PipeDirection.In, NamedPipeServerStream.MaxAllowedServerInstances);
+                    if (server == null)
+                        server = new NamedPipeServerStream(ShortName(PipeName), PipeDirection.In, NamedPipeServerStream.MaxAllowedServerInstances);
                     server.WaitForConnection();
-                    // The message is read apart, so the next sender finds a listening instance at once.
-                    ThreadPool.QueueUserWorkItem(delegate { Read(server); });
+                    // The next instance listens before this message is read, so the next sender finds it at once,
+                    // and messages are read one at a time, in the order they were sent.
+                    NamedPipeServerStream next = new NamedPipeServerStream(ShortName(PipeName), PipeDirection.In, NamedPipeServerStream.MaxAllowedServerInstances);
+                    Read(server);
+                    server = next;
                 }
                 catch (Exception)
                 {
+                    if (server != null) server.Dispose();
+                    server = null;
                     Thread.Sleep(500);
                 }
             }

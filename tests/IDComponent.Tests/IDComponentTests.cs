@@ -1,10 +1,13 @@
-// Tests of the IDComponent rules the jobs rest on: INI profiles, size texts and the run log list.
+// Tests of the IDComponent rules the jobs rest on: INI profiles, size texts, the run log list and the status pipe.
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using IDComponent.Log;
+using IDComponent.NamedPipes;
 using IDComponent.Utility;
 using Tests;
 using Xunit;
@@ -73,6 +76,23 @@ namespace IDComponent.Tests
 
             LogManager.Instance.DeleteFromXMLFile(folder, new ListViewItem("Backup") { Tag = rows[1]["LogFilePath"] });
             Assert.Equal(new[] { "Restore" }, LogManager.Instance.GetLogDetails(folder, today.AddDays(-7)).Rows.Cast<DataRow>().Select(r => r[0].ToString()));
+        }
+
+        [Fact]
+        public void PipeMessagesSentInARowAllArriveInTheirOrder()
+        {
+            List<string> received = new List<string>();
+            NamedPipe pipe = new NamedPipe { PipeName = @"\\.\pipe\SyncReceiver" + Guid.NewGuid().ToString("N").Substring(0, 8) };
+            pipe.DataReceived += message => { lock (received) received.Add(message); };
+            pipe.Start();
+            try
+            {
+                CSNamedPipeClient.NativeNamedPipeClient sender = new CSNamedPipeClient.NativeNamedPipeClient { PipeName = pipe.PipeName };
+                for (int i = 0; i < 200; i++) Assert.True(sender.SendMessage(i.ToString()));
+                for (int i = 0; i < 100 && received.Count < 200; i++) Thread.Sleep(100);
+                lock (received) Assert.Equal(Enumerable.Range(0, 200).Select(i => i.ToString()), received);
+            }
+            finally { pipe.Stop(); }
         }
     }
 }
